@@ -1,0 +1,38 @@
+using Sirenix.OdinInspector;
+using NEON.Framework;
+using NEON.Game.GameModes;
+using NEON.Game.Managers;
+using NEON.Game.ScriptableAssets;
+using UnityEngine;
+using UnityEngine.Serialization;
+using UnityEngine.SocialPlatforms;
+
+namespace NEON.Game.PowerUps
+{
+    /// <summary>
+    /// Stat boost whose attributes last until the player leaves the room.
+    /// </summary>
+    [CreateAssetMenu(menuName = "Talrilix/PowerUp/房间内属性增强")]
+    public class StatBoostOneRoom : StatBoost
+    {
+        public override void PickItUp(Pickup p, Actor actor)
+        {
+            base.PickItUp(p, actor);
+            var e = Global.GetService<EventHub>();
+            // Subscribed on each pickup. The handler unsubscribes itself on the first room exit,
+            // so it runs once.
+            e.OnPlayerExitsRoom += ExitsRoomReMoveStat;
+        }
+
+        /// <summary>
+        /// Only the attributes are revoked. RemovePowerUp is not called.
+        /// </summary>
+        public virtual void ExitsRoomReMoveStat(RoomMB r)
+        {
+            var gameState = Global.PlayerState as NEONPlayerState;
+            gameState.RevokeAttrs(values);
+            var e = Global.GetService<EventHub>();
+            e.OnPlayerExitsRoom -= ExitsRoomReMoveStat;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Base for effects shown at a gun's muzzle; each subclass decides how a color is applied.
+    /// </summary>
+    public abstract class GunpointEffect : MonoBehaviour
+    {
+        protected ParticleSystem[] parts;
+
+        public abstract Color color { set; }
+
+        public void SetFacing(bool faceRight)
+        {
+            foreach (ParticleSystem ps in this.parts)
+            {
+                if (ps.main.startRotation.mode == ParticleSystemCurveMode.Constant)
+                {
+                    ParticleSystem.MainModule main = ps.main;
+                    main.startRotation = 0f;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Subclasses overriding Awake must call this so parts is filled before SetFacing runs.
+        /// </summary>
+        protected virtual void Awake()
+        {
+            this.parts = base.GetComponentsInChildren<ParticleSystem>(true);
+        }
+    }
+}
