@@ -1,10 +1,8 @@
 using System;
 using NEON.Framework;
-using NEON.Framework.GamePlay.StateMachine;
 using NEON.Game;
 using NEON.Game.Managers;
 using Sirenix.OdinInspector;
-using Sirenix.Utilities;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

@@ -7,7 +7,6 @@ using NEON.Game.GameModes;
 using NEON.Game.Launchers;
 using UnityEngine;
 using UnityEngine.Serialization;
-using JsonFx.Json;
 
 
 namespace NEON.Behaviors

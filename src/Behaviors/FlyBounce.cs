@@ -1,6 +1,5 @@
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using MonsterLove.StateMachine;
 using NEON.Framework;
 using NEON.Game;
 using NEON.Game.GameModes;

@@ -1,10 +1,8 @@
 using BehaviorDesigner.Runtime.Tasks;
 using NEON.Game;
 using NEON.Game.GameModes;
-using NEON.Scenes;
 using NEON.Framework;
 using UnityEngine;
-using NEON.Cameras;
 
 
 #pragma warning disable 1591

@@ -2,6 +2,7 @@ using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using NEON.Framework;
 using NEON.Game;
+using UnityEngine;
 
 
 namespace NEON.Behaviors

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using BehaviorDesigner.Runtime.Tasks;
 using NEON.Game;
 using NEON.Game.GameModes;
-using NEON.Scenes;
 using NEON.Framework;
 using UnityEngine;
-using NEON.Cameras;
 using UnityEngine.Events;
 
 
@@ -118,7 +116,7 @@ namespace NEON.Behaviors
                 if (hitinfo.collider)
                 {
                     Debug.Log(string.Format("Ray cast hit {0}, at {1}", hitinfo.collider, hitinfo.point));
-                    var particle = Instantiate(WarningParticle, room.transform);
+                    var particle = GameObject.Instantiate(WarningParticle, room.transform);
                     particle.transform.position = hitinfo.point;
                 }
             }

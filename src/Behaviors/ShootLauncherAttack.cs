@@ -1,5 +1,4 @@
 using BehaviorDesigner.Runtime;
-using BehaviorDesigner.Runtime.Tactical;
 using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
 using NEON.Game.Launchers;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using NEON.Game;
 using UnityEngine;
 using BehaviorDesigner.Runtime;
-using BehaviorDesigner.Runtime.Tactical;
 using BehaviorDesigner.Runtime.Tasks;
 
 namespace NEON.Behaviors

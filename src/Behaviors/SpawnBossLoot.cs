@@ -2,7 +2,6 @@ using UnityEngine;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using NEON.Framework;
-using NEON.Game.MeleeAttacks;
 using NEON.Game.LootSystem;
 
 

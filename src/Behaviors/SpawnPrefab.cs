@@ -1,7 +1,6 @@
 using NEON.Framework;
 using UnityEngine;
 using BehaviorDesigner.Runtime;
-using BehaviorDesigner.Runtime.Tactical;
 using BehaviorDesigner.Runtime.Tasks;
 using NEON.Game;
 using NEON.Game.GameModes;

@@ -1,7 +1,6 @@
 using NEON.Game;
 using UnityEngine;
 using BehaviorDesigner.Runtime;
-using BehaviorDesigner.Runtime.Tactical;
 using BehaviorDesigner.Runtime.Tasks;
 using NEON.Framework;
 using NEON.Game.GameModes;

@@ -3,6 +3,7 @@ using NEON.Framework;
 using NEON.Game;
 using NEON.Game.GameModes;
 using NEON.Game.Managers;
+using UnityEngine;
 
 namespace NEON.Behaviors
 {

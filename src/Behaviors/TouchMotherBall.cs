@@ -13,7 +13,7 @@ namespace NEON.Behaviors
 
         public override void OnAwake()
         {
-            RoomMB Room = ((Game.GameModes.BattleMode)Framework.Global.GameMode).Player.CurrentRoom;
+            Game.RoomMB Room = ((Game.GameModes.BattleMode)Framework.Global.GameMode).Player.CurrentRoom;
             shape = Owner.GetComponent<Collider2D>();
             _BehaviorTree = Owner.GetComponent<BehaviorDesigner.Runtime.BehaviorTree>();
             if (_BehaviorTree.GetVariable("MotherBall").GetValue() != null)

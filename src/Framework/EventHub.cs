@@ -1,4 +1,5 @@
 using NEON.Game;
+using NEON.Game.Level;
 using NEON.Game.Managers;
 using NEON.Game.ScriptableAssets;
 using UnityEngine;

@@ -1,9 +1,4 @@
 using NEON.Game;
-using NEON.Game.Gameplay;
-using NEON.Game.MapGeneration;
-using NEON.Game.Rooms;
-using NEON.Game.ScriptableAssets;
-using NEON.Game.Weapons;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using Sirenix.OdinInspector;
-using StateMachineNamespace;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

@@ -1,5 +1,4 @@
 using Sirenix.OdinInspector;
-using UnityEngine.Scripting;
 using UnityEngine;
 
 namespace NEON.Framework

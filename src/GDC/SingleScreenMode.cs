@@ -25,6 +25,7 @@ namespace NEON.GDC
             {
                 yield return null;
             }
+            Global.Instance.SetGameMode(this);
 
             Global.GetService<ScreenFader>().ToClear(1f);
             // Presses made during this delay are ignored, so an early key cannot skip the screen.

@@ -1,4 +1,3 @@
-using NEON.Framework.Core;
 using UnityEngine;
 
 namespace NEON.Game

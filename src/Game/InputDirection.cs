@@ -1,4 +1,3 @@
-using NEON.Game.Characters;
 using UnityEngine;
 
 namespace NEON.Game {

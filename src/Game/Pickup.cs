@@ -1,5 +1,4 @@
 using NEON.Framework;
-using NEON.Framework.GamePlay;
 using NEON.Game.GameModes;
 using NEON.Game.Managers;
 using NEON.Game.PowerUps;

@@ -1,6 +1,5 @@
 using Cinemachine;
 using NEON.Framework;
-using NEON.Framework.GamePlay;
 using NEON.Game.GameModes;
 using NEON.Game.Managers;
 using NEON.UI;

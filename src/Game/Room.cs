@@ -31,9 +31,9 @@ namespace NEON.Game
 		{
 			GridLocation.Clear();
 			GridLocation.Add(gridLocation);
-			// A Big room takes two cells, the given one and the one above. For example, (2,3) also
+			// A Normal2x1 room takes two cells, the given one and the one above. For example, (2,3) also
 			// takes (2,4).
-			if (RoomType == RoomTypes.Big)
+			if (RoomType == RoomTypes.Normal2x1)
 			{
 				GridLocation.Add(gridLocation + Vector2Int.up);
 			}

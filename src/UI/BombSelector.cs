@@ -4,7 +4,6 @@ using NEON.Game;
 using NEON.Game.GameModes;
 using NEON.Game.Managers;
 using NEON.Framework;
-using NEON.Framework.GamePlay;
 using Rewired;
 using UnityEngine;
 

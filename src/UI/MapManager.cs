@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using NEON.Framework;
 using NEON.Game;
+using NEON.Game.Level;
 using NEON.Game.GameModes;
 using NEON.Game.Managers;
 using Sirenix.OdinInspector;

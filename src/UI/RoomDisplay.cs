@@ -1,6 +1,5 @@
 using System;
 using NEON.Game;
-using NEON.Game.ScriptableAssets;
 using NEON.UnityExtensions;
 using UnityEngine;
 using UnityEngine.UI;

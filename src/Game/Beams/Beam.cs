@@ -5,8 +5,6 @@ using System.Linq;
 using JetBrains.Annotations;
 using NEON.Framework;
 using NEON.Framework.GamePlay;
-using NEON.Framework.ObjectPool;
-using NEON.Game.Data;
 using NEON.Game.Managers;
 using NEON.UnityExtensions;
 using Sirenix.OdinInspector;

@@ -2,9 +2,6 @@ using NEON.Game.Managers;
 using UnityEngine;
 using System.Dynamic;
 using System;
-using NEON.Framework.Messaging;
-using NEON.Game.Gameplay;
-using NEON.Game.Utilities;
 namespace NEON.Game.Beams{
     public class FollowAuxBeam : MonoBehaviour
     {       

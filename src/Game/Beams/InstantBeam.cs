@@ -1,8 +1,7 @@
 using System.Collections;
-using Pathfinding;
 using NEON.Game.Managers;
 using UnityEngine;
-using NEON.Game.Gameplay;
+using NEON.Framework;
 namespace NEON.Game.Beams
 {
     public class InstantBeam : Beam{

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using NEON.Game.Gameplay;
-using NEON.Game.Utilities;
 namespace NEON.Game.Beams{
     public class LightningBeam : MonoBehaviour
     {

@@ -1,5 +1,4 @@
 using NEON.Framework;
-using NEON.Game.Effects;
 using UnityEngine;
 
 namespace NEON.Game.Elements

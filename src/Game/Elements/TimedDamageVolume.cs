@@ -1,6 +1,4 @@
 using NEON.Framework;
-using NEON.Framework.GamePlay;
-using NEON.Game.Effects;
 using UnityEngine;
 
 namespace NEON.Game.Elements

@@ -1,6 +1,5 @@
 using NEON.Framework;
 using NEON.Game.Managers;
-using NEON.Tools;
 using Rewired;
 using Sirenix.OdinInspector;
 using System;
@@ -9,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Tilemaps;
 using NEON.Game.Level;
 
 namespace NEON.Game.GameModes
@@ -177,7 +175,7 @@ namespace NEON.Game.GameModes
             LevelType.Set((((float)LevelType + 1)) % NumOfLevelType);
             Global.Gamestate.attrs["Level"] = 1d;
             EventHub e = Global.GetService<EventHub>();
-            // Every room entered is offered to AddExploredLinkerRooms, which keeps only battle
+            // Every room entered is offered to AddExploredLinkerRooms, which keeps only linker
             // rooms.
             e.OnPlayerEntersRoom += (UnityAction<RoomMB>)((RoomMB r) =>
             {
@@ -336,12 +334,12 @@ namespace NEON.Game.GameModes
         public void RestartTheGame() => Global.ChangeStage<BootLoader>("BootBattle");
 
         /// <summary>
-        /// Only Battle rooms are recorded, and each room at most once.
+        /// Only Linker rooms are recorded, and each room at most once.
         /// </summary>
         public void AddExploredLinkerRooms(RoomMB r)
         {
             // Add visits to the room of the connecting room type to the list
-            if (r.RoomType is not RoomTypes.Battle)
+            if (r.RoomType is not RoomTypes.Linker)
                 return;
             if (!ExploredLinkerRooms.Contains(r))
             {
@@ -352,7 +350,7 @@ namespace NEON.Game.GameModes
 
         public void ClearExploredLinkerRooms()
         {
-            //Clean up the visited battle room records
+            //Clean up the visited linker room records
             ExploredLinkerRooms.Clear();
         }
     }

@@ -1,11 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using NEON.Framework;
-using NEON.Framework.Intel;
-using NEON.Framework.Obsolete;
 using NEON.Game.Beams;
 using NEON.Game.Managers;
-using NEON.Game.ScriptableAssets;
 using NEON.UnityExtensions;
 using Sirenix.OdinInspector;
 using UnityEngine;
@@ -86,7 +83,7 @@ namespace NEON.Game.Launchers
             beam.dinfo.instigator = ownerActor;
             beam.dinfo.damageType = DamageType.Bullet;
             beam.dinfo.element = BulletTag;
-            beam.dinfo.targetFilter = Factions.Neutral | (PlayerBullet? Factions.Players: Factions.Enemies);
+            beam.dinfo.targetFilter = Factions.Environment | (PlayerBullet? Factions.Monster: Factions.Player);
             
 
             beam.angleOffset = angleOffset;

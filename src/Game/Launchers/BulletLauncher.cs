@@ -1,10 +1,8 @@
 using System.Collections;
 using NEON.Framework;
 using NEON.Framework.GamePlay;
-using NEON.Framework.Intel;
 using NEON.Game.Bullets;
 using NEON.Game.Managers;
-using NEON.Game.ScriptableAssets;
 using NEON.UnityExtensions;
 using Sirenix.OdinInspector;
 using UnityEngine;
@@ -184,7 +182,7 @@ namespace NEON.Game.Launchers
                 bullet.elementData = el.data;
             bullet.damageInfo.instigator = ownerActor;
 
-            bullet.damageInfo.targetFilter = Factions.Neutral | (playerBullet? Factions.Players: Factions.Enemies);
+            bullet.damageInfo.targetFilter = Factions.Environment | (playerBullet? Factions.Monster: Factions.Player);
             // Activated only after its position, particles and target filter are set.
             bullet.ActivateBullet();
 

@@ -1,5 +1,4 @@
 using NEON.Framework;
-using NEON.Framework.Intel;
 using NEON.Game.Bullets;
 using NEON.Game.Managers;
 using NEON.UnityExtensions;

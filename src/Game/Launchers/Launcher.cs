@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using NEON.Framework;
 using NEON.Framework.GamePlay;
-using NEON.Framework.Intel;
 using NEON.Game.Managers;
 using NEON.Game.ScriptableAssets;
 using NEON.UnityExtensions;

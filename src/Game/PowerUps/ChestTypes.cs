@@ -1,4 +1,3 @@
-using NEON.Framework.Core.Attribute;
 using Sirenix.OdinInspector;
 
 namespace NEON.Game.PowerUps {

@@ -1,7 +1,5 @@
-using MoreMountains.Tools;
 using NEON.Framework;
 using NEON.Game.Bullets;
-using NEON.Game.ScriptableAssets;
 using UnityEngine;
 
 namespace NEON.Game.PowerUps

@@ -2,10 +2,8 @@ using Sirenix.OdinInspector;
 using NEON.Framework;
 using NEON.Game.GameModes;
 using NEON.Game.Managers;
-using NEON.Game.ScriptableAssets;
 using UnityEngine;
 using UnityEngine.Serialization;
-using UnityEngine.SocialPlatforms;
 
 namespace NEON.Game.PowerUps
 {

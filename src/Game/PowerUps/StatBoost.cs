@@ -6,7 +6,6 @@ using NEON.Game.Managers;
 using NEON.Game.ScriptableAssets;
 using UnityEngine;
 using UnityEngine.Serialization;
-using UnityEngine.SocialPlatforms;
 
 namespace NEON.Game.PowerUps
 {

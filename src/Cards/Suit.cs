@@ -1,0 +1,10 @@
+namespace Cards
+{
+    public enum Suit
+    {
+        Clubs,
+        Diamonds,
+        Hearts,
+        Spades
+    }
+}

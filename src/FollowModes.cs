@@ -1,0 +1,5 @@
+public enum FollowModes
+{
+    ScreenPoint,
+    ViewportPoint
+}

@@ -1,0 +1,103 @@
+using System;
+using NEON.Game;
+using NEON.Game.Beams;
+using NEON.Game.PowerUps;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace NEON.Framework
+{
+    /// <summary>
+    /// The player's run state: held power-ups and their slots, damage modifiers and the events
+    /// the HUD listens to.
+    /// </summary>
+    public class NEONPlayerState : PlayerState
+    {
+        public bool Constant1Damage;
+        public bool RandomDamageLevel;
+        public bool DoubleDamage;
+        public bool DoubleHeartRecover;
+        public bool StatBoostIsBomb;
+        public bool ShowSecretRoomIcon;
+
+        public PowerUp GunCore;
+        public PowerUp SecSkillPU;
+
+        public UnityAction<PowerUp> OnAddPowerup;
+        public UnityAction<PowerUp> OnDropsPickedUp;
+        public UnityAction<IInteractable> OnInteractable;
+        public UnityAction<IInteractable> OnGodSeesPlayer;
+
+        public SpecialClip SpecialClip { get; set; }
+
+        /// <summary>
+        /// Null when the player overlaps nothing.
+        /// </summary>
+        public IInteractable CurrentOverlappingInteractable { get; set; }
+
+        public bool TryLuck(float chance)
+        {
+            throw new NotImplementedException("area C");
+        }
+
+        public bool TryGoodLuck(float chance, float luckWeight)
+        {
+            throw new NotImplementedException("area C");
+        }
+
+        public bool TryBadLuck(float chance, float luckWeight)
+        {
+            throw new NotImplementedException("area C");
+        }
+
+        public void MonsterKilled(MonsterActor monster, HitPoints hp)
+        {
+            throw new NotImplementedException("area H");
+        }
+
+        public void RevokePowerUp(PowerUp p)
+        {
+            throw new NotImplementedException("area H");
+        }
+
+        public void AddPowerUp(PowerUp p)
+        {
+            throw new NotImplementedException("area H");
+        }
+
+        public void RemovePowerUp(PowerUp p)
+        {
+            throw new NotImplementedException("area H");
+        }
+
+        public void ApplyAttrs(PlayerStateStringFloat values)
+        {
+            throw new NotImplementedException("area H");
+        }
+
+        public void RevokeAttrs(PlayerStateStringFloat values)
+        {
+            throw new NotImplementedException("area H");
+        }
+
+        public void UpdateLauncher()
+        {
+            throw new NotImplementedException("area H");
+        }
+
+        public void OnBulletLaunch(Bullet bullet)
+        {
+            throw new NotImplementedException("area H");
+        }
+
+        public void OnBeamLaunch(Beam beam)
+        {
+            throw new NotImplementedException("area H");
+        }
+
+        public void BulletDespawn(Component src, Vector2 pos, Vector2 vel)
+        {
+            throw new NotImplementedException("area H");
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace NEON.Game
+{
+    public enum ActorPosture
+    {
+        Normal,
+        Holding
+    }
+}

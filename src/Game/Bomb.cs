@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace NEON.Game
+{
+    public class Bomb : MonoBehaviour
+    {
+    }
+}

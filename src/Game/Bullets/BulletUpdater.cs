@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace NEON.Game.Bullets
+{
+    public class BulletUpdater : MonoBehaviour
+    {
+        public float BulletSpeedMult = 1.0f;
+    }
+}

@@ -1,0 +1,10 @@
+namespace NEON.Game
+{
+    public enum DamageType
+    {
+        Bullet,
+        Melee,
+        Explosion,
+        Stun
+    }
+}

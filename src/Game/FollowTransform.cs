@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace NEON.Game
+{
+    public class FollowTransform : MonoBehaviour
+    {
+        public Transform following;
+    }
+}

@@ -1,0 +1,6 @@
+namespace NEON.Game.Launchers
+{
+    public class ProjectileLauncher : BulletLauncher
+    {
+    }
+}

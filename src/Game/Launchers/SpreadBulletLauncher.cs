@@ -1,0 +1,7 @@
+namespace NEON.Game.Launchers
+{
+    public class SpreadBulletLauncher : BulletLauncher
+    {
+        public float SeperateDegree;
+    }
+}

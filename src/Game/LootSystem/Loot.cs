@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace NEON.Game.LootSystem
+{
+    public abstract class Loot : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace NEON.Game.LootSystem
+{
+    public class PowerUpListFixed : PowerUpList
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace NEON.Game
+{
+    public class OrbitalMinionActor : MinionActor
+    {
+    }
+}

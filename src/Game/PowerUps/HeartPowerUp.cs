@@ -1,0 +1,6 @@
+namespace NEON.Game.PowerUps
+{
+    public class HeartPowerUp : PowerUp
+    {
+    }
+}

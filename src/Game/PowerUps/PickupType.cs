@@ -1,0 +1,10 @@
+namespace NEON.Game.PowerUps
+{
+    public enum PickupType
+    {
+        Coin,
+        Heart,
+        Key,
+        Bomb
+    }
+}

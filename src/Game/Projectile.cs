@@ -1,0 +1,8 @@
+using NEON.Framework;
+
+namespace NEON.Game
+{
+    public class Projectile : Poolable
+    {
+    }
+}

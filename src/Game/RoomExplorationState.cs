@@ -1,0 +1,13 @@
+namespace NEON.Game
+{
+    public enum RoomExplorationState
+    {
+        Hidden,
+        Revealed,
+        Explored,
+        Active,
+        Selected,
+        ShowIconOnly,
+        ShowBgOnly
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace NEON.Game.ScriptableAssets
+{
+    public class KeyNameGraphics : ScriptableObject
+    {
+        public Dict<KeyCode, Sprite> keyboardKeys = new Dict<KeyCode, Sprite>();
+    }
+}

@@ -1,0 +1,91 @@
+// Stand-in for UnityEngine.Events (Unity engine core): UnityAction delegates and UnityEvents.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+
+    // Runtime listeners only: run in the order added, over a snapshot (a listener may remove itself),
+    // removed by delegate equality.
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [NonSerialized] readonly List<Delegate> listeners = new List<Delegate>();
+
+        internal void Add(Delegate d)
+        {
+            if (d != null)
+                listeners.Add(d);
+        }
+
+        internal void Remove(Delegate d)
+        {
+            var i = listeners.IndexOf(d);
+            if (i >= 0)
+                listeners.RemoveAt(i);
+        }
+
+        internal Delegate[] Snapshot() => listeners.ToArray();
+
+        public void RemoveAllListeners() => listeners.Clear();
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => Add(call);
+        public void RemoveListener(UnityAction call) => Remove(call);
+
+        public void Invoke()
+        {
+            foreach (var d in Snapshot())
+                ((UnityAction)d)();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => Add(call);
+        public void RemoveListener(UnityAction<T0> call) => Remove(call);
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (var d in Snapshot())
+                ((UnityAction<T0>)d)(arg0);
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) => Add(call);
+        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
+
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            foreach (var d in Snapshot())
+                ((UnityAction<T0, T1>)d)(arg0, arg1);
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
+        public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
+
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
+        {
+            foreach (var d in Snapshot())
+                ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
+        }
+    }
+}

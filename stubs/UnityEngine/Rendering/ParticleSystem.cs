@@ -1,0 +1,182 @@
+// Stand-in for UnityEngine (rendering, animation and particles): particle systems that play, run for their duration and stop.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum ParticleSystemGradientMode { Color, Gradient, TwoColors, TwoGradients, RandomColor }
+    public enum ParticleSystemCurveMode { Constant, Curve, TwoCurves, TwoConstants }
+    public enum ParticleSystemStopAction { None, Disable, Destroy, Callback }
+    public enum ParticleSystemShapeType { Sphere = 0, Hemisphere = 2, Cone = 4, Box = 5, Mesh = 6, Circle = 10, Edge = 12 }
+    public enum ParticleSystemMeshShapeType { Vertex, Edge, Triangle }
+
+    public struct ParticleCollisionEvent
+    {
+        public Vector3 intersection { get; internal set; }
+        public Vector3 velocity { get; internal set; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public struct MinMaxGradient
+        {
+            public ParticleSystemGradientMode mode;
+            public Color color, colorMin, colorMax;
+
+            public MinMaxGradient(Color color) : this()
+            {
+                mode = ParticleSystemGradientMode.Color;
+                this.color = color;
+            }
+
+            public MinMaxGradient(Color min, Color max) : this()
+            {
+                mode = ParticleSystemGradientMode.TwoColors;
+                colorMin = min;
+                colorMax = max;
+            }
+
+            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+        }
+
+        public struct MinMaxCurve
+        {
+            public ParticleSystemCurveMode mode;
+            public float constant;
+
+            public MinMaxCurve(float constant) : this() => this.constant = constant;
+
+            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+        }
+
+        // Module views write through to their system, as in Unity.
+        public struct MainModule
+        {
+            readonly ParticleSystem ps;
+            internal MainModule(ParticleSystem ps) => this.ps = ps;
+
+            public float duration { get => ps.m_duration; set => ps.m_duration = value; }
+            public bool loop { get => ps.m_loop; set => ps.m_loop = value; }
+            public bool playOnAwake { get => ps.m_playOnAwake; set => ps.m_playOnAwake = value; }
+            public ParticleSystemStopAction stopAction { get => ps.m_stopAction; set => ps.m_stopAction = value; }
+            public MinMaxGradient startColor { get => ps.m_startColor; set => ps.m_startColor = value; }
+            public MinMaxCurve startRotation { get => ps.m_startRotation; set => ps.m_startRotation = value; }
+            public MinMaxCurve startLifetime { get => ps.m_startLifetime; set => ps.m_startLifetime = value; }
+            public MinMaxCurve startSize { get => ps.m_startSize; set => ps.m_startSize = value; }
+            public MinMaxCurve startSpeed { get => ps.m_startSpeed; set => ps.m_startSpeed = value; }
+        }
+
+        public struct ShapeModule
+        {
+            readonly ParticleSystem ps;
+            internal ShapeModule(ParticleSystem ps) => this.ps = ps;
+
+            public ParticleSystemShapeType shapeType { get => ps.m_shapeType; set => ps.m_shapeType = value; }
+            public ParticleSystemMeshShapeType meshShapeType { get => ps.m_meshShapeType; set => ps.m_meshShapeType = value; }
+            public Mesh mesh { get => ps.m_mesh; set => ps.m_mesh = value; }
+            public float radius { get => ps.m_radius; set => ps.m_radius = value; }
+        }
+
+        [SerializeField] float m_duration = 1f;
+        [SerializeField] bool m_loop;
+        [SerializeField] bool m_playOnAwake = true;
+        [SerializeField] ParticleSystemStopAction m_stopAction;
+        [SerializeField] MinMaxGradient m_startColor = Color.white;
+        [SerializeField] MinMaxCurve m_startRotation;
+        [SerializeField] MinMaxCurve m_startLifetime = 5f;
+        [SerializeField] MinMaxCurve m_startSize = 1f;
+        [SerializeField] MinMaxCurve m_startSpeed = 5f;
+        [SerializeField] ParticleSystemShapeType m_shapeType = ParticleSystemShapeType.Cone;
+        [SerializeField] ParticleSystemMeshShapeType m_meshShapeType;
+        [SerializeField] Mesh m_mesh;
+        [SerializeField] float m_radius = 1f;
+
+        enum State { Stopped, Playing, Stopping }
+        [NonSerialized] State state;
+        [NonSerialized] float time;
+        static readonly List<ParticleSystem> running = new List<ParticleSystem>();
+
+        static ParticleSystem()
+        {
+            Engine.OnPreUpdate += Tick;
+            Engine.OnReset += running.Clear;
+        }
+
+        public MainModule main => new MainModule(this);
+        public ShapeModule shape => new ShapeModule(this);
+        public bool isPlaying => state == State.Playing;
+        public bool isStopped => state == State.Stopped;
+
+        // A system on an inactive object (or a prefab) does not play; it starts when enabled if playOnAwake.
+        public void Play(bool withChildren = true)
+        {
+            foreach (var ps in Systems(withChildren))
+                if (ps.state != State.Playing && Lifecycle.IsLive(ps.gameObject)) ps.Begin();
+        }
+
+        // The system ends on the next frame; its stopAction is read then.
+        public void Stop(bool withChildren = true)
+        {
+            foreach (var ps in Systems(withChildren))
+                if (ps.state == State.Playing) ps.state = State.Stopping;
+        }
+
+        // No particles are simulated, so there is nothing to remove.
+        public void Clear(bool withChildren = true) { }
+
+        public int GetCollisionEvents(GameObject go, List<ParticleCollisionEvent> collisionEvents)
+        {
+            collisionEvents.Clear();
+            return 0;
+        }
+
+        IEnumerable<ParticleSystem> Systems(bool withChildren) =>
+            withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
+
+        void Begin()
+        {
+            state = State.Playing;
+            time = 0;
+            if (!running.Contains(this)) running.Add(this);
+        }
+
+        // Sent by the core's Lifecycle.Sync to any component: restart on enable if playOnAwake, stop silently on disable.
+        void OnEnable()
+        {
+            if (m_playOnAwake) Begin();
+        }
+
+        void OnDisable() => state = State.Stopped;
+
+        static void Tick()
+        {
+            foreach (var ps in running.ToArray())
+            {
+                if (ps == null || ps.state == State.Stopped || !Lifecycle.IsLive(ps.gameObject))
+                {
+                    if ((object)ps != null) ps.state = State.Stopped;
+                    running.Remove(ps);
+                    continue;
+                }
+                if (ps.state == State.Playing)
+                {
+                    ps.time += Time.deltaTime;
+                    if (ps.time < ps.m_duration) continue;
+                    if (ps.m_loop)
+                    {
+                        ps.time %= ps.m_duration > 0 ? ps.m_duration : 1;
+                        continue;
+                    }
+                }
+                ps.state = State.Stopped;
+                running.Remove(ps);
+                switch (ps.m_stopAction)
+                {
+                    case ParticleSystemStopAction.Disable: ps.gameObject.SetActive(false); break;
+                    case ParticleSystemStopAction.Destroy: Destroy(ps.gameObject); break;
+                    case ParticleSystemStopAction.Callback: Messages.SendMessage(ps.gameObject, "OnParticleSystemStopped", null, false, false); break;
+                }
+            }
+        }
+    }
+}
