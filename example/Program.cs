@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NEON.Framework;
 using NEON.Game.GameModes;
 using Rewired;
@@ -37,6 +38,8 @@ namespace NEON.Example
                 Console.WriteLine($"[scene] loaded {scene.name}");
             };
             Engine.Start("BootBattle");
+            var services = Global.Instance.GetComponentsInChildren<Service>().Select(s => s.GetType().Name);
+            Console.WriteLine($"[global] services registered: {string.Join(", ", services)}");
             var hub = Global.GetService<EventHub>();
             hub.OnRoomRevealed += room => Console.WriteLine($"[room] {room.name} revealed");
             hub.OnPlayerEntersRoom += room => Console.WriteLine(
