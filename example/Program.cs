@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NEON.Framework;
+using NEON.Game;
 using NEON.Game.GameModes;
 using Rewired;
 using TMPro;
@@ -14,8 +15,10 @@ namespace NEON.Example
     /// The start: does Unity's part. It registers the game's scenes, starts the engine loop on
     /// "BootBattle" and plays the boot, then reads standard input: each line presses one input
     /// action for a frame, and a line starting with '>' types its text into the focused input field
-    /// and presses Return. Scene loads, the player's room changes and the texts that changed on
-    /// screen are printed as they happen.
+    /// and presses Return; "where" prints where the actors are, and "drop" puts the player above
+    /// the jump spring. Scene loads, the player's room changes, shooting, actors landing and
+    /// leaving the ground, hits and deaths, and the texts that changed on screen are printed as
+    /// they happen.
     /// </summary>
     public static class Program
     {
@@ -24,6 +27,8 @@ namespace NEON.Example
 
         private static readonly Dictionary<TMP_Text, string> shown = new Dictionary<TMP_Text, string>();
         private static readonly List<string> scenes = new List<string>();
+        private static readonly Dictionary<Actor, bool> grounded = new Dictionary<Actor, bool>();
+        private static readonly HashSet<Killable> watched = new HashSet<Killable>();
 
         /// <summary>
         /// The optional argument is the frame limit (default 3600, one minute of game time).
@@ -44,6 +49,8 @@ namespace NEON.Example
             hub.OnRoomRevealed += room => Console.WriteLine($"[room] {room.name} revealed");
             hub.OnPlayerEntersRoom += room => Console.WriteLine(
                 $"[room] player enters {room.name} at {((BattleMode)Global.GameMode).Player.transform.position}");
+            hub.OnPlayerShooting += () => Console.WriteLine("[player] shooting");
+            hub.OnPlayerStopShooting += () => Console.WriteLine("[player] stops shooting");
             Run(Math.Min(BootFrames, maxFrames));
             string line;
             while (Engine.FrameCount < maxFrames && (line = Console.ReadLine()) != null)
@@ -60,7 +67,18 @@ namespace NEON.Example
             if (line.Length == 0)
                 return;
             Console.WriteLine($"[input] {line}");
-            if (line.StartsWith(">"))
+            if (line == "where")
+            {
+                foreach (var actor in UnityEngine.Object.FindObjectsOfType<Actor>().OrderBy(a => a.name))
+                    Console.WriteLine($"[where] {actor.name} at {actor.transform.position}");
+            }
+            else if (line == "drop")
+            {
+                var spring = UnityEngine.Object.FindObjectOfType<JumpSpring>();
+                if (spring)
+                    ((BattleMode)Global.GameMode).Player.transform.position = spring.transform.position + Vector3.up * 3;
+            }
+            else if (line.StartsWith(">"))
             {
                 if (TMP_InputField.focused == null)
                 {
@@ -91,6 +109,41 @@ namespace NEON.Example
                 }
 
                 ShowTexts();
+                ShowLandings();
+                WatchHealth();
+            }
+        }
+
+        /// <summary>
+        /// Prints each hit a Killable takes (the damage, as the training dummy shows it, and its HP
+        /// or hearts after the hit) and each death.
+        /// </summary>
+        private static void WatchHealth()
+        {
+            foreach (var killable in UnityEngine.Object.FindObjectsOfType<Killable>())
+            {
+                if (!watched.Add(killable))
+                    continue;
+                killable.OnDamageEvent.AddListener((damage, by) => Console.WriteLine(
+                    $"[hit] {killable.name} takes {damage:F2}{(by ? " from " + by.name : "")}, " +
+                    (killable is HitPoints hp ? $"HP {hp.CurrentHp}" : $"hearts {killable}")));
+                killable.OnDeathEvent.AddListener(by => Console.WriteLine($"[death] {killable.name}"));
+            }
+        }
+
+        /// <summary>
+        /// Prints each actor that comes to stand on the ground or leaves it.
+        /// </summary>
+        private static void ShowLandings()
+        {
+            foreach (var actor in UnityEngine.Object.FindObjectsOfType<Actor>())
+            {
+                var now = actor.isOnGround;
+                if (grounded.TryGetValue(actor, out var before) && before == now)
+                    continue;
+                grounded[actor] = now;
+                if (now || before)
+                    Console.WriteLine($"[body] {actor.name} {(now ? "lands" : "leaves the ground")} at {actor.transform.position}");
             }
         }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using NEON.Framework;
 using NEON.Game;
+using NEON.Game.Elements;
 using NEON.Game.GameModes;
 using NEON.Game.Managers;
 using NEON.GDC;
@@ -44,8 +45,9 @@ namespace NEON.Example
                 Mode<SingleScreenMode>("ThanksPlaying"),
             };
             global.GlobalVars = ScriptableObject.CreateInstance<GlobalVar>();
-            global.GlobalVars.values["PlayerSpeed"] = 8;
+            global.GlobalVars.values["DoorTransition"] = 1;
             global.DataAssets["PoolConfig"] = Pools();
+            AddDamageAssets(global);
 
             Child<GameState>(global, "GameState");
             Child<NEONPlayerState>(global, "PlayerState");
@@ -53,11 +55,27 @@ namespace NEON.Example
             Child<PoolsManager>(global, "PoolsManager");
             Child<InputManager>(global, "InputManager");
             Child<ScreenFader>(global, "ScreenFader");
+            Child<PlayerInputManager>(global, "PlayerInputManager");
 
             var console = Child<InGameConsole>(global, "InGameConsole");
             Child<CanvasGroup>(console, "Canvas");
             console.Input = Child<TMP_InputField>(console, "Input");
             console.output = Child<TMP_Text>(console, "Output");
+        }
+
+        /// <summary>
+        /// Health and damage: the splatters dying monsters leave and the hit flash (ColorChanger).
+        /// </summary>
+        private static void AddDamageAssets(Global global)
+        {
+            var splatters = ScriptableObject.CreateInstance<PrefabList>();
+            splatters.values = new[] { Engine.CreatePrefab("Splatter", typeof(SpriteRenderer)) };
+            global.DataAssets["Splatters"] = splatters;
+
+            var colors = Child<ColorChanger>(global, "ColorChanger");
+            colors.OnHitCGradient.SetKeys(new[] { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 1) },
+                new[] { new GradientAlphaKey(0.8f, 0), new GradientAlphaKey(0, 1) });
+            colors.OnHitDuration = 0.2f;
         }
 
         /// <summary>
@@ -75,7 +93,21 @@ namespace NEON.Example
             var config = ScriptableObject.CreateInstance<PoolConfig>();
             config.Pools.Add(new PoolConfigEntry { InitialCount = 2, note = "spark", prefab = spark });
             config.Pools.Add(new PoolConfigEntry { InitialCount = 2, note = "puff", prefab = puff });
+            config.Pools.Add(TimingBombPool());
             return config;
+        }
+
+        public const string TimingBombNote = "timing bomb";
+
+        /// <summary>
+        /// A timing bomb that explodes 3 s after it is spawned, in the puff of pool 1.
+        /// </summary>
+        private static PoolConfigEntry TimingBombPool()
+        {
+            var bomb = Engine.CreatePrefab("TimingBomb", typeof(SpriteRenderer), typeof(TimingBomb)).GetComponent<TimingBomb>();
+            bomb.LifeSpan = 3;
+            bomb.ExplosionEffect = 1;
+            return new PoolConfigEntry { InitialCount = 1, note = TimingBombNote, prefab = bomb.gameObject };
         }
 
         /// <summary>
@@ -84,10 +116,87 @@ namespace NEON.Example
         private static void BuildBattle()
         {
             var mode = new GameObject("BattleMode").AddComponent<BattleMode>();
-            mode.Player = new GameObject("Player").AddComponent<PlayerActor>();
+            mode.Player = Player();
             var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
             camera.GetComponent<Camera>().orthographic = true;
+            PlayerHealth(mode.Player, camera);
             new GameObject("MapManager", typeof(MapManager));
+            new GameObject("MinionsManager", typeof(MinionsManager));
+            Minions(mode);
+        }
+
+        /// <summary>
+        /// The player's Hearts with a hitbox, and the main camera's shake on hits.
+        /// </summary>
+        private static void PlayerHealth(PlayerActor player, GameObject camera)
+        {
+            camera.AddComponent<CameraShake>();
+            AddHitbox(player.gameObject, new Vector2(0.8f, 1.6f), new Vector2(0, 0.8f));
+            player.gameObject.AddComponent<Hearts>();
+        }
+
+        /// <summary>
+        /// A trigger on layer 4 below the owner, which its Killable wires as its hitbox.
+        /// </summary>
+        private static void AddHitbox(GameObject owner, Vector2 size, Vector2 offset)
+        {
+            var box = Child<BoxCollider2D>(owner.transform, "Hitbox");
+            box.gameObject.layer = 4;
+            box.isTrigger = true;
+            box.size = size;
+            box.offset = offset;
+        }
+
+        /// <summary>
+        /// The player: a dynamic body with a capsule from its feet up, on the "Player" layer, a Mover
+        /// that brings it to rest after a knock-back, and the circle its orbital minions fly on.
+        /// </summary>
+        private static PlayerActor Player()
+        {
+            var go = new GameObject("Player", typeof(Rigidbody2D), typeof(CapsuleCollider2D), typeof(Mover),
+                typeof(OrbitalMinionManager));
+            go.layer = LayerMask.NameToLayer("Player");
+            var body = go.GetComponent<CapsuleCollider2D>();
+            body.size = new Vector2(0.8f, 1.6f);
+            body.offset = new Vector2(0, 0.8f);
+            var rb = go.GetComponent<Rigidbody2D>();
+            rb.freezeRotation = true;
+            go.GetComponent<Mover>().MoveAcc = 0.5f;
+            var orbit = go.GetComponent<OrbitalMinionManager>();
+            orbit.Radius = 2;
+            orbit.IntervalDistance = 0.5f;
+            var player = go.AddComponent<PlayerActor>();
+            player.rb = rb;
+            player.shape = body;
+            return player;
+        }
+
+        /// <summary>
+        /// Two following and three orbital minions. They start following once the player is placed,
+        /// as the BeginFollow task of a minion's tree makes them.
+        /// </summary>
+        private static void Minions(BattleMode mode)
+        {
+            var followers = new List<FollowingMinionActor>();
+            var orbitals = new List<OrbitalMinionActor>();
+            for (var i = 1; i <= 3; i++)
+            {
+                if (i < 3)
+                    followers.Add(new GameObject($"FollowingMinion{i}").AddComponent<FollowingMinionActor>());
+                orbitals.Add(new GameObject($"OrbitalMinion{i}").AddComponent<OrbitalMinionActor>());
+            }
+
+            mode.OnGameModeLoadingFinished.AddListener(() =>
+            {
+                foreach (var minion in followers)
+                {
+                    mode.Player.AddMinion(minion);
+                    minion.SetFollow(true);
+                }
+
+                foreach (var minion in orbitals)
+                    minion.SetFollow(true);
+            });
         }
 
         /// <summary>
@@ -101,8 +210,87 @@ namespace NEON.Example
             var linker = Room(level, "LinkerRoom", RoomTypes.Linker, new Vector2Int(1, 0), false);
             var secret = Room(level, "SecretRoom", RoomTypes.Secret, new Vector2Int(0, -1), false);
             Child<PlayerSpawnPoint>(spawn, "PlayerSpawnPoint").transform.localPosition = new Vector3(3, 1, 0);
+            SpawnRoomBodies(spawn);
+            SpawnRoomDamage(spawn);
             Connect(spawn, new Vector2Int(1, 0), linker, new Vector2Int(-1, 0));
             Connect(spawn, new Vector2Int(0, -1), secret, new Vector2Int(0, 1));
+        }
+
+        /// <summary>
+        /// The spawn room's floor (its top at the room's origin) and side walls on the "Ground"
+        /// layer, a monster dropped above the floor and a jump spring on it.
+        /// </summary>
+        private static void SpawnRoomBodies(RoomMB room)
+        {
+            Solid(room, "Floor", new Vector3(0, -0.5f, 0), new Vector2(26, 1));
+            Solid(room, "WallLeft", new Vector3(-12.5f, 0, 0), new Vector2(1, 16));
+            Solid(room, "WallRight", new Vector3(12.5f, 0, 0), new Vector2(1, 16));
+
+            var monster = new GameObject("Monster", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Mover));
+            monster.layer = LayerMask.NameToLayer("Monster");
+            monster.transform.SetParent(room.transform, false);
+            monster.transform.localPosition = new Vector3(-5, 4, 0);
+            var body = monster.GetComponent<CircleCollider2D>();
+            body.offset = new Vector2(0, 0.5f);
+            monster.AddComponent<MonsterActor>().shape = body;
+
+            var spring = new GameObject("JumpSpring", typeof(Animator), typeof(SpriteRenderer), typeof(BoxCollider2D));
+            spring.transform.SetParent(room.transform, false);
+            spring.transform.localPosition = new Vector3(7, 0, 0);
+            var trigger = spring.GetComponent<BoxCollider2D>();
+            trigger.isTrigger = true;
+            trigger.size = new Vector2(1.5f, 0.5f);
+            trigger.offset = new Vector2(0, 0.25f);
+            spring.AddComponent<JumpSpring>().BounceVelocity = new Vector2(0, 12);
+        }
+
+        /// <summary>
+        /// The monster gets 100 HP and a hitbox and stands in spikes that hurt monsters by 10 a
+        /// second; a training dummy stands between it and the player, and a spawner drops a timing
+        /// bomb from the pool at the dummy's feet 2 s after the start (out of their reach).
+        /// </summary>
+        private static void SpawnRoomDamage(RoomMB room)
+        {
+            var monster = room.GetComponentInChildren<MonsterActor>(true);
+            if (monster)
+            {
+                AddHitbox(monster.gameObject, Vector2.one, new Vector2(0, 0.5f));
+                var hp = monster.gameObject.AddComponent<HitPoints>();
+                hp.CurrentHp = hp.MaxHp = 100;
+                hp.EnableChangeId = true;
+                hp.ExplodePrefabId = 1;
+
+                var spikes = Child<BoxCollider2D>(room, "Spikes");
+                spikes.transform.position = monster.transform.position + new Vector3(0, -3.5f, 0);
+                spikes.isTrigger = true;
+                spikes.size = new Vector2(3, 1);
+                var volume = spikes.gameObject.AddComponent<DamageVolume>();
+                volume.damage = 10;
+                volume.damageDelay = 1;
+                volume.targetFilter = Factions.Monster;
+            }
+
+            var dummy = Child<BoxCollider2D>(room, "TrainingDummy");
+            dummy.gameObject.layer = LayerMask.NameToLayer("Monster");
+            dummy.transform.localPosition = new Vector3(-1, 0, 0);
+            dummy.size = new Vector2(1, 2);
+            dummy.offset = new Vector2(0, 1);
+            AddHitbox(dummy.gameObject, new Vector2(1, 2), new Vector2(0, 1));
+            dummy.gameObject.AddComponent<HitPoints>();
+            dummy.gameObject.AddComponent<ScareCrowActor>();
+
+            var spawner = Child<PooledPrefabSpawner>(room, "BombSpawner");
+            spawner.transform.localPosition = new Vector3(-1, 0.5f, 0);
+            spawner.prefab = Global.GetDataAsset<PoolConfig>("PoolConfig").Pools.FindIndex(p => p.note == TimingBombNote);
+            spawner.PreSpawnDelay = 2;
+        }
+
+        private static void Solid(RoomMB room, string name, Vector3 position, Vector2 size)
+        {
+            var box = Child<BoxCollider2D>(room, name);
+            box.gameObject.layer = LayerMask.NameToLayer("Ground");
+            box.transform.localPosition = position;
+            box.size = size;
         }
 
         private static RoomMB Room(GameObject level, string name, RoomTypes type, Vector2Int grid, bool active)

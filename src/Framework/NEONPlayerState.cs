@@ -35,20 +35,32 @@ namespace NEON.Framework
         /// </summary>
         public IInteractable CurrentOverlappingInteractable { get; set; }
 
+        /// <summary>
+        /// A seeded roll that passes with the given chance (0..1).
+        /// </summary>
         public bool TryLuck(float chance)
         {
-            throw new NotImplementedException("area C");
+            return UnityEngine.Random.value < chance;
         }
 
+        /// <summary>
+        /// A roll for something good: the chance grows by luckWeight for each point of the
+        /// player's "Luck" attribute (0 unless set).
+        /// </summary>
         public bool TryGoodLuck(float chance, float luckWeight)
         {
-            throw new NotImplementedException("area C");
+            return TryLuck(chance + Luck * luckWeight);
         }
 
+        /// <summary>
+        /// A roll for something bad: the chance shrinks by luckWeight for each point of Luck.
+        /// </summary>
         public bool TryBadLuck(float chance, float luckWeight)
         {
-            throw new NotImplementedException("area C");
+            return TryLuck(chance - Luck * luckWeight);
         }
+
+        private float Luck => (float) attrs.Get("Luck", 0);
 
         public void MonsterKilled(MonsterActor monster, HitPoints hp)
         {

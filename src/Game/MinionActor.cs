@@ -1,10 +1,22 @@
+using NEON.Framework;
+using NEON.Game.GameModes;
+
 namespace NEON.Game
 {
+    /// <summary>
+    /// A friendly minion; while it follows, the player is its target.
+    /// </summary>
     public class MinionActor : NPActor
     {
-        public void SetFollow(bool follow)
+        /// <summary>
+        /// The player followed, null while not following.
+        /// </summary>
+        protected PlayerActor followed;
+
+        public virtual void SetFollow(bool follow)
         {
-            throw new System.NotImplementedException("area B");
+            followed = follow ? (Global.GameMode as BattleMode)?.Player : null;
+            SetTarget(followed ? followed.gameObject : null);
         }
     }
 }

@@ -9,15 +9,31 @@ namespace NEON.Game
         public bool IgnorLoot;
 
         protected HitPoints hp;
+        private bool signLeftGround;
 
         protected virtual void Awake()
         {
-            throw new System.NotImplementedException("area B");
+            hp = GetComponent<HitPoints>();
         }
 
+        /// <summary>
+        /// The attack sign shown before a jump attack is hidden when the monster lands again.
+        /// </summary>
         protected virtual void FixedUpdate()
         {
-            throw new System.NotImplementedException("area B");
+            if (!AttackSign || !AttackSign.activeSelf)
+            {
+                signLeftGround = false;
+            }
+            else if (isOnAir)
+            {
+                signLeftGround = true;
+            }
+            else if (signLeftGround)
+            {
+                AttackSign.SetActive(false);
+                signLeftGround = false;
+            }
         }
     }
 }

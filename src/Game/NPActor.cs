@@ -2,23 +2,34 @@ using UnityEngine;
 
 namespace NEON.Game
 {
+    /// <summary>
+    /// A non-player actor with one target object.
+    /// </summary>
     public class NPActor : Actor
     {
-        public GameObject Target => throw new System.NotImplementedException("area B");
+        private GameObject target;
+
+        public GameObject Target => target;
 
         public GameObject GetTarget()
         {
-            throw new System.NotImplementedException("area B");
+            return target;
         }
 
+        /// <summary>
+        /// Null clears the target.
+        /// </summary>
         public void SetTarget(GameObject target)
         {
-            throw new System.NotImplementedException("area B");
+            this.target = target;
         }
 
+        /// <summary>
+        /// Without a target this is the actor's own position.
+        /// </summary>
         public Vector3 GetTargetPosition()
         {
-            throw new System.NotImplementedException("area B");
+            return target ? target.transform.position : transform.position;
         }
     }
 }

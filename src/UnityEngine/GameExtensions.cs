@@ -81,10 +81,16 @@ namespace UnityEngine
             return (mask.value & (1 << layer)) != 0;
         }
 
+        /// <summary>
+        /// Runs the effect's execution on the object, a new one each time; no effect does nothing.
+        /// </summary>
         public static void AddGameplayEffect(this GameObject gameObject,
             NEON.Framework.GamePlay.GameplayEffect effect)
         {
-            throw new System.NotImplementedException("area C");
+            if (!effect)
+                return;
+            var execution = (NEON.Framework.GamePlay.GameplayExecution) System.Activator.CreateInstance(effect.Execution);
+            execution.Execute(gameObject.transform, effect);
         }
     }
 }
