@@ -33,8 +33,6 @@ namespace UnityEngine.Events
         }
 
         internal Delegate[] Snapshot() => listeners.ToArray();
-
-        public void RemoveAllListeners() => listeners.Clear();
     }
 
     [Serializable]

@@ -21,10 +21,8 @@ namespace UnityEngine
         public static float time => (float)(inFixedStep ? fixedNow : now);
         public static float fixedTime => (float)fixedNow;
         public static float unscaledDeltaTime => frames > 0 ? (float)FrameSeconds : 0f;
-        public static float unscaledTime => (float)real;
         public static float realtimeSinceStartup => (float)real;
         public static float timeSinceLevelLoad => (float)(now - levelLoadTime);
-        public static int frameCount => frames;
 
         public static float timeScale
         {
@@ -185,16 +183,9 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(key, value);
         public static float GetFloat(string key) => Get(key, 0f);
         public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
-        public static void SetInt(string key, int value) => Set(key, value);
         public static int GetInt(string key) => Get(key, 0);
         public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
         public static bool HasKey(string key) => Data.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            if (Data.Remove(key))
-                Write();
-        }
 
         public static void DeleteAll()
         {

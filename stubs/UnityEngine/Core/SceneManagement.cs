@@ -45,7 +45,6 @@ namespace UnityEngine.SceneManagement
 
         public string name => data?.name;
         public bool isLoaded => data != null && data.loaded;
-        public bool IsValid() => data != null && !data.store;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -77,8 +76,6 @@ namespace UnityEngine.SceneManagement
         // (host) name -> method that creates the scene's objects. Objects it creates land in that scene;
         // their Awake/OnEnable run after it returns.
         public static void AddScene(string name, Action build) => builders[name] = build;
-
-        public static int sceneCount => loaded.Count;
 
         public static Scene GetActiveScene() => new Scene(active);
 

@@ -37,7 +37,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
         public bool GetBool(string name) => Get<bool>(StringToHash(name));
         public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
-        public int GetInteger(string name) => Get<int>(StringToHash(name));
         public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
         public void SetFloat(int id, float value) => parameters[id] = value;
         public float GetFloat(string name) => Get<float>(StringToHash(name));

@@ -35,20 +35,10 @@ namespace UnityEngine
             return new Vector3((position.x - c.x) / (h * aspect) + 0.5f, (position.y - c.y) / h + 0.5f, position.z - c.z);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            var c = transform.position;
-            var h = orthographicSize * 2;
-            return new Vector3(c.x + (position.x - 0.5f) * h * aspect, c.y + (position.y - 0.5f) * h, c.z + position.z);
-        }
-
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             var v = WorldToViewportPoint(position);
             return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
         }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position) =>
-            ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public bool useWorldSpace = true;
         public float widthMultiplier = 1f;
-        public float startWidth = 1f, endWidth = 1f;
         public Color startColor = Color.white, endColor = Color.white;
         [SerializeField] Vector3[] positions = { Vector3.zero, new Vector3(0, 0, 1) };
 

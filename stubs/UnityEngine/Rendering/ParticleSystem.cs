@@ -61,9 +61,6 @@ namespace UnityEngine
             public ParticleSystemStopAction stopAction { get => ps.m_stopAction; set => ps.m_stopAction = value; }
             public MinMaxGradient startColor { get => ps.m_startColor; set => ps.m_startColor = value; }
             public MinMaxCurve startRotation { get => ps.m_startRotation; set => ps.m_startRotation = value; }
-            public MinMaxCurve startLifetime { get => ps.m_startLifetime; set => ps.m_startLifetime = value; }
-            public MinMaxCurve startSize { get => ps.m_startSize; set => ps.m_startSize = value; }
-            public MinMaxCurve startSpeed { get => ps.m_startSpeed; set => ps.m_startSpeed = value; }
         }
 
         public struct ShapeModule
@@ -83,9 +80,6 @@ namespace UnityEngine
         [SerializeField] ParticleSystemStopAction m_stopAction;
         [SerializeField] MinMaxGradient m_startColor = Color.white;
         [SerializeField] MinMaxCurve m_startRotation;
-        [SerializeField] MinMaxCurve m_startLifetime = 5f;
-        [SerializeField] MinMaxCurve m_startSize = 1f;
-        [SerializeField] MinMaxCurve m_startSpeed = 5f;
         [SerializeField] ParticleSystemShapeType m_shapeType = ParticleSystemShapeType.Cone;
         [SerializeField] ParticleSystemMeshShapeType m_meshShapeType;
         [SerializeField] Mesh m_mesh;
@@ -105,7 +99,6 @@ namespace UnityEngine
         public MainModule main => new MainModule(this);
         public ShapeModule shape => new ShapeModule(this);
         public bool isPlaying => state == State.Playing;
-        public bool isStopped => state == State.Stopped;
 
         // A system on an inactive object (or a prefab) does not play; it starts when enabled if playOnAwake.
         public void Play(bool withChildren = true)
