@@ -257,6 +257,7 @@ namespace NEON.Example
                 AddHitbox(monster.gameObject, Vector2.one, new Vector2(0, 0.5f));
                 var hp = monster.gameObject.AddComponent<HitPoints>();
                 hp.CurrentHp = hp.MaxHp = 100;
+                Child<HPBar>(monster.transform, "HPBar").HP = hp;
                 hp.EnableChangeId = true;
                 hp.ExplodePrefabId = 1;
 

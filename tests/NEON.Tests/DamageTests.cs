@@ -75,6 +75,8 @@ namespace NEON.Tests
             var hp = Monster(new Vector2(-8, 5));
             var hitbox = hp.GetComponentInChildren<Hitbox>();
             var sprite = hp.GetComponentInChildren<SpriteRenderer>();
+            var bar = Child(hp.gameObject, "HPBar").AddComponent<HPBar>();
+            bar.HP = hp;
             var deaths = new List<Component>();
             hp.OnDeathEvent.AddListener(deaths.Add);
 
@@ -83,6 +85,7 @@ namespace NEON.Tests
             Assert.True(sprite.color.g > 0.5f);
             Engine.Run(15);
             Assert.Equal(Red, sprite.color);
+            Assert.Equal(4.2f, bar.transform.localScale.y, 3);
 
             var lethal = new DamageInfo { damage = 100, targetFilter = Factions.Monster, instigator = sprite };
             Assert.True(hitbox.TakeDamage(lethal));
