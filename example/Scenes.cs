@@ -172,8 +172,8 @@ namespace NEON.Example
         }
 
         /// <summary>
-        /// Two following and three orbital minions. They start following once the player is placed,
-        /// as the BeginFollow task of a minion's tree makes them.
+        /// Two following and three spinning orbital minions. They start following once the player is
+        /// placed, as the BeginFollow task of a minion's tree makes them.
         /// </summary>
         private static void Minions(BattleMode mode)
         {
@@ -183,7 +183,7 @@ namespace NEON.Example
             {
                 if (i < 3)
                     followers.Add(new GameObject($"FollowingMinion{i}").AddComponent<FollowingMinionActor>());
-                orbitals.Add(new GameObject($"OrbitalMinion{i}").AddComponent<OrbitalMinionActor>());
+                orbitals.Add(new GameObject($"OrbitalMinion{i}", typeof(Rotator)).AddComponent<OrbitalMinionActor>());
             }
 
             mode.OnGameModeLoadingFinished.AddListener(() =>
