@@ -225,16 +225,12 @@ namespace UnityEngine
                     {
                         if (!Blocks(m, o) || o.gameObject.layer == PlatformLayer)
                             continue;
-                        foreach (var ms in m.shapes)
-                            foreach (var os in o.shapes)
-                            {
-                                var sep = os.Grown(ms).Separation(ms.c, out var n);
-                                if (sep < worst)
-                                {
-                                    worst = sep;
-                                    push = n;
-                                }
-                            }
+                        var sep = Separation(m, o, out var n, out _);
+                        if (sep < worst)
+                        {
+                            worst = sep;
+                            push = n;
+                        }
                     }
                 if (worst >= -Slop)
                     return;
