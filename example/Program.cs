@@ -15,10 +15,11 @@ namespace NEON.Example
     /// The start: does Unity's part. It registers the game's scenes, starts the engine loop on
     /// "BootBattle" and plays the boot, then reads standard input: each line presses one input
     /// action for a frame, and a line starting with '>' types its text into the focused input field
-    /// and presses Return; "where" prints where the actors are, and "drop" puts the player above
-    /// the jump spring. Scene loads, the player's room changes, shooting, actors landing and
-    /// leaving the ground, hits and deaths, and the texts that changed on screen are printed as
-    /// they happen.
+    /// and presses Return; "where" prints where the actors are, "drop" puts the player above the
+    /// jump spring, "door" at the first open door of its room and "exit" at the next-level door. Scene
+    /// loads, the level number, levels ready, the player's room changes, encounters and cleared
+    /// rooms, doors opening, shooting, actors landing and leaving the ground, hits and deaths, and
+    /// the texts that changed on screen are printed as they happen.
     /// </summary>
     public static class Program
     {
@@ -29,6 +30,8 @@ namespace NEON.Example
         private static readonly List<string> scenes = new List<string>();
         private static readonly Dictionary<Actor, bool> grounded = new Dictionary<Actor, bool>();
         private static readonly HashSet<Killable> watched = new HashSet<Killable>();
+        private static readonly Dictionary<Door, bool> doors = new Dictionary<Door, bool>();
+        private static double level;
 
         /// <summary>
         /// The optional argument is the frame limit (default 3600, one minute of game time).
@@ -49,6 +52,11 @@ namespace NEON.Example
             hub.OnRoomRevealed += room => Console.WriteLine($"[room] {room.name} revealed");
             hub.OnPlayerEntersRoom += room => Console.WriteLine(
                 $"[room] player enters {room.name} at {((BattleMode)Global.GameMode).Player.transform.position}");
+            hub.OnPlayerExitsRoom += room => Console.WriteLine($"[room] player exits {room.name}");
+            hub.OnEncounterEnemy += () => Console.WriteLine("[room] encounter");
+            hub.OnRoomCleared += () => Console.WriteLine("[room] cleared");
+            hub.OnLevelFinishGeneration += lvl => Console.WriteLine(
+                $"[level] {lvl.gameObject.scene.name} ready with {lvl.rooms.Count} rooms");
             hub.OnPlayerShooting += () => Console.WriteLine("[player] shooting");
             hub.OnPlayerStopShooting += () => Console.WriteLine("[player] stops shooting");
             Run(Math.Min(BootFrames, maxFrames));
@@ -77,6 +85,16 @@ namespace NEON.Example
                 var spring = UnityEngine.Object.FindObjectOfType<JumpSpring>();
                 if (spring)
                     ((BattleMode)Global.GameMode).Player.transform.position = spring.transform.position + Vector3.up * 3;
+            }
+            else if (line == "door" || line == "exit")
+            {
+                var player = ((BattleMode)Global.GameMode).Player;
+                var room = player.CurrentRoom;
+                var target = line == "exit"
+                    ? (Component)room.GetComponentInChildren<NextLevelDoor>()
+                    : room.Doors.Values.FirstOrDefault(d => d.Open);
+                if (target)
+                    player.transform.position = target.transform.position;
             }
             else if (line.StartsWith(">"))
             {
@@ -111,6 +129,7 @@ namespace NEON.Example
                 ShowTexts();
                 ShowLandings();
                 WatchHealth();
+                ShowDoors();
             }
         }
 
@@ -128,6 +147,25 @@ namespace NEON.Example
                     $"[hit] {killable.name} takes {damage:F2}{(by ? " from " + by.name : "")}, " +
                     (killable is HitPoints hp ? $"HP {hp.CurrentHp}" : $"hearts {killable}")));
                 killable.OnDeathEvent.AddListener(by => Console.WriteLine($"[death] {killable.name}"));
+            }
+        }
+
+        /// <summary>
+        /// Prints the level number when it changes and each door of an active room that opens or
+        /// closes.
+        /// </summary>
+        private static void ShowDoors()
+        {
+            if (Global.Gamestate && Global.Gamestate.attrs.FixedValues.TryGetValue("Level", out var now) && now != level)
+                Console.WriteLine($"[level] level {level = now}");
+            foreach (var door in UnityEngine.Object.FindObjectsOfType<Door>())
+            {
+                var open = door.Open;
+                if (doors.TryGetValue(door, out var before) && before == open)
+                    continue;
+                doors[door] = open;
+                if (open || before)
+                    Console.WriteLine($"[door] {door.GetComponentInParent<RoomMB>().name} {door.name} {(open ? "opens" : "closes")}");
             }
         }
 

@@ -5,7 +5,9 @@ using NEON.Game.Elements;
 using NEON.Game.GameModes;
 using NEON.Game.Managers;
 using NEON.GDC;
+using NEON.Game.PowerUps;
 using NEON.UI;
+using Rewired;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,6 +24,12 @@ namespace NEON.Example
 
         public static void Register()
         {
+            // Rewired's setup: the menu actions are in the "Menu" maps, the gameplay ones in the
+            // "Default" maps, which InputManager switches between.
+            foreach (var action in new[] { "Back", "Confirm", "HorizontalNav", "VerticalNav" })
+                ReInput.ActionCategories[action] = "Menu";
+            foreach (var action in new[] { "Shoot", "Interact", "Bomb", "SwitchItem", "Cheat", "Cheat2" })
+                ReInput.ActionCategories[action] = "Default";
             SceneManager.AddScene("Global", BuildGlobal);
             SceneManager.AddScene("BootBattle", () => new GameObject("BootLoader", typeof(BootLoader)));
             SceneManager.AddScene(BattleScene, BuildBattle);
@@ -200,8 +208,8 @@ namespace NEON.Example
         }
 
         /// <summary>
-        /// A level of three rooms: the spawn room, a linker room to its right and a secret room
-        /// below it. Only the spawn room is active at the start.
+        /// A level of three rooms: the spawn room, a linker room to its right (with a floor) and a
+        /// secret room below it. Only the spawn room is active at the start.
         /// </summary>
         private static void BuildLevel()
         {
@@ -212,13 +220,57 @@ namespace NEON.Example
             Child<PlayerSpawnPoint>(spawn, "PlayerSpawnPoint").transform.localPosition = new Vector3(3, 1, 0);
             SpawnRoomBodies(spawn);
             SpawnRoomDamage(spawn);
+            SpawnRoomPlacement(spawn);
+            Solid(linker, "Floor", new Vector3(0, -0.5f, 0), new Vector2(26, 1));
             Connect(spawn, new Vector2Int(1, 0), linker, new Vector2Int(-1, 0));
             Connect(spawn, new Vector2Int(0, -1), secret, new Vector2Int(0, 1));
         }
 
         /// <summary>
+        /// The spawn room's placed content: a second monster from a MonsterConfig node over the
+        /// spikes, a crate or a barrel picked by a RandomPrefab, the next-level door that appears
+        /// when the room is cleared, and a RoomEvents relay that lights a lamp (an animator
+        /// parameter) when it is.
+        /// </summary>
+        private static void SpawnRoomPlacement(RoomMB room)
+        {
+            var monster = Engine.CreatePrefab("Monster", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Mover));
+            MonsterBody(monster);
+            MonsterHealth(monster);
+            var node = Child<MonsterConfig>(room, "MonsterNode");
+            node.transform.localPosition = new Vector3(-6, 6, 0);
+            node.m_Prefab = monster;
+
+            var random = Child<RandomPrefab>(room, "CrateOrBarrel");
+            random.transform.localPosition = new Vector3(-9, 0, 0);
+            random.prefabs = new[] { Engine.CreatePrefab("Crate"), Engine.CreatePrefab("Barrel") };
+
+            var exit = Child<BoxCollider2D>(room, "NextLevelDoor");
+            exit.gameObject.layer = LayerMask.NameToLayer("Interactable");
+            exit.transform.localPosition = new Vector3(3, 0, 0);
+            exit.isTrigger = true;
+            exit.size = new Vector2(1, 2);
+            exit.offset = new Vector2(0, 1);
+            var door = exit.gameObject.AddComponent<NextLevelDoor>();
+            door.SceneName = "Test_PAN";
+            door.SpawnWhen = RoomActivationMethod.OnMonsterCleared;
+            door.interactionPrompt = "Next level";
+            door.addPlayerstateValues["Coin"] = 10;
+
+            var relay = Child<RoomEvents>(room, "ClearedRelay");
+            relay.RoomCleared = true;
+            var lamp = Child<EventHandlerSetAnimationParameter>(room, "Lamp");
+            lamp.Animator = lamp.gameObject.AddComponent<Animator>();
+            lamp.ParameterName = "_on";
+            lamp.ValueMin = lamp.ValueMax = 1;
+            relay.OnRoomCleared.AddListener(lamp.OnActivated);
+            relay.OnRoomCleared.AddListener(() =>
+                System.Console.WriteLine($"[relay] {relay.name}: room cleared, lamp _on = {lamp.Animator.GetBool("_on")}"));
+        }
+
+        /// <summary>
         /// The spawn room's floor (its top at the room's origin) and side walls on the "Ground"
-        /// layer, a monster dropped above the floor and a jump spring on it.
+        /// layer, a monster of the room dropped above the floor and a jump spring on it.
         /// </summary>
         private static void SpawnRoomBodies(RoomMB room)
         {
@@ -227,12 +279,9 @@ namespace NEON.Example
             Solid(room, "WallRight", new Vector3(12.5f, 0, 0), new Vector2(1, 16));
 
             var monster = new GameObject("Monster", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Mover));
-            monster.layer = LayerMask.NameToLayer("Monster");
             monster.transform.SetParent(room.transform, false);
             monster.transform.localPosition = new Vector3(-5, 4, 0);
-            var body = monster.GetComponent<CircleCollider2D>();
-            body.offset = new Vector2(0, 0.5f);
-            monster.AddComponent<MonsterActor>().shape = body;
+            room.mons.Add(MonsterBody(monster));
 
             var spring = new GameObject("JumpSpring", typeof(Animator), typeof(SpriteRenderer), typeof(BoxCollider2D));
             spring.transform.SetParent(room.transform, false);
@@ -254,12 +303,7 @@ namespace NEON.Example
             var monster = room.GetComponentInChildren<MonsterActor>(true);
             if (monster)
             {
-                AddHitbox(monster.gameObject, Vector2.one, new Vector2(0, 0.5f));
-                var hp = monster.gameObject.AddComponent<HitPoints>();
-                hp.CurrentHp = hp.MaxHp = 100;
-                Child<HPBar>(monster.transform, "HPBar").HP = hp;
-                hp.EnableChangeId = true;
-                hp.ExplodePrefabId = 1;
+                MonsterHealth(monster.gameObject);
 
                 var spikes = Child<BoxCollider2D>(room, "Spikes");
                 spikes.transform.position = monster.transform.position + new Vector3(0, -3.5f, 0);
@@ -284,6 +328,32 @@ namespace NEON.Example
             spawner.transform.localPosition = new Vector3(-1, 0.5f, 0);
             spawner.prefab = Global.GetDataAsset<PoolConfig>("PoolConfig").Pools.FindIndex(p => p.note == TimingBombNote);
             spawner.PreSpawnDelay = 2;
+        }
+
+        /// <summary>
+        /// A monster's body: a circle on the "Monster" layer from its feet up.
+        /// </summary>
+        private static MonsterActor MonsterBody(GameObject monster)
+        {
+            monster.layer = LayerMask.NameToLayer("Monster");
+            var body = monster.GetComponent<CircleCollider2D>();
+            body.offset = new Vector2(0, 0.5f);
+            var actor = monster.AddComponent<MonsterActor>();
+            actor.shape = body;
+            return actor;
+        }
+
+        /// <summary>
+        /// 100 HP, a hitbox and an HP bar; it dies in the puff of pool 1.
+        /// </summary>
+        private static void MonsterHealth(GameObject monster)
+        {
+            AddHitbox(monster, Vector2.one, new Vector2(0, 0.5f));
+            var hp = monster.AddComponent<HitPoints>();
+            hp.CurrentHp = hp.MaxHp = 100;
+            Child<HPBar>(monster.transform, "HPBar").HP = hp;
+            hp.EnableChangeId = true;
+            hp.ExplodePrefabId = 1;
         }
 
         private static void Solid(RoomMB room, string name, Vector3 position, Vector2 size)

@@ -1,3 +1,6 @@
+using NEON.Framework;
+using NEON.Game.GameModes;
+
 namespace NEON.Game
 {
     /// <summary>
@@ -7,19 +10,25 @@ namespace NEON.Game
     {
         public Door joiningDoor;
 
+        /// <summary>
+        /// The player leaves this room and stands at the joining door in the next one.
+        /// </summary>
         public override void Interact(Actor a)
         {
-            throw new System.NotImplementedException("area I");
+            var nextRoom = joiningDoor.GetComponentsInParent<RoomMB>(true)[0];
+            Global.GetService<EventHub>().OnPlayerExitsRoom?.Invoke(GetComponentInParent<RoomMB>());
+            BattleMode.Instance.PutPlayerActorToLastDoor(nextRoom, joiningDoor);
+            joiningDoor.OnPlayerTeleportedHere(a as PlayerActor);
         }
 
         public override InteractionData GetInteractionData()
         {
-            throw new System.NotImplementedException("area I");
+            return new InteractionData { prompt = "", Offset = promptOffset };
         }
 
         public override bool CanInteract()
         {
-            throw new System.NotImplementedException("area I");
+            return Open && joiningDoor;
         }
     }
 }

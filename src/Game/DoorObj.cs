@@ -2,11 +2,17 @@ using UnityEngine;
 
 namespace NEON.Game
 {
+    /// <summary>
+    /// A doorway's wall piece; one that hides a secret passage can be blown away.
+    /// </summary>
     public class DoorObj : MonoBehaviour
     {
+        public DoorStates State;
+
         public void DestroyIfSecretPassage()
         {
-            throw new System.NotImplementedException("area I");
+            if (State == DoorStates.Secret)
+                Destroy(gameObject);
         }
     }
 }

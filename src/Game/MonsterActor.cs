@@ -5,7 +5,7 @@ namespace NEON.Game
     public class MonsterActor : NPActor
     {
         public GameObject AttackSign;
-        public bool isTrackable;
+        public bool isTrackable = true;
         public bool IgnorLoot;
 
         protected HitPoints hp;

@@ -281,7 +281,7 @@ namespace NEON.Game
 
         private void OnTriggerStay2D(Collider2D other)
         {
-            if (!other || other.gameObject.layer != LayerMask.NameToLayer("Interactable") ||
+            if (!other || (LayerMask.GetMask("Interactable", "PhysicsProps") & 1 << other.gameObject.layer) == 0 ||
                 !other.TryGetComponent(out IInteractable interactable))
             {
                 return;
@@ -294,7 +294,7 @@ namespace NEON.Game
                     interactable.Interact(this);
                 }
             }
-            else if (State.CurrentOverlappingInteractable != interactable)
+            else if (!(State.CurrentOverlappingInteractable is UnityEngine.Object current && current))
             {
                 State.CurrentOverlappingInteractable = interactable;
                 State.OnInteractable?.Invoke(interactable);

@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
+using NEON.Framework;
+using NEON.Game.ScriptableAssets;
 using UnityEngine;
 
 namespace NEON.Game
@@ -14,17 +17,96 @@ namespace NEON.Game
         public Dict<Vector2Int, Door> Doors = new Dict<Vector2Int, Door>();
 
         public BoxCollider2D RoomEdge;
+
+        /// <summary>
+        /// The room's monsters: those placed with it and those it spawned.
+        /// </summary>
         public List<MonsterActor> mons = new List<MonsterActor>();
         public RoomEvents.EventRoomMB OnAllMonsterDead = new RoomEvents.EventRoomMB();
         public List<Sprite> RoomICons = new List<Sprite>();
         public bool showIconOnReveal;
         public bool NeedFlip;
 
+        /// <summary>
+        /// Shown by the boss bar when the player meets this room's monsters in a Boss room.
+        /// </summary>
+        public BossInfo BossInfo;
+
+        /// <summary>
+        /// The map icon of each kind of power-up lying in the room.
+        /// </summary>
+        public List<TypeSpriteEntry> PickupIcons = new List<TypeSpriteEntry>();
+
         public RoomExplorationState ExploreState { get; set; } = RoomExplorationState.Hidden;
 
-        public int ActiveMonsterCount => throw new System.NotImplementedException("area I");
+        /// <summary>
+        /// The monsters still alive; a dead one keeps counting in MonsterCount until it is gone.
+        /// </summary>
+        public int ActiveMonsterCount => LiveMonsters.Count();
 
-        public int MonsterCount => throw new System.NotImplementedException("area I");
+        public int MonsterCount => Registered.Count;
+
+        /// <summary>
+        /// True from the encounter until the last monster dies.
+        /// </summary>
+        private bool fighting;
+
+        private List<MonsterActor> Registered
+        {
+            get
+            {
+                mons.RemoveAll(m => !m);
+                return mons;
+            }
+        }
+
+        /// <summary>
+        /// A dead monster's HitPoints is disabled.
+        /// </summary>
+        private IEnumerable<MonsterActor> LiveMonsters =>
+            Registered.Where(m => !m.TryGetComponent(out HitPoints hp) || hp.enabled);
+
+        private void OnEnable()
+        {
+            Global.GetService<EventHub>().OnPlayerEntersRoom += PlayerEnters;
+        }
+
+        private void OnDisable()
+        {
+            var hub = Global.GetService<EventHub>();
+            if (hub)
+                hub.OnPlayerEntersRoom -= PlayerEnters;
+        }
+
+        /// <summary>
+        /// Live monsters start the fight; a room without them lets the player through.
+        /// </summary>
+        private void PlayerEnters(RoomMB room)
+        {
+            if (room != this || fighting)
+                return;
+            if (ActiveMonsterCount == 0)
+            {
+                OpenDoorWhenMonsterAllDead(this);
+                return;
+            }
+
+            fighting = true;
+            var hub = Global.GetService<EventHub>();
+            hub.OnEncounterEnemy?.Invoke();
+            if (RoomType == RoomTypes.Boss)
+                hub.OnEncounterBoss?.Invoke(LiveMonsters.ToArray(), BossInfo);
+        }
+
+        private void Update()
+        {
+            if (!fighting || ActiveMonsterCount > 0)
+                return;
+            fighting = false;
+            OpenDoorWhenMonsterAllDead(this);
+            OnAllMonsterDead.Invoke(this);
+            Global.GetService<EventHub>().OnRoomCleared?.Invoke();
+        }
 
         /// <summary>
         /// The rooms behind this room's connected doors, each once.
@@ -44,34 +126,73 @@ namespace NEON.Game
             return joining;
         }
 
+        /// <summary>
+        /// The monster is created under the room at pos and counts as one of its monsters.
+        /// </summary>
         public MonsterActor SpawnMonster(GameObject prefab, Vector3 pos, bool flag = false, bool ignoreLoot = false)
         {
-            throw new System.NotImplementedException("area I");
+            var monster = Instantiate(prefab, pos, Quaternion.identity, transform).GetComponent<MonsterActor>();
+            monster.IgnorLoot = ignoreLoot;
+            mons.Add(monster);
+            return monster;
         }
 
-        public MonsterActor GetNearestMonster(Vector3 pos, bool flag)
+        /// <summary>
+        /// The live monster nearest to pos; with trackableOnly, only one that may be tracked.
+        /// </summary>
+        public MonsterActor GetNearestMonster(Vector3 pos, bool trackableOnly)
         {
-            throw new System.NotImplementedException("area I");
+            return LiveMonsters.Where(m => !trackableOnly || m.isTrackable)
+                .OrderBy(m => (m.transform.position - pos).sqrMagnitude).FirstOrDefault();
         }
 
+        /// <summary>
+        /// A random live monster that may be tracked, null when there is none.
+        /// </summary>
         public MonsterActor GetRandomMonster()
         {
-            throw new System.NotImplementedException("area I");
+            var trackable = LiveMonsters.Where(m => m.isTrackable).ToList();
+            return trackable.Count == 0 ? null : trackable.RandomElement();
         }
 
         public void SlaughterMonsters()
         {
-            throw new System.NotImplementedException("area I");
+            foreach (var monster in LiveMonsters.ToList())
+                monster.GetComponent<HitPoints>().ForceDie();
         }
 
         public void OpenDoorWhenMonsterAllDead(RoomMB room)
         {
-            throw new System.NotImplementedException("area I");
+            foreach (var door in room.Doors.Values)
+                if (door)
+                    door.Open = true;
         }
 
-        public void RefreshIconCache(bool b = false)
+        /// <summary>
+        /// RoomICons become the icons of the power-ups and of the unclaimed portal core in the
+        /// room; revealIcons keeps them shown once the room is revealed.
+        /// </summary>
+        public void RefreshIconCache(bool revealIcons = false)
         {
-            throw new System.NotImplementedException("area I");
+            RoomICons.Clear();
+            foreach (var pickup in GetComponentsInChildren<Pickup>())
+            {
+                foreach (var entry in PickupIcons)
+                {
+                    System.Type type = entry.type;
+                    if (pickup.powerUp && type != null && type.IsInstanceOfType(pickup.powerUp))
+                    {
+                        RoomICons.Add(entry.sp);
+                        break;
+                    }
+                }
+            }
+
+            foreach (var portal in GetComponentsInChildren<Portal>())
+                if (portal.isHaveMana && portal.ManaCoreSprite)
+                    RoomICons.Add(portal.ManaCoreSprite);
+            if (revealIcons)
+                showIconOnReveal = true;
         }
     }
 }

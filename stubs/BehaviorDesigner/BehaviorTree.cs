@@ -38,9 +38,10 @@ namespace BehaviorDesigner.Runtime
             variable.SetValue(item.GetValue());
         }
 
+        // starts a disabled tree: the component is enabled, and the runner takes it from there
         public void EnableBehavior()
         {
-            throw new NotImplementedException("area D");
+            enabled = true;
         }
 
         public void SendEvent(string name)

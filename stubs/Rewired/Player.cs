@@ -40,10 +40,11 @@ namespace Rewired
             registrations.RemoveAll(r => r.Callback == callback);
         }
 
-        // a press lasts one frame: it is just pressed, pressed and single-pressed on that frame
+        // a press lasts one frame: it is just pressed, pressed and single-pressed on that frame; only the
+        // actions of the enabled maps count
         public bool GetButtonDown(string actionName)
         {
-            return ReInput.actionsDown.ContainsKey(actionName);
+            return ReInput.actionsDown.ContainsKey(actionName) && controllers.maps.Allows(actionName);
         }
 
         public Vector2 GetAxis2D(string xAxisActionName, string yAxisActionName)
@@ -51,16 +52,16 @@ namespace Rewired
             return new Vector2(Axis(xAxisActionName), Axis(yAxisActionName));
         }
 
-        static float Axis(string actionName)
+        float Axis(string actionName)
         {
-            return ReInput.actionsDown.TryGetValue(actionName, out var value) ? value : 0f;
+            return ReInput.actionsDown.TryGetValue(actionName, out var value) && controllers.maps.Allows(actionName) ? value : 0f;
         }
 
         internal void Fire()
         {
             foreach (var r in registrations.ToArray())
             {
-                if (!ReInput.actionsDown.ContainsKey(r.ActionName) || !registrations.Contains(r)) continue;
+                if (!GetButtonDown(r.ActionName) || !registrations.Contains(r)) continue;
                 try
                 {
                     r.Callback(new InputActionEventData(r.ActionName));
@@ -85,7 +86,8 @@ namespace Rewired
 
         public sealed class MapHelper
         {
-            // host: what the game enabled; "*" for SetAllMapsEnabled, else the category id or name (not gating)
+            // what the game enabled, by map category name; "*" for the categories not named (all enabled at
+            // start, as the maps of Rewired's setup are)
             public readonly Dictionary<string, bool> Enabled = new Dictionary<string, bool>();
 
             public void SetAllMapsEnabled(bool state)
@@ -94,14 +96,23 @@ namespace Rewired
                 Enabled["*"] = state;
             }
 
+            // category 0 is Rewired's "Default"
             public void SetMapsEnabled(bool state, int categoryId)
             {
-                Enabled[categoryId.ToString()] = state;
+                Enabled[categoryId == 0 ? "Default" : categoryId.ToString()] = state;
             }
 
             public void SetMapsEnabled(bool state, string categoryName)
             {
                 Enabled[categoryName] = state;
+            }
+
+            // an action counts while a map of its category (ReInput.ActionCategories) is enabled; one in no
+            // category is in every map
+            internal bool Allows(string actionName)
+            {
+                if (!ReInput.ActionCategories.TryGetValue(actionName, out var category)) return true;
+                return Enabled.TryGetValue(category, out var state) || Enabled.TryGetValue("*", out state) ? state : true;
             }
 
             // keyboard: the key from ReInput.KeyboardBindings (KeyCode.None if unbound); no other device has bindings

@@ -17,6 +17,10 @@ namespace Rewired
             { "Interact", KeyCode.E },
         };
 
+        // host: the map category of each action, as Rewired's setup puts actions in maps ("Default" is
+        // category 0); the player's enabled maps gate them
+        public static readonly Dictionary<string, string> ActionCategories = new Dictionary<string, string>();
+
         static readonly Dictionary<string, float> pendingActions = new Dictionary<string, float>();
         static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, float> actionsDown = new Dictionary<string, float>();

@@ -74,6 +74,21 @@ namespace NEON.Tests
         }
 
         [Fact]
+        public void Of_two_overlapped_interactables_the_offered_one_stays_until_it_is_left()
+        {
+            Start();
+            var first = LeverAt(player.transform.position + Vector3.up);
+            var second = LeverAt(player.transform.position + Vector3.up);
+            Engine.Run(30);
+            Assert.Equal(new IInteractable[] { first }, offered);
+
+            first.transform.position += Vector3.right * 5;
+            Engine.Run(2);
+            Assert.Equal(new IInteractable[] { first, second }, offered);
+            Assert.Same(second, Global.GetPlayerState<NEONPlayerState>().CurrentOverlappingInteractable);
+        }
+
+        [Fact]
         public void Touch_interactables_act_at_once_and_other_layers_are_not_offered()
         {
             Start();

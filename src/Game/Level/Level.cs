@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using NEON.Framework;
 using UnityEngine;
 
 namespace NEON.Game.Level
@@ -6,7 +7,7 @@ namespace NEON.Game.Level
     /// <summary>
     /// The level as laid out in the scene. On Awake its RoomMB children become its rooms; the root
     /// is the room holding the PlayerSpawnPoint, else the first one. Distance counts doors from the
-    /// root (-1 when no door path leads there).
+    /// root (-1 when no door path leads there). On Start it tells that the level is ready.
     /// </summary>
     public class Level : MonoBehaviour, ILoading
     {
@@ -54,6 +55,11 @@ namespace NEON.Game.Level
                 }
             }
             isDone = true;
+        }
+
+        private void Start()
+        {
+            Global.GetService<EventHub>().OnLevelFinishGeneration?.Invoke(this);
         }
     }
 }

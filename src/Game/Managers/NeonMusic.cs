@@ -1,4 +1,5 @@
-using System;
+using FMOD.Studio;
+using FMODUnity;
 using NEON.Framework;
 
 namespace NEON.Game.Managers
@@ -8,14 +9,31 @@ namespace NEON.Game.Managers
     /// </summary>
     public class NeonMusic : PersistentService
     {
+        private EventInstance music;
+        private string playing = "";
+
+        /// <summary>
+        /// Starts the event unless it is already playing; "" stops the music.
+        /// </summary>
         public void AttemptToPlay(string eventPath)
         {
-            throw new NotImplementedException("area I");
+            if (eventPath == playing)
+                return;
+            music.stop(STOP_MODE.ALLOWFADEOUT);
+            music = default;
+            playing = eventPath;
+            if (eventPath == "")
+                return;
+            RuntimeManager.GetEventDescription(eventPath).createInstance(out music);
+            music.start();
         }
 
+        /// <summary>
+        /// Sets the parameter on the music playing; without music it does nothing.
+        /// </summary>
         public void SetParameter(string parameter, float value)
         {
-            throw new NotImplementedException("area I");
+            music.setParameterValue(parameter, value);
         }
     }
 }

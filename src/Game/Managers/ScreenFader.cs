@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using NEON.Framework;
 using UnityEngine;
@@ -27,6 +26,7 @@ namespace NEON.Game.Managers
         public CanvasGroup Cover;
         public CanvasGroup NoGoingBack;
         public Pauser pauser = new Pauser();
+        public float LevelCrossSeconds = 0.5f;
 
         private Coroutine fading;
 
@@ -94,9 +94,16 @@ namespace NEON.Game.Managers
             fading = null;
         }
 
+        /// <summary>
+        /// The crossing between levels: the cover is held black for LevelCrossSeconds of unscaled
+        /// time.
+        /// </summary>
         public IEnumerator DoLevelCross()
         {
-            throw new NotImplementedException("area I");
+            Debug.Log("ScreenFader level cross");
+            Cover.gameObject.SetActive(true);
+            Cover.alpha = 1;
+            yield return new WaitForSecondsRealtime(LevelCrossSeconds);
         }
     }
 }
