@@ -149,6 +149,15 @@ namespace NEON.Tests
         }
 
         [Fact]
+        public void A_Normal2x1_room_takes_its_cell_and_the_one_above()
+        {
+            var tall = new Room(RoomTypes.Normal2x1, new Vector2Int(2, 3), 0);
+            Assert.True(tall.isAt(new Vector2Int(2, 4)));
+            var small = new Room(RoomTypes.Normal1x1, new Vector2Int(2, 3), 0);
+            Assert.Equal(new[] { new Vector2Int(2, 3) }, small.GridLocation);
+        }
+
+        [Fact]
         public void Only_a_wall_hiding_a_secret_passage_is_blown_away()
         {
             BootAndListen();
