@@ -3,9 +3,11 @@ using NEON.Framework;
 using NEON.Game;
 using NEON.Game.Elements;
 using NEON.Game.GameModes;
+using NEON.Game.Launchers;
 using NEON.Game.Managers;
 using NEON.GDC;
 using NEON.Game.PowerUps;
+using NEON.Game.ScriptableAssets;
 using NEON.UI;
 using Rewired;
 using TMPro;
@@ -56,6 +58,7 @@ namespace NEON.Example
             global.GlobalVars.values["DoorTransition"] = 1;
             global.DataAssets["PoolConfig"] = Pools();
             AddDamageAssets(global);
+            AddWeaponAssets(global);
 
             Child<GameState>(global, "GameState");
             Child<NEONPlayerState>(global, "PlayerState");
@@ -87,6 +90,22 @@ namespace NEON.Example
         }
 
         /// <summary>
+        /// Weapons: the element table, the impact effect (particle 0) and the default impact row
+        /// for surfaces of any material.
+        /// </summary>
+        private static void AddWeaponAssets(Global global)
+        {
+            global.DataAssets["ElementEffects"] = ScriptableObject.CreateInstance<ElementTable>();
+            var impact = Engine.CreatePrefab("Impact", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+            var main = impact.main;
+            main.duration = 0.3f;
+            var particles = Child<ParticlePool>(global, "ParticlePool");
+            particles.Effects.Add(new ParticlePool.Variants { Prefabs = { impact } });
+            var materials = Child<MaterialEffectsManager>(global, "MaterialEffectsManager");
+            materials.PhysMatEffects.Add(new PhysMatEffect { Effects = new List<int> { 0 }, soundFX = "event:/SFX/Hit/Bullet/Impact" });
+        }
+
+        /// <summary>
         /// Pool 0: a timed spark. Pool 1: a particle effect that returns itself when it stops.
         /// </summary>
         private static PoolConfig Pools()
@@ -102,8 +121,16 @@ namespace NEON.Example
             config.Pools.Add(new PoolConfigEntry { InitialCount = 2, note = "spark", prefab = spark });
             config.Pools.Add(new PoolConfigEntry { InitialCount = 2, note = "puff", prefab = puff });
             config.Pools.Add(TimingBombPool());
+            var bullet = Engine.CreatePrefab("Bullet", typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(Bullet));
+            bullet.GetComponent<Rigidbody2D>().gravityScale = 0;
+            config.Pools.Add(new PoolConfigEntry { InitialCount = 8, note = BulletNote, prefab = bullet });
             return config;
         }
+
+        public const string BulletNote = "bullet";
+
+        private static int PoolId(string note) =>
+            Global.GetDataAsset<PoolConfig>("PoolConfig").Pools.FindIndex(p => p.note == note);
 
         public const string TimingBombNote = "timing bomb";
 
@@ -157,7 +184,8 @@ namespace NEON.Example
 
         /// <summary>
         /// The player: a dynamic body with a capsule from its feet up, on the "Player" layer, a Mover
-        /// that brings it to rest after a knock-back, and the circle its orbital minions fly on.
+        /// that brings it to rest after a knock-back, the circle its orbital minions fly on, and a
+        /// gun with a bullet launcher and a muzzle flash.
         /// </summary>
         private static PlayerActor Player()
         {
@@ -176,12 +204,37 @@ namespace NEON.Example
             var player = go.AddComponent<PlayerActor>();
             player.rb = rb;
             player.shape = body;
+            var launcher = Weapon(Child<Gun>(go.transform, "Gun"), new Vector3(0.5f, 0.8f, 0));
+            launcher.Damage = 25;
+            launcher.ShootingSound = "event:/SFX/Attack/Sfx_attack_shoot";
+            var flash = Child<MuzzleFlash>(launcher.GetComponentInParent<Gun>(), "MuzzleFlash");
+            var particles = flash.gameObject.AddComponent<ParticleSystem>().main;
+            particles.duration = 0.1f;
+            particles.stopAction = ParticleSystemStopAction.Disable;
+            flash.gameObject.SetActive(false);
+            launcher.GetComponentInParent<Gun>().MuzzleFlash = flash;
             return player;
         }
 
         /// <summary>
-        /// Two following and three spinning orbital minions. They start following once the player is
-        /// placed, as the BeginFollow task of a minion's tree makes them.
+        /// The gun's firepoint at the given place and a bullet launcher on it that fires the pooled
+        /// bullets of the player's side.
+        /// </summary>
+        private static BulletLauncher Weapon(Gun gun, Vector3 firepoint)
+        {
+            var launcher = Child<BulletLauncher>(gun, "Launcher");
+            launcher.transform.localPosition = firepoint;
+            gun.FirepointBone = launcher.transform;
+            launcher.BulletID = PoolId(BulletNote);
+            launcher.BulletSpeed = 20;
+            launcher.PlayerBullet = true;
+            return launcher;
+        }
+
+        /// <summary>
+        /// Two following and three spinning orbital minions; the following ones carry minion guns
+        /// that fire with the player. They start following once the player is placed, as the
+        /// BeginFollow task of a minion's tree makes them.
         /// </summary>
         private static void Minions(BattleMode mode)
         {
@@ -190,7 +243,13 @@ namespace NEON.Example
             for (var i = 1; i <= 3; i++)
             {
                 if (i < 3)
-                    followers.Add(new GameObject($"FollowingMinion{i}").AddComponent<FollowingMinionActor>());
+                {
+                    var follower = new GameObject($"FollowingMinion{i}").AddComponent<FollowingMinionActor>();
+                    var gun = Child<MinionGun>(follower, "MinionGun");
+                    gun.StaticRPM = 120;
+                    Weapon(gun, Vector3.zero).Damage = 5;
+                    followers.Add(follower);
+                }
                 orbitals.Add(new GameObject($"OrbitalMinion{i}", typeof(Rotator)).AddComponent<OrbitalMinionActor>());
             }
 
@@ -228,7 +287,7 @@ namespace NEON.Example
 
         /// <summary>
         /// The spawn room's placed content: a second monster from a MonsterConfig node over the
-        /// spikes, a crate or a barrel picked by a RandomPrefab, the next-level door that appears
+        /// spikes and a third in front of the player, for the player to shoot, a crate or a barrel picked by a RandomPrefab, the next-level door that appears
         /// when the room is cleared, and a RoomEvents relay that lights a lamp (an animator
         /// parameter) when it is.
         /// </summary>
@@ -240,6 +299,9 @@ namespace NEON.Example
             var node = Child<MonsterConfig>(room, "MonsterNode");
             node.transform.localPosition = new Vector3(-6, 6, 0);
             node.m_Prefab = monster;
+            var target = Child<MonsterConfig>(room, "TargetNode");
+            target.transform.localPosition = new Vector3(9, 4, 0);
+            target.m_Prefab = monster;
 
             var random = Child<RandomPrefab>(room, "CrateOrBarrel");
             random.transform.localPosition = new Vector3(-9, 0, 0);
@@ -321,12 +383,13 @@ namespace NEON.Example
             dummy.size = new Vector2(1, 2);
             dummy.offset = new Vector2(0, 1);
             AddHitbox(dummy.gameObject, new Vector2(1, 2), new Vector2(0, 1));
+            dummy.gameObject.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
             dummy.gameObject.AddComponent<HitPoints>();
             dummy.gameObject.AddComponent<ScareCrowActor>();
 
             var spawner = Child<PooledPrefabSpawner>(room, "BombSpawner");
             spawner.transform.localPosition = new Vector3(-1, 0.5f, 0);
-            spawner.prefab = Global.GetDataAsset<PoolConfig>("PoolConfig").Pools.FindIndex(p => p.note == TimingBombNote);
+            spawner.prefab = PoolId(TimingBombNote);
             spawner.PreSpawnDelay = 2;
         }
 

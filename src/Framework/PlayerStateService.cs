@@ -32,6 +32,7 @@ namespace NEON.Framework
             ("FinalBulletSizeMult", 1),
             ("FinalBulletSpeedMult", 1),
             ("BackAttackDamageMult", 1),
+            ("FinalFireRate", 300),
         };
 
         protected override void Awake()

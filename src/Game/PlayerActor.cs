@@ -90,9 +90,12 @@ namespace NEON.Game
             return player && player.isBlockingDamage;
         }
 
+        /// <summary>
+        /// A bullet is warded off like any other hit.
+        /// </summary>
         public static bool isPlayerBlockBullet(Bullet bullet)
         {
-            throw new NotImplementedException("area F");
+            return isPlayerBlockDamage();
         }
 
         public void AddMinion(FollowingMinionActor minion)
@@ -243,7 +246,9 @@ namespace NEON.Game
             var gun = Gun;
             if (gun)
             {
-                gun.Direction = aim;
+                // The launchers mirror what they fire by the player's scale, so the gun aims
+                // forward in the player's own frame.
+                gun.Direction = Vector2.right;
             }
 
             if (!shooting || aim != aimed)

@@ -65,7 +65,8 @@ namespace NEON.Tests
             Assert.Equal(new Vector3(2, 3, 0), placed.position);
 
             var monsterNode = room.transform.Find("MonsterNode");
-            var spawned = room.mons.Single(m => m.name == "Monster(Clone)");
+            var spawned = room.mons[1];
+            Assert.Equal("Monster(Clone)", spawned.name);
             Assert.Same(room.transform, spawned.transform.parent);
             Assert.Equal(monsterNode.position.x, spawned.transform.position.x);
         }

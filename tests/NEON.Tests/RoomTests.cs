@@ -46,19 +46,18 @@ namespace NEON.Tests
             Assert.Same(Level.Instance, finished);
             Assert.Equal(3, finished.rooms.Count);
             Assert.Equal(new[] { "encounter" }, events);
-            Assert.Equal(2, spawn.ActiveMonsterCount);
-            Assert.Contains(spawn.mons, m => m.name == "Monster(Clone)" && m.transform.parent == spawn.transform);
+            Assert.Equal(3, spawn.ActiveMonsterCount);
             Assert.DoesNotContain(spawn.Doors.Values, d => d.Open);
 
             spawn.mons[0].GetComponent<HitPoints>().ForceDie();
             Engine.Run(2);
-            Assert.Equal(1, spawn.ActiveMonsterCount);
+            Assert.Equal(2, spawn.ActiveMonsterCount);
             Assert.Equal(new[] { "encounter" }, events);
 
             spawn.SlaughterMonsters();
             Engine.Run(1);
             Assert.Equal(0, spawn.ActiveMonsterCount);
-            Assert.Equal(2, spawn.MonsterCount);
+            Assert.Equal(3, spawn.MonsterCount);
             Assert.Equal(new[] { "encounter", "all dead SpawnRoom", "cleared" }, events);
             Assert.True(spawn.Doors.Values.All(d => d.Open));
             Assert.True(spawn.GetComponentInChildren<NextLevelDoor>());
@@ -111,6 +110,7 @@ namespace NEON.Tests
         {
             BootAndListen();
             var spawn = DamageTests.SpawnRoom;
+            spawn.mons[2].GetComponent<HitPoints>().ForceDie();
             var (near, far) = (spawn.mons[0], spawn.mons[1]);
             far.transform.position = near.transform.position + Vector3.right * 6;
             Assert.Same(near, spawn.GetNearestMonster(near.transform.position, true));

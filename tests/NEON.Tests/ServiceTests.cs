@@ -27,12 +27,12 @@ namespace NEON.Tests
             var music = Global.GetService<NeonMusic>();
             AssertLogged($"Lazy Creating Service {typeof(NeonMusic)}");
             Assert.Same(Global.Instance.transform, music.transform.parent);
-            var pool = Global.GetService<ParticlePool>();
+            var pool = Global.GetService<BulletManager>();
             Assert.Null(pool.transform.parent);
 
             Object.Destroy(pool.gameObject);
             Engine.Step();
-            var fresh = Global.GetService<ParticlePool>();
+            var fresh = Global.GetService<BulletManager>();
             Assert.NotSame(pool, fresh);
             Assert.True(fresh);
         }
@@ -40,15 +40,15 @@ namespace NEON.Tests
         [Fact]
         public void First_registration_wins_and_an_unloaded_service_is_looked_up_again()
         {
-            var first = new GameObject("A").AddComponent<MaterialEffectsManager>();
-            var second = new GameObject("B").AddComponent<MaterialEffectsManager>();
+            var first = new GameObject("A").AddComponent<BeamManager>();
+            var second = new GameObject("B").AddComponent<BeamManager>();
             Global.RegisterService(first);
             Global.RegisterService(second);
-            Assert.Same(first, Global.GetService<MaterialEffectsManager>());
+            Assert.Same(first, Global.GetService<BeamManager>());
 
-            Global.UnloadService(typeof(MaterialEffectsManager));
+            Global.UnloadService(typeof(BeamManager));
             Object.DestroyImmediate(first.gameObject);
-            Assert.Same(second, Global.GetService<MaterialEffectsManager>());
+            Assert.Same(second, Global.GetService<BeamManager>());
         }
 
         [Fact]

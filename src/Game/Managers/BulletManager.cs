@@ -63,7 +63,7 @@ namespace NEON.Game.Managers
                         continue;
                     
                     var hit = hitRes[ii];
-                    b.damageInfo.SetDamagingInstantValues(transform.position, b.Velocity.normalized * b.push, b.damage, b.damage * b.ElementHeatPercent);
+                    b.damageInfo.SetDamagingInstantValues(b.transform.position, b.Velocity.normalized * b.push, b.damage, b.damage * b.ElementHeatPercent);
 
                     var hb = hit.collider.GetComponent<Hitbox>();
                     // The first hitbox the damage reports as blocking is processed, and the break
@@ -93,18 +93,18 @@ namespace NEON.Game.Managers
                                 b.AddCurContinueShootCount();
                             }
                             
-                            if (gameObject.activeSelf)
+                            if (b.gameObject.activeSelf)
                             {
                                 if (b.isGunCoreBullet)
                                 {
-                                    ((NEONPlayerState)Global.PlayerState).BulletDespawn(this,
-                                        transform.position,b.LastVelocity);
+                                    ((NEONPlayerState)Global.PlayerState).BulletDespawn(b,
+                                        b.transform.position,b.LastVelocity);
                                 }
 
                                 //击中后释放powerUp
                                 if (b.DespawnPowerUp != null)
                                 {
-                                    (b.DespawnPowerUp as IDespawnPowerUp)?.BeforeDespawn(this, transform.position,b.LastVelocity);
+                                    (b.DespawnPowerUp as IDespawnPowerUp)?.BeforeDespawn(b, b.transform.position,b.LastVelocity);
                                 }
                             }
                             
