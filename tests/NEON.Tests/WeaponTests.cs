@@ -109,6 +109,32 @@ namespace NEON.Tests
         }
 
         [Fact]
+        public void A_random_launcher_lends_its_bullet_kinds_for_one_volley_and_a_torn_down_launcher_goes_later()
+        {
+            Start();
+            var inner = Launcher<BulletLauncher>("Inner", new Vector3(0, 5, 0));
+            var random = Launcher<RandomBulletLauncher>("Random", Vector3.zero);
+            random.Launcher = inner;
+            var fire = ScriptableObject.CreateInstance<Tag>();
+            random.BulletIDs = new System.Collections.Generic.List<RandomBulletLauncher.BulletConfig>
+            {
+                new RandomBulletLauncher.BulletConfig { BulletID = inner.BulletID, BulletTag = fire },
+            };
+            Engine.Run(1);
+            random.Attack(Vector2.right);
+            Assert.Same(fire, Flying().Single().damageInfo.element);
+            Assert.Null(inner.TemporalFactory);
+
+            inner.BulletLifeSpan = 0.5f;
+            inner.DestroyLauncher();
+            Assert.Null(inner.transform.parent);
+            Engine.Run(20);
+            Assert.True(inner);
+            Engine.Run(20);
+            Assert.False(inner);
+        }
+
+        [Fact]
         public void A_bullet_damages_the_first_hitbox_on_its_path_once_and_goes_back_to_its_pool()
         {
             Start();
