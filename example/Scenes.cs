@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using NEON.Framework;
+using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
+using NEON.Behaviors;
 using NEON.Game;
 using NEON.Game.Elements;
 using NEON.Game.GameModes;
@@ -287,21 +290,21 @@ namespace NEON.Example
 
         /// <summary>
         /// The spawn room's placed content: a second monster from a MonsterConfig node over the
-        /// spikes and a third in front of the player, for the player to shoot, a crate or a barrel picked by a RandomPrefab, the next-level door that appears
+        /// spikes and a third, a walker, in front of the player, for the player to shoot, a bat
+        /// flying about above them, a crate or a barrel picked by a RandomPrefab, the next-level door that appears
         /// when the room is cleared, and a RoomEvents relay that lights a lamp (an animator
         /// parameter) when it is.
         /// </summary>
         private static void SpawnRoomPlacement(RoomMB room)
         {
-            var monster = Engine.CreatePrefab("Monster", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Mover));
-            MonsterBody(monster);
-            MonsterHealth(monster);
             var node = Child<MonsterConfig>(room, "MonsterNode");
             node.transform.localPosition = new Vector3(-6, 6, 0);
-            node.m_Prefab = monster;
+            node.m_Prefab = MonsterPrefab("Monster");
             var target = Child<MonsterConfig>(room, "TargetNode");
             target.transform.localPosition = new Vector3(9, 4, 0);
-            target.m_Prefab = monster;
+            target.m_Prefab = MonsterPrefab("Walker");
+            Walks(target.m_Prefab.GetComponent<BehaviorTree>());
+            Flyer(room);
 
             var random = Child<RandomPrefab>(room, "CrateOrBarrel");
             random.transform.localPosition = new Vector3(-9, 0, 0);
@@ -393,6 +396,44 @@ namespace NEON.Example
             spawner.PreSpawnDelay = 2;
         }
 
+        private static GameObject MonsterPrefab(string name)
+        {
+            var monster = Engine.CreatePrefab(name, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Mover));
+            MonsterBody(monster);
+            MonsterHealth(monster);
+            return monster;
+        }
+
+        /// <summary>
+        /// The walker's tree: walk right until a wall or a ledge, face the player, and if it can see
+        /// the player walk up to 3 units from it and stop.
+        /// </summary>
+        private static void Walks(BehaviorTree tree)
+        {
+            tree.Tasks.Add(new GroundMove { GoRight = true, MovementSpeed = 2 });
+            tree.Tasks.Add(new FacePlayer());
+            tree.Tasks.Add(new CanSeePlayer
+            {
+                BlockingLayers = LayerMask.GetMask("Ground", "Player"), maxDistance = 10, RayOffset = new Vector2(0, 0.5f)
+            });
+            tree.Tasks.Add(new GroundMoveToPlayer { nearEnough = 3, MovementSpeed = 2 });
+            tree.Tasks.Add(new StopMoving());
+        }
+
+        /// <summary>
+        /// A bat that flies to a random point within 3 units, again and again.
+        /// </summary>
+        private static void Flyer(RoomMB room)
+        {
+            var bat = new GameObject("Bat", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Mover));
+            bat.transform.SetParent(room.transform, false);
+            bat.transform.localPosition = new Vector3(0, 5, 0);
+            MonsterBody(bat);
+            MonsterHealth(bat);
+            bat.GetComponent<Mover>().HasGravity = false;
+            bat.GetComponent<BehaviorTree>().Tasks.Add(new FlyAway { Distance = 3, MovementSpeed = 2 });
+        }
+
         /// <summary>
         /// A monster's body: a circle on the "Monster" layer from its feet up.
         /// </summary>
@@ -407,10 +448,13 @@ namespace NEON.Example
         }
 
         /// <summary>
-        /// 100 HP, a hitbox and an HP bar; it dies in the puff of pool 1.
+        /// 100 HP, a hitbox and an HP bar; its tree's "Die" branch plays the death, and it goes in
+        /// the puff of pool 1.
         /// </summary>
         private static void MonsterHealth(GameObject monster)
         {
+            monster.AddComponent<Animator>();
+            monster.AddComponent<BehaviorTree>().EventBranches["Die"] = new List<Task> { new Die() };
             AddHitbox(monster, Vector2.one, new Vector2(0, 0.5f));
             var hp = monster.AddComponent<HitPoints>();
             hp.CurrentHp = hp.MaxHp = 100;
@@ -433,6 +477,10 @@ namespace NEON.Example
             room.RoomType = type;
             room.Grid = grid;
             room.transform.position = new Vector3(grid.x * 24, grid.y * 16, 0);
+            room.RoomEdge = Child<BoxCollider2D>(room, "RoomEdge");
+            room.RoomEdge.gameObject.layer = LayerMask.NameToLayer("Room");
+            room.RoomEdge.isTrigger = true;
+            room.RoomEdge.size = new Vector2(24, 16);
             room.gameObject.SetActive(active);
             return room;
         }

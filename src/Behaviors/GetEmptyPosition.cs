@@ -66,6 +66,7 @@ namespace NEON.Behaviors
             base.OnStart();
             // Reset so a failed search leaves zero rather than an old spot.
             Result.Value = Vector2.zero;
+            status = TaskStatus.Running;
             StartCoroutine(FindEmptySpot());
         }
 

@@ -47,6 +47,7 @@ namespace NEON.Behaviors
 			}
 
 			StoreValue.SetValue(dir);
+			status = TaskStatus.Success;
 		}
 
 		public override TaskStatus OnUpdate()

@@ -62,9 +62,14 @@ namespace NEON.Framework
 
         private float Luck => (float) attrs.Get("Luck", 0);
 
+        /// <summary>
+        /// Kills in this run, counted as each monster's death sequence starts.
+        /// </summary>
+        public int MonstersKilled { get; private set; }
+
         public void MonsterKilled(MonsterActor monster, HitPoints hp)
         {
-            throw new NotImplementedException("area H");
+            MonstersKilled++;
         }
 
         public void RevokePowerUp(PowerUp p)

@@ -1,6 +1,7 @@
-// Stand-in for Behavior Designer (behaviour tree plug-in): Behavior and BehaviorTree, the component holding tasks and variables.
+// Stand-in for Behavior Designer (behaviour tree plug-in): Behavior and BehaviorTree, the component holding tasks and variables and running them.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using BehaviorDesigner.Runtime.Tasks;
 using UnityEngine;
 
@@ -11,13 +12,19 @@ namespace BehaviorDesigner.Runtime
     }
 
     // Set up by the host as a tree asset would be: Tasks run as a sequence, EventBranches hold the branch
-    // started by SendEvent(name), variables by name. The runner is area D.
+    // started by SendEvent(name), variables by name. The sequence runs its tasks in turn, each until it
+    // ends; Failure or the end of the sequence starts it again from the first task on the next frame.
     public class BehaviorTree : Behavior
     {
         public List<Task> Tasks = new List<Task>();
         public Dictionary<string, List<Task>> EventBranches = new Dictionary<string, List<Task>>();
 
         readonly Dictionary<string, SharedVariable> variables = new Dictionary<string, SharedVariable>();
+
+        [NonSerialized] bool started;
+        [NonSerialized] List<Task> sequence;
+        [NonSerialized] int index;
+        [NonSerialized] Task running;
 
         public SharedVariable GetVariable(string name)
         {
@@ -38,30 +45,120 @@ namespace BehaviorDesigner.Runtime
             variable.SetValue(item.GetValue());
         }
 
-        // starts a disabled tree: the component is enabled, and the runner takes it from there
+        // starts a disabled tree: the component is enabled, and its Start begins the run
         public void EnableBehavior()
         {
             enabled = true;
         }
 
+        // aborts the running task and runs the branch held for the event in its place; afterwards the
+        // main sequence starts again
         public void SendEvent(string name)
         {
-            throw new NotImplementedException("area D");
+            if (!EventBranches.TryGetValue(name, out var branch))
+                return;
+            Begin();
+            if (running != null)
+            {
+                running.OnConditionalAbort();
+                running.OnEnd();
+            }
+            Enter(branch, 0);
         }
 
         void Start()
         {
-            throw new NotImplementedException("area D");
+            Begin();
         }
 
+        // once: every task gets its Owner, its shared variables bound and OnAwake
+        void Begin()
+        {
+            if (started)
+                return;
+            started = true;
+            var all = new List<Task>(Tasks);
+            foreach (var branch in EventBranches.Values)
+                all.AddRange(branch);
+            foreach (var task in all)
+            {
+                task.Owner = this;
+                Bind(task);
+            }
+            foreach (var task in all)
+                task.OnAwake();
+            Enter(Tasks, 0);
+        }
+
+        // A shared field named like a tree variable holds the tree's instance; a named one the tree lacks
+        // becomes the tree's; a field left null gets an unshared variable.
+        void Bind(Task task)
+        {
+            for (var type = task.GetType(); type != typeof(Task); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!typeof(SharedVariable).IsAssignableFrom(field.FieldType) || field.FieldType.IsAbstract)
+                        continue;
+                    var value = (SharedVariable)field.GetValue(task);
+                    if (value == null)
+                        field.SetValue(task, Activator.CreateInstance(field.FieldType));
+                    else if (value.IsShared && !value.IsNone)
+                    {
+                        if (!variables.TryGetValue(value.Name, out var variable))
+                            variables[value.Name] = value;
+                        else if (field.FieldType.IsInstanceOfType(variable))
+                            field.SetValue(task, variable);
+                    }
+                }
+            }
+        }
+
+        void Enter(List<Task> tasks, int at)
+        {
+            sequence = tasks;
+            index = at;
+            running = null;
+        }
+
+        // Runs tasks until one keeps running; a sequence that ends starts again on the next frame.
         void Update()
         {
-            throw new NotImplementedException("area D");
+            if (!started)
+                return;
+            while (index < sequence.Count)
+            {
+                if (running == null)
+                {
+                    running = sequence[index];
+                    running.OnStart();
+                }
+
+                var task = running;
+                var status = task.OnUpdate();
+                // Running goes on next frame; an event sent meanwhile has put its branch in place.
+                if (status == TaskStatus.Running || running != task)
+                    return;
+                task.OnEnd();
+                running = null;
+                if (status == TaskStatus.Failure)
+                    break;
+                index++;
+            }
+
+            Enter(Tasks, 0);
         }
 
         void FixedUpdate()
         {
-            throw new NotImplementedException("area D");
+            if (running != null)
+                running.OnFixedUpdate();
+        }
+
+        void OnCollisionEnter2D(Collision2D collision)
+        {
+            if (running != null)
+                running.OnCollisionEnter2D(collision);
         }
     }
 }

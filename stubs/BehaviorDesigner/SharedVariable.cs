@@ -1,14 +1,17 @@
 // Stand-in for Behavior Designer (behaviour tree plug-in): SharedVariable, SharedVariable<T> and the concrete variables the game uses.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace BehaviorDesigner.Runtime
 {
+    // serializable, so a cloned tree's tasks keep their variables' names and values
+    [Serializable]
     public abstract class SharedVariable
     {
-        public string Name { get; set; }
-        public bool IsShared { get; set; }
-        public bool IsDynamic { get; set; }
+        [field: SerializeField] public string Name { get; set; }
+        [field: SerializeField] public bool IsShared { get; set; }
+        [field: SerializeField] public bool IsDynamic { get; set; }
         public bool IsNone => IsShared && string.IsNullOrEmpty(Name);
 
         public abstract object GetValue();
@@ -17,7 +20,7 @@ namespace BehaviorDesigner.Runtime
 
     public abstract class SharedVariable<T> : SharedVariable
     {
-        protected T mValue;
+        [SerializeField] protected T mValue;
 
         public T Value
         {

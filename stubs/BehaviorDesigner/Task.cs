@@ -13,7 +13,9 @@ namespace BehaviorDesigner.Runtime.Tasks
         Running,
     }
 
-    // not a UnityEngine.Object: transform, gameObject, components and coroutines are the Owner's
+    // not a UnityEngine.Object: transform, gameObject, components and coroutines are the Owner's; serializable,
+    // so a cloned tree gets tasks of its own
+    [Serializable]
     public abstract class Task
     {
         public Behavior Owner { get; set; }
