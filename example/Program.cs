@@ -16,10 +16,12 @@ namespace NEON.Example
     /// "BootBattle" and plays the boot, then reads standard input: each line presses one input
     /// action for a frame, and a line starting with '>' types its text into the focused input field
     /// and presses Return; "where" prints where the actors are, "drop" puts the player above the
-    /// jump spring, "door" at the first open door of its room and "exit" at the next-level door. Scene
-    /// loads, the level number, levels ready, the player's room changes, encounters and cleared
-    /// rooms, doors opening, shooting, actors landing and leaving the ground, hits and deaths, and
-    /// the texts that changed on screen are printed as they happen.
+    /// jump spring, "door" at the first open door of its room and "go name" at the object of that
+    /// name in its room (e.g. "go NextLevelDoor"). Scene loads, the level number, levels ready, the
+    /// player's room changes, encounters and cleared rooms, doors opening, the player's attributes
+    /// that change, shooting, actors landing
+    /// and leaving the ground, hits and deaths, and the texts that changed on screen are printed as
+    /// they happen.
     /// </summary>
     public static class Program
     {
@@ -32,6 +34,7 @@ namespace NEON.Example
         private static readonly HashSet<Killable> watched = new HashSet<Killable>();
         private static readonly Dictionary<Door, bool> doors = new Dictionary<Door, bool>();
         private static double level;
+        private static readonly Dictionary<string, double> attrs = new Dictionary<string, double>();
 
         /// <summary>
         /// The optional argument is the frame limit (default 3600, one minute of game time).
@@ -86,13 +89,13 @@ namespace NEON.Example
                 if (spring)
                     ((BattleMode)Global.GameMode).Player.transform.position = spring.transform.position + Vector3.up * 3;
             }
-            else if (line == "door" || line == "exit")
+            else if (line == "door" || line.StartsWith("go "))
             {
                 var player = ((BattleMode)Global.GameMode).Player;
                 var room = player.CurrentRoom;
-                var target = line == "exit"
-                    ? (Component)room.GetComponentInChildren<NextLevelDoor>()
-                    : room.Doors.Values.FirstOrDefault(d => d.Open);
+                var target = line == "door"
+                    ? (Component)room.Doors.Values.FirstOrDefault(d => d.Open)
+                    : room.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == line.Substring(3).Trim());
                 if (target)
                     player.transform.position = target.transform.position;
             }
@@ -130,6 +133,7 @@ namespace NEON.Example
                 ShowLandings();
                 WatchHealth();
                 ShowDoors();
+                ShowAttrs();
             }
         }
 
@@ -147,6 +151,24 @@ namespace NEON.Example
                     $"[hit] {killable.name} takes {damage:F2}{(by ? " from " + by.name : "")}, " +
                     (killable is HitPoints hp ? $"HP {hp.CurrentHp}" : $"hearts {killable}")));
                 killable.OnDeathEvent.AddListener(by => Console.WriteLine($"[death] {killable.name}"));
+            }
+        }
+
+        /// <summary>
+        /// Prints each of the player's attributes that changes after the boot.
+        /// </summary>
+        private static void ShowAttrs()
+        {
+            if (!Global.PlayerState)
+                return;
+            var first = attrs.Count == 0;
+            foreach (var pair in Global.PlayerState.attrs.FixedValues.ToList())
+            {
+                if (attrs.TryGetValue(pair.Key, out var before) && before == pair.Value)
+                    continue;
+                attrs[pair.Key] = pair.Value;
+                if (!first)
+                    Console.WriteLine($"[attr] {pair.Key} {before} -> {pair.Value}");
             }
         }
 

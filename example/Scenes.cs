@@ -7,6 +7,7 @@ using NEON.Game;
 using NEON.Game.Elements;
 using NEON.Game.GameModes;
 using NEON.Game.Launchers;
+using NEON.Game.LootSystem;
 using NEON.Game.Managers;
 using NEON.GDC;
 using NEON.Game.PowerUps;
@@ -62,6 +63,7 @@ namespace NEON.Example
             global.DataAssets["PoolConfig"] = Pools();
             AddDamageAssets(global);
             AddWeaponAssets(global);
+            AddLootAssets(global);
 
             Child<GameState>(global, "GameState");
             Child<NEONPlayerState>(global, "PlayerState");
@@ -109,6 +111,60 @@ namespace NEON.Example
         }
 
         /// <summary>
+        /// Loot: the pickups' bobbing, and the loot manager with a chest that gives 5 coins (a body
+        /// to stand on the floor, and a wider trigger that lets the player reach it).
+        /// </summary>
+        private static void AddLootAssets(Global global)
+        {
+            var materials = ScriptableObject.CreateInstance<MaterialList>();
+            materials.PickupMovement = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 0.2f), new Keyframe(1, 0))
+            {
+                postWrapMode = WrapMode.Loop,
+            };
+            global.DataAssets["MaterialList"] = materials;
+
+            var chest = Engine.CreatePrefab("Chest", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Animator), typeof(Chest));
+            chest.GetComponent<Rigidbody2D>().freezeRotation = true;
+            chest.GetComponent<BoxCollider2D>().offset = new Vector2(0, 0.5f);
+            var reach = chest.AddComponent<BoxCollider2D>();
+            reach.isTrigger = true;
+            reach.size = new Vector2(2.5f, 1.5f);
+            reach.offset = new Vector2(0, 0.75f);
+            var loot = Child<LootManager>(global, "LootManager");
+            loot.Specs.ChestPrefabs[ChestTypes.Normal] = chest;
+            loot.Specs.ChestLoot = List(Item<CoinPowerUp>("5 Coins", p => p.Amount = 5));
+        }
+
+        private static T Item<T>(string name, System.Action<T> setup = null) where T : PowerUp
+        {
+            var item = ScriptableObject.CreateInstance<T>();
+            item.Name = name;
+            item.UseNew = true;
+            setup?.Invoke(item);
+            return item;
+        }
+
+        private static PowerUpList List(params Loot[] items)
+        {
+            var list = ScriptableObject.CreateInstance<PowerUpList>();
+            list.PowerUps.AddRange(items);
+            return list;
+        }
+
+        /// <summary>
+        /// A pickup lying at the given place in the room, made ready as the editor does.
+        /// </summary>
+        private static void Lay(RoomMB room, PowerUp item, Vector3 at)
+        {
+            var pickup = Child<Pickup>(room, item.Name);
+            pickup.gameObject.AddComponent<BoxCollider2D>();
+            pickup.gameObject.AddComponent<Rigidbody2D>();
+            pickup.transform.localPosition = at;
+            pickup.powerUp = item;
+            pickup.SetupPowerUp();
+        }
+
+        /// <summary>
         /// Pool 0: a timed spark. Pool 1: a particle effect that returns itself when it stops.
         /// </summary>
         private static PoolConfig Pools()
@@ -149,7 +205,7 @@ namespace NEON.Example
         }
 
         /// <summary>
-        /// The battle mode with the player, the main camera and the map.
+        /// The battle mode with the player, the main camera, the map and the banner of picked-up items.
         /// </summary>
         private static void BuildBattle()
         {
@@ -159,6 +215,13 @@ namespace NEON.Example
             camera.GetComponent<Camera>().orthographic = true;
             PlayerHealth(mode.Player, camera);
             new GameObject("MapManager", typeof(MapManager));
+            var banner = new GameObject("PickupManage").AddComponent<PickupManage>();
+            banner.PickedUpItems = new PickedUpItem[6];
+            for (var i = 0; i < 6; i++)
+            {
+                banner.PickedUpItems[i] = Child<PickedUpItem>(banner, $"Banner{i}");
+                banner.PickedUpItems[i].Name = Child<TMP_Text>(banner.PickedUpItems[i], "ItemName");
+            }
             new GameObject("MinionsManager", typeof(MinionsManager));
             Minions(mode);
         }
@@ -270,8 +333,9 @@ namespace NEON.Example
         }
 
         /// <summary>
-        /// A level of three rooms: the spawn room, a linker room to its right (with a floor) and a
-        /// secret room below it. Only the spawn room is active at the start.
+        /// A level of three rooms: the spawn room, a linker room to its right (with a floor and a
+        /// damage boost by its door) and a secret room below it. Only the spawn room is active at
+        /// the start.
         /// </summary>
         private static void BuildLevel()
         {
@@ -284,6 +348,11 @@ namespace NEON.Example
             SpawnRoomDamage(spawn);
             SpawnRoomPlacement(spawn);
             Solid(linker, "Floor", new Vector3(0, -0.5f, 0), new Vector2(26, 1));
+            Lay(linker, Item<StatBoost>("Damage Up", p =>
+            {
+                p.showBanner = true;
+                p.values["FinalBulletDamageMult"] = 1;
+            }), new Vector3(-10.5f, 0.5f, 0));
             Connect(spawn, new Vector2Int(1, 0), linker, new Vector2Int(-1, 0));
             Connect(spawn, new Vector2Int(0, -1), secret, new Vector2Int(0, 1));
         }
@@ -291,7 +360,8 @@ namespace NEON.Example
         /// <summary>
         /// The spawn room's placed content: a second monster from a MonsterConfig node over the
         /// spikes and a third, a walker, in front of the player, for the player to shoot, a bat
-        /// flying about above them, a crate or a barrel picked by a RandomPrefab, the next-level door that appears
+        /// flying about above them, a coin and a heart on the floor by the left wall, a spawn point that
+        /// drops a chest when the room is cleared, a crate or a barrel picked by a RandomPrefab, the next-level door that appears
         /// when the room is cleared, and a RoomEvents relay that lights a lamp (an animator
         /// parameter) when it is.
         /// </summary>
@@ -305,6 +375,15 @@ namespace NEON.Example
             target.m_Prefab = MonsterPrefab("Walker");
             Walks(target.m_Prefab.GetComponent<BehaviorTree>());
             Flyer(room);
+
+            Lay(room, Item<CoinPowerUp>("Coin"), new Vector3(-11, 0.5f, 0));
+            Lay(room, Item<HeartPowerUp>("Heart"), new Vector3(-10, 0.5f, 0));
+            var chest = Child<PickupSpawn>(room, "ChestSpawn");
+            chest.transform.localPosition = new Vector3(-8, 1, 0);
+            chest.Content = ScriptableObject.CreateInstance<ChestLoot>();
+            chest.SpawnWhen = RoomActivationMethod.OnMonsterCleared;
+            chest.RandomSpawnForce = false;
+            chest.SpawnForce = new Vector2(0, 200);
 
             var random = Child<RandomPrefab>(room, "CrateOrBarrel");
             random.transform.localPosition = new Vector3(-9, 0, 0);
@@ -334,12 +413,13 @@ namespace NEON.Example
         }
 
         /// <summary>
-        /// The spawn room's floor (its top at the room's origin) and side walls on the "Ground"
+        /// The spawn room's floor (its top at the room's origin), ceiling and side walls on the "Ground"
         /// layer, a monster of the room dropped above the floor and a jump spring on it.
         /// </summary>
         private static void SpawnRoomBodies(RoomMB room)
         {
             Solid(room, "Floor", new Vector3(0, -0.5f, 0), new Vector2(26, 1));
+            Solid(room, "Ceiling", new Vector3(0, 8.5f, 0), new Vector2(26, 1));
             Solid(room, "WallLeft", new Vector3(-12.5f, 0, 0), new Vector2(1, 16));
             Solid(room, "WallRight", new Vector3(12.5f, 0, 0), new Vector2(1, 16));
 

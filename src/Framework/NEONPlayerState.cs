@@ -1,6 +1,9 @@
-using System;
+using System.Collections.Generic;
+using System.Linq;
 using NEON.Game;
 using NEON.Game.Beams;
+using NEON.Game.GameModes;
+using NEON.Game.Launchers;
 using NEON.Game.PowerUps;
 using UnityEngine;
 using UnityEngine.Events;
@@ -22,6 +25,11 @@ namespace NEON.Framework
 
         public PowerUp GunCore;
         public PowerUp SecSkillPU;
+
+        /// <summary>
+        /// The power-ups the player holds.
+        /// </summary>
+        public List<PowerUp> PowerUps = new List<PowerUp>();
 
         public UnityAction<PowerUp> OnAddPowerup;
         public UnityAction<PowerUp> OnDropsPickedUp;
@@ -72,49 +80,83 @@ namespace NEON.Framework
             MonstersKilled++;
         }
 
+        /// <summary>
+        /// Drops a held power-up where the player stands: it leaves the held ones and lies in the
+        /// player's room again. Null does nothing.
+        /// </summary>
         public void RevokePowerUp(PowerUp p)
         {
-            throw new NotImplementedException("area H");
+            if (!p)
+                return;
+            RemovePowerUp(p);
+            var player = ((BattleMode)Global.GameMode).Player;
+            p.RevokePickup(player.transform.position, player.CurrentRoom.transform);
         }
 
+        /// <summary>
+        /// A gun core or a secondary skill also takes its single slot.
+        /// </summary>
         public void AddPowerUp(PowerUp p)
         {
-            throw new NotImplementedException("area H");
+            PowerUps.Add(p);
+            if (p is GunCorePowerUp)
+                GunCore = p;
+            else if (p is SecSkillPowerUp)
+                SecSkillPU = p;
         }
 
         public void RemovePowerUp(PowerUp p)
         {
-            throw new NotImplementedException("area H");
+            PowerUps.Remove(p);
+            if (GunCore == p)
+                GunCore = null;
+            if (SecSkillPU == p)
+                SecSkillPU = null;
         }
 
+        /// <summary>
+        /// Adds each value to its attribute; a key the player does not have yet starts at 0.
+        /// </summary>
         public void ApplyAttrs(PlayerStateStringFloat values)
         {
-            throw new NotImplementedException("area H");
+            foreach (var value in values)
+                attrs.Set(value.Key, attrs.Get(value.Key, 0) + value.Value);
         }
 
         public void RevokeAttrs(PlayerStateStringFloat values)
         {
-            throw new NotImplementedException("area H");
+            foreach (var value in values)
+                attrs.Set(value.Key, attrs.Get(value.Key, 0) - value.Value);
         }
 
+        /// <summary>
+        /// The launchers of the player's gun, and of a clip loaded in it, take the current stats.
+        /// </summary>
         public void UpdateLauncher()
         {
-            throw new NotImplementedException("area H");
+            foreach (var launcher in ((BattleMode)Global.GameMode).Player.Gun.GetComponentsInChildren<Launcher>())
+                launcher.UpdateAttr();
         }
 
         public void OnBulletLaunch(Bullet bullet)
         {
-            throw new NotImplementedException("area H");
+            foreach (var p in PowerUps.OfType<IBulletLaunchPowerUp>().ToList())
+                p.OnBulletLaunch(bullet);
         }
 
         public void OnBeamLaunch(Beam beam)
         {
-            throw new NotImplementedException("area H");
+            foreach (var p in PowerUps.OfType<IBulletLaunchPowerUp>().ToList())
+                p.OnBulletLaunch(beam);
         }
 
+        /// <summary>
+        /// A bullet of the gun core is gone: each held power-up with a despawn effect plays it.
+        /// </summary>
         public void BulletDespawn(Component src, Vector2 pos, Vector2 vel)
         {
-            throw new NotImplementedException("area H");
+            foreach (var p in PowerUps.OfType<IDespawnPowerUp>().ToList())
+                p.BeforeDespawn(src, pos, vel);
         }
     }
 }

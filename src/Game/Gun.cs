@@ -5,6 +5,7 @@ using FMODUnity;
 using NEON.Framework;
 using NEON.Framework.GamePlay;
 using NEON.Game.Launchers;
+using NEON.Game.PowerUps;
 using UnityEngine;
 
 namespace NEON.Game
@@ -12,8 +13,8 @@ namespace NEON.Game
     /// <summary>
     /// The owner's weapon. While the trigger is held it fires its launchers, each time after
     /// pulling the player's stats into them, and waits the fire interval between volleys. The
-    /// charge grows from 0 to 1 over ChargeTime seconds of holding. It also keeps the bombs the
-    /// owner can throw.
+    /// charge grows from 0 to 1 over ChargeTime seconds of holding. A special clip loaded in it
+    /// fires instead, a round a volley. It also keeps the bombs the owner can throw.
     /// </summary>
     public class Gun : MonoBehaviour
     {
@@ -83,7 +84,8 @@ namespace NEON.Game
                 var charge = ChargeTime > 0 ? Mathf.Clamp01((Time.time - chargeStart) / ChargeTime) : 1f;
                 if (ChargingFx)
                     ChargingFx.progress = charge;
-                foreach (var launcher in launchers)
+                var clip = GetComponentInChildren<SpecialClip>();
+                foreach (var launcher in clip ? clip.GetComponentsInChildren<Launcher>() : launchers)
                 {
                     if (!launcher || !launcher.CanFireWithPercentage(charge))
                         continue;
@@ -91,8 +93,22 @@ namespace NEON.Game
                     launcher.StartCoroutine(launcher._Attack(Direction, charge));
                 }
 
+                if (clip && --clip.ClipSize <= 0)
+                    SpendClip(clip);
+
                 yield return shootingInterval();
             }
+        }
+
+        /// <summary>
+        /// An empty clip is thrown away, and the gun fires its own launchers again.
+        /// </summary>
+        private static void SpendClip(SpecialClip clip)
+        {
+            var state = (NEONPlayerState)Global.PlayerState;
+            if (state.SpecialClip == clip)
+                state.SpecialClip = null;
+            clip.DestroyClip();
         }
 
         public void StopFire()

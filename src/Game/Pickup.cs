@@ -34,6 +34,12 @@ namespace NEON.Game
             NEONPlayerState playerState = Global.PlayerState as NEONPlayerState;
             EventHub eventHub = Global.GetService<EventHub>();
 
+            // A banner item is ignored while the player is already holding something.
+            if (powerUp.showBanner && player.Posture == ActorPosture.Holding)
+            {
+                return;
+            }
+
             // Gun cores and secondary skills fill single slots, so the current one is revoked
             // before the new one is taken.
             if (powerUp is GunCorePowerUp)
@@ -47,12 +53,6 @@ namespace NEON.Game
 
             if (powerUp.showBanner)
             {
-                // A banner item is ignored while the player is already holding something.
-                if (player.Posture == ActorPosture.Holding)
-                {
-                    return;
-                }
-
                 playerState.OnAddPowerup?.Invoke(powerUp);
                 eventHub.OnItemPickedUp?.Invoke(this);
 
@@ -241,7 +241,6 @@ namespace NEON.Game
         {
             Pickup pickup = Pickup.Create(pos, power, parent);
             pickup.GetComponent<Rigidbody2D>().AddForce(InitialVel);
-            power.GetPowerUpObject(pickup);
             return pickup;
         }
 

@@ -132,9 +132,13 @@ namespace NEON.Game
             pickup.transform.position = transform.position + Vector3.up * HoldHeight;
         }
 
+        /// <summary>
+        /// The clip goes into the gun, whose own launchers it stands in for while it has rounds.
+        /// </summary>
         public void LoadClip(SpecialClip clip)
         {
-            throw new NotImplementedException("area H");
+            clip.transform.SetParent(Gun.transform, false);
+            clip.transform.localPosition = Vector3.zero;
         }
 
         /// <summary>

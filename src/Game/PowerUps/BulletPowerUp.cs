@@ -1,10 +1,17 @@
+using NEON.Framework;
+
 namespace NEON.Game.PowerUps
 {
+    /// <summary>
+    /// A power-up acting on the gun core's bullets, each time with the chance Luck.
+    /// </summary>
     public class BulletPowerUp : PowerUp
     {
+        public float Luck = 1f;
+
         protected bool IsLuck()
         {
-            throw new System.NotImplementedException("area H");
+            return ((NEONPlayerState)Global.PlayerState).TryLuck(Luck);
         }
     }
 }

@@ -1,6 +1,19 @@
+using NEON.Framework;
+
 namespace NEON.Game.PowerUps
 {
+    /// <summary>
+    /// Adds Amount to the player's coins.
+    /// </summary>
     public class CoinPowerUp : PowerUp
     {
+        public int Amount = 1;
+
+        public override void PickItUp(Pickup pickup, Actor actor)
+        {
+            base.PickItUp(pickup, actor);
+            var attrs = Global.PlayerState.attrs;
+            attrs.Set("Coin", attrs.Get("Coin") + Amount);
+        }
     }
 }

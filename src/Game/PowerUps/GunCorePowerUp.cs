@@ -1,6 +1,16 @@
+using NEON.Framework;
+
 namespace NEON.Game.PowerUps
 {
+    /// <summary>
+    /// Held in the player's single gun core slot; taking another drops it.
+    /// </summary>
     public class GunCorePowerUp : PowerUp
     {
+        public override void PickItUp(Pickup pickup, Actor actor)
+        {
+            base.PickItUp(pickup, actor);
+            ((NEONPlayerState)Global.PlayerState).AddPowerUp(this);
+        }
     }
 }

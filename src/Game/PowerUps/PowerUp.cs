@@ -1,8 +1,16 @@
+using FMODUnity;
+using NEON.Framework;
+using NEON.Game.GameModes;
 using NEON.Game.LootSystem;
+using NEON.Game.Managers;
 using UnityEngine;
 
 namespace NEON.Game.PowerUps
 {
+    /// <summary>
+    /// An item the player can take. It lies in a room as a Pickup showing its Icon; by default it
+    /// is taken on touch, plays the item sound and, unless a subclass says otherwise, its Music.
+    /// </summary>
     public class PowerUp : Loot
     {
         public string Name;
@@ -10,35 +18,52 @@ namespace NEON.Game.PowerUps
         public bool UseNew;
         public PowerUpBackGroundPrefab BackGroundPrefab;
         public GameObject NewBackGroundPrefab;
-        public Vector2 ColliderSize;
+        public Vector2 ColliderSize = Vector2.one;
+        public Sprite Icon;
 
-        protected virtual bool ChangeMusic => throw new System.NotImplementedException("area H");
+        /// <summary>
+        /// The music event taking this item starts; empty keeps the music playing.
+        /// </summary>
+        [EventRef] public string Music = "";
 
-        protected PlayerActor player => throw new System.NotImplementedException("area H");
+        protected virtual bool ChangeMusic => true;
+
+        protected PlayerActor player => ((BattleMode)Global.GameMode).Player;
 
         public virtual bool CanInteract()
         {
-            throw new System.NotImplementedException("area H");
+            return true;
         }
 
         public virtual bool ManualInteraction()
         {
-            throw new System.NotImplementedException("area H");
+            return false;
         }
 
         public virtual void PickItUp(Pickup pickup, Actor actor)
         {
-            throw new System.NotImplementedException("area H");
+            RuntimeManager.PlayOneShot("event:/SFX/Item/Sfx_item_get", pickup.transform.position);
+            if (ChangeMusic && !string.IsNullOrEmpty(Music))
+                Global.GetService<NeonMusic>().AttemptToPlay(Music);
         }
 
+        /// <summary>
+        /// The item lies again as a pickup thrown up from pos, in the room parent belongs to.
+        /// </summary>
         public virtual Pickup RevokePickup(Vector3 pos, Transform parent)
         {
-            throw new System.NotImplementedException("area H");
+            return Pickup.Create(pos, this, new Vector2(Random.Range(-300f, 300f), 1000), parent.GetComponentInParent<RoomMB>());
         }
 
+        /// <summary>
+        /// The item's picture under the pickup.
+        /// </summary>
         public virtual GameObject GetPowerUpObject(Pickup pickup)
         {
-            throw new System.NotImplementedException("area H");
+            var obj = new GameObject(Name, typeof(SpriteRenderer));
+            obj.transform.SetParent(pickup.transform, false);
+            obj.GetComponent<SpriteRenderer>().sprite = Icon;
+            return obj;
         }
     }
 }

@@ -2,6 +2,10 @@ using UnityEngine;
 
 namespace NEON.Game.PowerUps
 {
+    /// <summary>
+    /// A special magazine: loaded in the player's gun, its launchers fire in place of the gun's
+    /// own, one volley a round, until ClipSize runs out.
+    /// </summary>
     public class SpecialClip : MonoBehaviour
     {
         public int ClipSize;
@@ -10,7 +14,7 @@ namespace NEON.Game.PowerUps
 
         public void DestroyClip()
         {
-            throw new System.NotImplementedException("area H");
+            Destroy(gameObject);
         }
     }
 }

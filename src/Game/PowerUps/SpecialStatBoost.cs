@@ -22,7 +22,7 @@ namespace NEON.Game.PowerUps
         public override void PickItUp(Pickup p, Actor actor)
         {
             if (ps.StatBoostIsBomb)
-                p.GetComponent<TimingBomb>()?.Despawn();
+                p.GetComponentInChildren<TimingBomb>()?.Despawn();
 
             base.PickItUp(p, actor);
             AddSpecialStat();

@@ -123,7 +123,7 @@ namespace NEON.Game.PowerUps
         {
             // Remove the bomb attached in GetPowerUpObject before the base pickup runs.
             if (ps.StatBoostIsBomb)
-                p.GetComponent<TimingBomb>()?.Despawn();
+                p.GetComponentInChildren<TimingBomb>()?.Despawn();
             // call base function, pickup needs to know its up
             base.PickItUp(p, actor);
 

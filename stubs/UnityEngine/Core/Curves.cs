@@ -41,12 +41,18 @@ namespace UnityEngine
 
         public int length => m_Keys.Length;
 
-        // Clamped outside the keys; linear between them.
+        // after the last key: Clamp (the default) holds its value, Loop starts the keys over
+        public WrapMode postWrapMode;
+
+        // Clamped before the keys; linear between them.
         public float Evaluate(float time)
         {
             var k = m_Keys;
             if (k.Length == 0)
                 return 0f;
+            var period = k[k.Length - 1].time - k[0].time;
+            if (postWrapMode == WrapMode.Loop && time > k[k.Length - 1].time && period > 0f)
+                time = k[0].time + (time - k[0].time) % period;
             if (time <= k[0].time)
                 return k[0].value;
             for (var i = 1; i < k.Length; i++)
@@ -58,6 +64,12 @@ namespace UnityEngine
                 }
             return k[k.Length - 1].value;
         }
+    }
+
+    public enum WrapMode
+    {
+        Clamp,
+        Loop,
     }
 
     public struct GradientColorKey
