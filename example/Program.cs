@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using NEON.Framework;
 using NEON.Game;
+using NEON.Game.Beams;
 using NEON.Game.GameModes;
 using Rewired;
 using TMPro;
@@ -17,11 +18,11 @@ namespace NEON.Example
     /// action for a frame, and a line starting with '>' types its text into the focused input field
     /// and presses Return; "where" prints where the actors are, "drop" puts the player above the
     /// jump spring, "door" at the first open door of its room and "go name" at the object of that
-    /// name in its room (e.g. "go NextLevelDoor"). Scene loads, the level number, levels ready, the
-    /// player's room changes, encounters and cleared rooms, doors opening, the player's attributes
-    /// that change, shooting, actors landing
-    /// and leaving the ground, hits and deaths, and the texts that changed on screen are printed as
-    /// they happen.
+    /// name in its room (e.g. "go NextLevelDoor"); "hold action" presses the action on each frame
+    /// of the line. Scene loads, the level number, levels ready, the player's room changes,
+    /// encounters and cleared rooms, doors opening, the player's attributes that change, shooting,
+    /// beams, actors landing and leaving the ground, hits and deaths, and the texts that changed on
+    /// screen are printed as they happen.
     /// </summary>
     public static class Program
     {
@@ -35,6 +36,8 @@ namespace NEON.Example
         private static readonly Dictionary<Door, bool> doors = new Dictionary<Door, bool>();
         private static double level;
         private static readonly Dictionary<string, double> attrs = new Dictionary<string, double>();
+        private static readonly Dictionary<Beam, (Vector3 end, float width)> beams = new Dictionary<Beam, (Vector3, float)>();
+        private static string held;
 
         /// <summary>
         /// The optional argument is the frame limit (default 3600, one minute of game time).
@@ -68,6 +71,7 @@ namespace NEON.Example
             {
                 Press(line.Trim());
                 Run(Math.Min(FramesPerLine, maxFrames - Engine.FrameCount));
+                held = null;
             }
 
             return 0;
@@ -99,6 +103,10 @@ namespace NEON.Example
                 if (target)
                     player.transform.position = target.transform.position;
             }
+            else if (line.StartsWith("hold "))
+            {
+                held = line.Substring(5).Trim();
+            }
             else if (line.StartsWith(">"))
             {
                 if (TMP_InputField.focused == null)
@@ -120,6 +128,8 @@ namespace NEON.Example
         {
             for (var i = 0; i < frames; i++)
             {
+                if (held != null)
+                    ReInput.PressAction(held);
                 Engine.Step();
                 foreach (var name in scenes.ToArray())
                 {
@@ -134,6 +144,7 @@ namespace NEON.Example
                 WatchHealth();
                 ShowDoors();
                 ShowAttrs();
+                ShowBeams();
             }
         }
 
@@ -151,6 +162,35 @@ namespace NEON.Example
                     $"[hit] {killable.name} takes {damage:F2}{(by ? " from " + by.name : "")}, " +
                     (killable is HitPoints hp ? $"HP {hp.CurrentHp}" : $"hearts {killable}")));
                 killable.OnDeathEvent.AddListener(by => Console.WriteLine($"[death] {killable.name}"));
+            }
+        }
+
+        /// <summary>
+        /// Prints each beam as it reaches further (by half a unit or more), starts shrinking and is
+        /// gone.
+        /// </summary>
+        private static void ShowBeams()
+        {
+            foreach (var beam in UnityEngine.Object.FindObjectsOfType<Beam>())
+            {
+                var line = beam.GetComponent<LineRenderer>();
+                var end = line.GetPosition(line.positionCount - 1);
+                var width = line.widthMultiplier;
+                if (!beams.TryGetValue(beam, out var before))
+                    Console.WriteLine($"[beam] {beam.name} fires from {beam.transform.position}");
+                else if (width < before.width && before.width == beam.GetRealWidthByIndex(0))
+                    Console.WriteLine($"[beam] {beam.name} shrinks, its end at {end}");
+                else if (width >= before.width && Vector3.Distance(end, before.end) < 0.5f)
+                    continue;
+                else if (width >= before.width)
+                    Console.WriteLine($"[beam] {beam.name} reaches {end}");
+                beams[beam] = (end, width);
+            }
+
+            foreach (var beam in beams.Keys.Where(b => !b).ToList())
+            {
+                Console.WriteLine("[beam] gone");
+                beams.Remove(beam);
             }
         }
 

@@ -6,6 +6,7 @@ using NEON.Behaviors;
 using NEON.Game;
 using NEON.Game.Elements;
 using NEON.Game.GameModes;
+using NEON.Game.Beams;
 using NEON.Game.Launchers;
 using NEON.Game.LootSystem;
 using NEON.Game.Managers;
@@ -95,17 +96,20 @@ namespace NEON.Example
         }
 
         /// <summary>
-        /// Weapons: the element table, the impact effect (particle 0) and the default impact row
-        /// for surfaces of any material.
+        /// Weapons: the element table, the impact effect (particle 0), a beam's fading (particle
+        /// 1) and the default impact row for surfaces of any material.
         /// </summary>
         private static void AddWeaponAssets(Global global)
         {
             global.DataAssets["ElementEffects"] = ScriptableObject.CreateInstance<ElementTable>();
-            var impact = Engine.CreatePrefab("Impact", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-            var main = impact.main;
-            main.duration = 0.3f;
             var particles = Child<ParticlePool>(global, "ParticlePool");
-            particles.Effects.Add(new ParticlePool.Variants { Prefabs = { impact } });
+            foreach (var effect in new[] { "Impact", "BeamFade" })
+            {
+                var prefab = Engine.CreatePrefab(effect, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+                var main = prefab.main;
+                main.duration = 0.3f;
+                particles.Effects.Add(new ParticlePool.Variants { Prefabs = { prefab } });
+            }
             var materials = Child<MaterialEffectsManager>(global, "MaterialEffectsManager");
             materials.PhysMatEffects.Add(new PhysMatEffect { Effects = new List<int> { 0 }, soundFX = "event:/SFX/Hit/Bullet/Impact" });
         }
@@ -251,7 +255,7 @@ namespace NEON.Example
         /// <summary>
         /// The player: a dynamic body with a capsule from its feet up, on the "Player" layer, a Mover
         /// that brings it to rest after a knock-back, the circle its orbital minions fly on, and a
-        /// gun with a bullet launcher and a muzzle flash.
+        /// gun with a bullet launcher, a muzzle flash and a beam launcher.
         /// </summary>
         private static PlayerActor Player()
         {
@@ -279,7 +283,36 @@ namespace NEON.Example
             particles.stopAction = ParticleSystemStopAction.Disable;
             flash.gameObject.SetActive(false);
             launcher.GetComponentInParent<Gun>().MuzzleFlash = flash;
+            BeamWeapon(launcher.GetComponentInParent<Gun>());
             return player;
+        }
+
+        /// <summary>
+        /// The gun's second weapon: a beam launcher whose continuous beam grows while the trigger
+        /// is held, stops at the first hitbox or wall, hurts what it touches every frame and shrinks
+        /// away when the trigger is let go. The beam prefab is kept inactive, as the launcher
+        /// aims a beam before it shows.
+        /// </summary>
+        private static void BeamWeapon(Gun gun)
+        {
+            var prefab = Engine.CreatePrefab("Beam", typeof(LineRenderer), typeof(Beam));
+            var beam = prefab.GetComponent<Beam>();
+            beam.FiringParticle = Child<ParticleSystem>(beam, "Firing");
+            beam.hitParticle = Child<ParticleSystem>(beam, "Hit");
+            beam.hitParticleSpec = new[] { new HitParticleSize { scale = 1, Particle = beam.hitParticle } };
+            beam.TextureSpecs = new[] { new BeamTextureSpec { PixelHeight = 8 } };
+            beam.HitLayer = LayerMask.GetMask("Water", "Ground");
+            beam.DisappearFX = 1;
+            prefab.SetActive(false);
+
+            var launcher = Child<BeamLauncher>(gun, "BeamLauncher");
+            launcher.transform.localPosition = new Vector3(0.5f, 0.8f, 0);
+            launcher.prefab = prefab;
+            launcher.BeamModes = BeamModes.ContinuousMode;
+            launcher.BeamRange = 10;
+            launcher.BeamSpeed = 30;
+            launcher.Damage = 0.5f;
+            launcher.PlayerBullet = true;
         }
 
         /// <summary>

@@ -42,6 +42,7 @@ namespace NEON.Game
         private readonly PlayerStateFloat kFireRate = "FinalFireRate";
         private Launcher[] launchers = new Launcher[0];
         private Coroutine firing;
+        private readonly HashSet<Launcher> busy = new HashSet<Launcher>();
         private float chargeStart;
         private int selectedBomb;
 
@@ -87,10 +88,10 @@ namespace NEON.Game
                 var clip = GetComponentInChildren<SpecialClip>();
                 foreach (var launcher in clip ? clip.GetComponentsInChildren<Launcher>() : launchers)
                 {
-                    if (!launcher || !launcher.CanFireWithPercentage(charge))
+                    if (!launcher || busy.Contains(launcher) || !launcher.CanFireWithPercentage(charge))
                         continue;
                     launcher.UpdateAttr();
-                    launcher.StartCoroutine(launcher._Attack(Direction, charge));
+                    launcher.StartCoroutine(Attack(launcher, charge));
                 }
 
                 if (clip && --clip.ClipSize <= 0)
@@ -98,6 +99,16 @@ namespace NEON.Game
 
                 yield return shootingInterval();
             }
+        }
+
+        /// <summary>
+        /// A launcher still on its last attack (a held beam, a volley with gaps) is not fired again.
+        /// </summary>
+        private IEnumerator Attack(Launcher launcher, float charge)
+        {
+            busy.Add(launcher);
+            yield return launcher._Attack(Direction, charge);
+            busy.Remove(launcher);
         }
 
         /// <summary>

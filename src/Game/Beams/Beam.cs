@@ -437,10 +437,12 @@ namespace NEON.Game.Beams
 					break;
 				}
 				
-				if (Physics2D.CircleCastNonAlloc(_pNodes[i-1].pos, Width*0.25f, diff.normalized, hits, dmag, HitLayer) > 0)
+				var hitCount = Physics2D.CircleCastNonAlloc(_pNodes[i-1].pos, Width*0.25f, diff.normalized, hits, dmag, HitLayer);
+				if (hitCount > 0)
 				{
-					foreach (var raycastHit2D in hits)
+					for (var k = 0; k < hitCount; k++)
 					{
+						var raycastHit2D = hits[k];
 						if (isValidTarget(raycastHit2D.collider, out var hitbox))
 						{
 							breakIndex = i + 1;

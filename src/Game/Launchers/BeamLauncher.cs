@@ -63,6 +63,7 @@ namespace NEON.Game.Launchers
             beam.Width = BulletSize;
             beam.Speed = BeamSpeed * SpeedMult;
             beam.Segments = Segments;
+            beam.BezierNodes = BezierNodes;
             beam.BeamModes = BeamModes;
             beam.Damage = Damage * DamageMult;
 

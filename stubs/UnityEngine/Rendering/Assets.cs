@@ -20,7 +20,12 @@ namespace UnityEngine
         }
     }
 
-    public class Mesh : Object { }
+    // geometry as plain arrays: vertex positions and triangles as index triples
+    public class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public int[] triangles { get; set; } = new int[0];
+    }
 
     public class Texture : Object
     {
