@@ -170,6 +170,8 @@ namespace NEON.Example
 
         /// <summary>
         /// Pool 0: a timed spark. Pool 1: a particle effect that returns itself when it stops.
+        /// Then the timing bomb and the bullet; where the game keeps them, a monster's explosion
+        /// (pool 21, the puff) and the trail a dashing monster leaves (pool 23).
         /// </summary>
         private static PoolConfig Pools()
         {
@@ -187,6 +189,12 @@ namespace NEON.Example
             var bullet = Engine.CreatePrefab("Bullet", typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(Bullet));
             bullet.GetComponent<Rigidbody2D>().gravityScale = 0;
             config.Pools.Add(new PoolConfigEntry { InitialCount = 8, note = BulletNote, prefab = bullet });
+            while (config.Pools.Count < 21)
+                config.Pools.Add(new PoolConfigEntry { note = "unused" });
+            config.Pools.Add(new PoolConfigEntry { InitialCount = 2, note = "explosion", prefab = puff });
+            config.Pools.Add(new PoolConfigEntry { note = "unused" });
+            var trail = Engine.CreatePrefab("DashTrail", typeof(FollowTransform), typeof(Poolable));
+            config.Pools.Add(new PoolConfigEntry { InitialCount = 1, note = "dash trail", prefab = trail });
             return config;
         }
 
@@ -366,8 +374,8 @@ namespace NEON.Example
         }
 
         /// <summary>
-        /// A level of three rooms: the spawn room, a linker room to its right (with a floor and a
-        /// damage boost by its door) and a secret room below it. Only the spawn room is active at
+        /// A level of three rooms: the spawn room, a linker room to its right (with a floor, a
+        /// damage boost by its door and a nest) and a secret room below it. Only the spawn room is active at
         /// the start.
         /// </summary>
         private static void BuildLevel()
@@ -381,6 +389,7 @@ namespace NEON.Example
             SpawnRoomDamage(spawn);
             SpawnRoomPlacement(spawn);
             Solid(linker, "Floor", new Vector3(0, -0.5f, 0), new Vector2(26, 1));
+            Nest(linker);
             Lay(linker, Item<StatBoost>("Damage Up", p =>
             {
                 p.showBanner = true;
@@ -519,10 +528,15 @@ namespace NEON.Example
 
         /// <summary>
         /// The walker's tree: walk right until a wall or a ledge, face the player, and if it can see
-        /// the player walk up to 3 units from it and stop.
+        /// the player walk up to 3 units from it, stop and shoot at it (half a second's wind-up, a
+        /// second's recovery). Its launcher fires monster bullets.
         /// </summary>
         private static void Walks(BehaviorTree tree)
         {
+            var launcher = Child<BulletLauncher>(tree, "Launcher");
+            launcher.transform.localPosition = new Vector3(0, 0.5f, 0);
+            launcher.BulletID = PoolId(BulletNote);
+            launcher.BulletSpeed = 10;
             tree.Tasks.Add(new GroundMove { GoRight = true, MovementSpeed = 2 });
             tree.Tasks.Add(new FacePlayer());
             tree.Tasks.Add(new CanSeePlayer
@@ -531,6 +545,21 @@ namespace NEON.Example
             });
             tree.Tasks.Add(new GroundMoveToPlayer { nearEnough = 3, MovementSpeed = 2 });
             tree.Tasks.Add(new StopMoving());
+            var toPlayer = new SharedVector3 { Name = "ToPlayer", IsShared = true };
+            tree.Tasks.Add(new GetVectorToPlayer { StoreValue = toPlayer, RestrictedToLeftRight = true });
+            tree.Tasks.Add(new ShootLauncherAttack { Direction = toPlayer, PreAttackTime = 0.5f, RecoveryTime = 1, TriggerKeyAttack = "_atk" });
+        }
+
+        /// <summary>
+        /// A nest in the linker room that hatches a monster, then hides.
+        /// </summary>
+        private static void Nest(RoomMB room)
+        {
+            var nest = Child<Animator>(room, "Nest");
+            nest.transform.localPosition = new Vector3(4, 2, 0);
+            var tree = nest.gameObject.AddComponent<BehaviorTree>();
+            tree.Tasks.Add(new SpawnMonster { MonsterPrefab = MonsterPrefab("Hatchling") });
+            tree.Tasks.Add(new Hide { Duration = 9999 });
         }
 
         /// <summary>

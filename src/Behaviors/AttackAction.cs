@@ -19,45 +19,92 @@ namespace NEON.Behaviors
         public SharedInt AttackType;
         public SharedFloat AttackDamage;
 
+        /// <summary>
+        /// Seconds the monster takes to recover after the attack before the task succeeds.
+        /// </summary>
+        public SharedFloat RecoveryTime = 0.5f;
+
         protected TaskStatus status;
         protected Animator anim;
         protected NPActor monster;
 
+        private IEnumerator routine;
+        private int run;
+
         protected abstract void Attack(int i = 0);
 
+        /// <summary>
+        /// The moment the attack lands, before Attack; nothing by default.
+        /// </summary>
         protected virtual void AttackInstant()
         {
-            throw new System.NotImplementedException("area E");
         }
 
+        /// <summary>
+        /// The recovery: after RecoveryTime the attack succeeds, unless it has ended or started
+        /// again meanwhile.
+        /// </summary>
         protected IEnumerator FinishTimer()
         {
-            throw new System.NotImplementedException("area E");
+            var started = run;
+            yield return new WaitForSeconds(RecoveryTime.Value);
+            if (started == run && status == TaskStatus.Running)
+                status = TaskStatus.Success;
         }
 
         public override void OnAwake()
         {
-            throw new System.NotImplementedException("area E");
+            anim = Owner.GetComponentInChildren<Animator>();
+            monster = Owner.GetComponent<NPActor>();
         }
 
+        /// <summary>
+        /// The wind-up: the animator gets the attack trigger, the attack type and the wind-up
+        /// speed (1 over PreAttackTime); the attack lands after PreAttackTime.
+        /// </summary>
         public override void OnStart()
         {
-            throw new System.NotImplementedException("area E");
+            status = TaskStatus.Running;
+            run++;
+            if (!string.IsNullOrEmpty(TriggerKeyPreAttack))
+                anim.SetFloat(TriggerKeyPreAttack, PreAttackTime.Value > 0 ? 1 / PreAttackTime.Value : 99999);
+            if (!string.IsNullOrEmpty(TriggerKeyAttack))
+                anim.SetTrigger(TriggerKeyAttack);
+            if (!string.IsNullOrEmpty(TriggerKeyAttackType))
+                anim.SetInteger(TriggerKeyAttackType, AttackType.Value);
+            routine = Strike();
+            StartCoroutine(routine);
+        }
+
+        private IEnumerator Strike()
+        {
+            yield return new WaitForSeconds(PreAttackTime.Value);
+            AttackInstant();
+            Attack(AttackType.Value);
+            yield return FinishTimer();
         }
 
         public override TaskStatus OnUpdate()
         {
-            throw new System.NotImplementedException("area E");
+            return status;
         }
 
         public override void OnEnd()
         {
-            throw new System.NotImplementedException("area E");
+            Stop();
         }
 
         public override void OnConditionalAbort()
         {
-            throw new System.NotImplementedException("area E");
+            Stop();
+        }
+
+        private void Stop()
+        {
+            run++;
+            if (routine != null)
+                StopCoroutine(routine);
+            routine = null;
         }
     }
 }

@@ -44,6 +44,7 @@ namespace NEON.Behaviors
         private int DirNum = 1;
         #endregion
    public override void OnStart() { 
+       status = TaskStatus.Running;
        if(isSpawnInOrder) _InOrderSpawnDelay = new WaitForSeconds(InOrderSpawnDelay);    
        
        // The first side is random. Every later item flips it, so the sides alternate.

@@ -1,5 +1,10 @@
 namespace NEON.Game
 {
+    /// <summary>
+    /// A node of a snake: PrevNode leads to the head, NextNode to the tail (null at the ends). The
+    /// head is the node marked as head, or the one with nothing before it. isInRoom says whether
+    /// the node is inside its room; isInRoomSign stays set once it has been inside.
+    /// </summary>
     public class SnakeNodeActor : MonsterActor
     {
         public bool isInRoom;
@@ -8,34 +13,58 @@ namespace NEON.Game
         public SnakeNodeActor NextNode;
         public SnakeNodeActor PrevNode;
 
+        private bool headSign;
+        private RoomMB room;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            room = GetComponentInParent<RoomMB>();
+        }
+
+        protected override void FixedUpdate()
+        {
+            base.FixedUpdate();
+            isInRoom = room && room.RoomEdge && room.RoomEdge.OverlapPoint(transform.position);
+            if (isInRoom)
+                isInRoomSign = true;
+        }
+
         public bool isHeadNode()
         {
-            throw new System.NotImplementedException("area E");
+            return headSign || !PrevNode;
         }
 
         public bool isTailNode()
         {
-            throw new System.NotImplementedException("area E");
+            return !NextNode;
         }
 
         public bool isSingleDog()
         {
-            throw new System.NotImplementedException("area E");
+            return !PrevNode && !NextNode;
         }
 
+        /// <summary>
+        /// Whether a node of the body comes before this one.
+        /// </summary>
         public bool isSnakeBodyBefore()
         {
-            throw new System.NotImplementedException("area E");
+            return PrevNode;
         }
 
         public void SetHeadSign(bool isHead)
         {
-            throw new System.NotImplementedException("area E");
+            headSign = isHead;
         }
 
+        /// <summary>
+        /// The node is put outside the room: it counts as not having been inside yet.
+        /// </summary>
         public void SetOutOfRoom()
         {
-            throw new System.NotImplementedException("area E");
+            isInRoom = false;
+            isInRoomSign = false;
         }
     }
 }

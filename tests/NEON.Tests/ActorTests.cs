@@ -95,6 +95,7 @@ namespace NEON.Tests
         public void A_hit_knocks_the_player_back_away_from_the_instigator()
         {
             var player = Boot().Player;
+            Object.Destroy(DamageTests.SpawnRoom.mons[2].gameObject);
             var monster = Object.FindObjectOfType<MonsterActor>();
             monster.transform.position = player.transform.position + Vector3.right;
             player.StartCoroutine(player.DoOnHit(monster));

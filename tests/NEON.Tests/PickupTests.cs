@@ -23,6 +23,7 @@ namespace NEON.Tests
         {
             player = Boot().Player;
             RunUntil(() => player.isOnGround);
+            Object.Destroy(DamageTests.SpawnRoom.mons[2].gameObject);
             state = Global.GetPlayerState<NEONPlayerState>();
         }
 

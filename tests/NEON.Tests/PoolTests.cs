@@ -51,7 +51,7 @@ namespace NEON.Tests
         [Fact]
         public void Ids_outside_the_config_spawn_nothing_and_set_life_spans_expire()
         {
-            Assert.Null(pools.Spawn(5, Vector2.zero));
+            Assert.Null(pools.Spawn(pools.PoolData.Pools.Count, Vector2.zero));
             Assert.Null(pools.Spawn(-1, Vector2.zero));
 
             var puff = pools.Spawn<Poolable>(1, Vector2.zero);
