@@ -5,6 +5,8 @@ using NEON.Framework;
 using NEON.Game;
 using NEON.Game.Beams;
 using NEON.Game.GameModes;
+using NEON.Game.Managers;
+using NEON.UI;
 using Rewired;
 using TMPro;
 using UnityEngine;
@@ -38,6 +40,8 @@ namespace NEON.Example
         private static readonly Dictionary<string, double> attrs = new Dictionary<string, double>();
         private static readonly Dictionary<Beam, (Vector3 end, float width)> beams = new Dictionary<Beam, (Vector3, float)>();
         private static string held;
+        private static readonly Dictionary<MapRoom, RoomExplorationState> tiles = new Dictionary<MapRoom, RoomExplorationState>();
+        private static MonoBehaviour menu;
 
         /// <summary>
         /// The optional argument is the frame limit (default 3600, one minute of game time).
@@ -145,6 +149,7 @@ namespace NEON.Example
                 ShowDoors();
                 ShowAttrs();
                 ShowBeams();
+                ShowMap();
             }
         }
 
@@ -162,6 +167,27 @@ namespace NEON.Example
                     $"[hit] {killable.name} takes {damage:F2}{(by ? " from " + by.name : "")}, " +
                     (killable is HitPoints hp ? $"HP {hp.CurrentHp}" : $"hearts {killable}")));
                 killable.OnDeathEvent.AddListener(by => Console.WriteLine($"[death] {killable.name}"));
+            }
+        }
+
+        /// <summary>
+        /// Prints the menu that opens or closes, and each room tile of the maps on screen whose
+        /// state changes.
+        /// </summary>
+        private static void ShowMap()
+        {
+            var now = Global.Instance ? Global.GetService<InputManager>().CurrentUiMenu : null;
+            if (now != menu)
+                Console.WriteLine(now ? $"[menu] {now.name} opens" : $"[menu] {(menu ? menu.name : "menu")} closes");
+            menu = now;
+
+            foreach (var tile in UnityEngine.Object.FindObjectsOfType<MapRoom>())
+            {
+                if (tiles.TryGetValue(tile, out var before) && before == tile.ExplorationState)
+                    continue;
+                tiles[tile] = tile.ExplorationState;
+                var map = tile.GetComponentInParent<FullMapView>() ? "full map" : "minimap";
+                Console.WriteLine($"[map] {map}: {tile.roomReference.name} {tile.ExplorationState}");
             }
         }
 

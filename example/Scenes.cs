@@ -1,23 +1,24 @@
 using System.Collections.Generic;
-using NEON.Framework;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using NEON.Behaviors;
+using NEON.Framework;
 using NEON.Game;
+using NEON.Game.Beams;
 using NEON.Game.Elements;
 using NEON.Game.GameModes;
-using NEON.Game.Beams;
 using NEON.Game.Launchers;
 using NEON.Game.LootSystem;
 using NEON.Game.Managers;
-using NEON.GDC;
 using NEON.Game.PowerUps;
 using NEON.Game.ScriptableAssets;
+using NEON.GDC;
 using NEON.UI;
 using Rewired;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Level = NEON.Game.Level.Level;
 
 namespace NEON.Example
@@ -42,7 +43,12 @@ namespace NEON.Example
             SceneManager.AddScene(BattleScene, BuildBattle);
             SceneManager.AddScene("Test_ChinaJoy", BuildLevel);
             SceneManager.AddScene("Test_PAN", BuildLevel);
-            SceneManager.AddScene("DemoMode", () => new GameObject("DemoMainScreenMode", typeof(DemoMainScreenMode)));
+            SceneManager.AddScene("DemoMode", () =>
+            {
+                new GameObject("DemoMainScreenMode", typeof(DemoMainScreenMode));
+                var demo = new GameObject("DemoHUD").AddComponent<DemoHUD>();
+                demo.SeedInput = Child<TMP_InputField>(demo, "Seed");
+            });
             SceneManager.AddScene("ThanksPlaying", () => new GameObject("SingleScreenMode", typeof(SingleScreenMode)));
         }
 
@@ -65,6 +71,9 @@ namespace NEON.Example
             AddDamageAssets(global);
             AddWeaponAssets(global);
             AddLootAssets(global);
+            var keys = ScriptableObject.CreateInstance<KeyNameGraphics>();
+            keys.keyboardKeys[KeyCode.E] = Sprite("KeyE");
+            global.DataAssets["KeyName"] = keys;
 
             Child<GameState>(global, "GameState");
             Child<NEONPlayerState>(global, "PlayerState");
@@ -226,7 +235,7 @@ namespace NEON.Example
             var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
             camera.GetComponent<Camera>().orthographic = true;
             PlayerHealth(mode.Player, camera);
-            new GameObject("MapManager", typeof(MapManager));
+            Hud(mode);
             var banner = new GameObject("PickupManage").AddComponent<PickupManage>();
             banner.PickedUpItems = new PickedUpItem[6];
             for (var i = 0; i < 6; i++)
@@ -236,6 +245,122 @@ namespace NEON.Example
             }
             new GameObject("MinionsManager", typeof(MinionsManager));
             Minions(mode);
+        }
+
+        /// <summary>
+        /// The HUD on its canvas: coin and key counters, the hearts row, the boss bar and card, the
+        /// bomb selector and indicator, the interaction prompt, the death screen with the god
+        /// dialogue bubble, and the maps.
+        /// </summary>
+        private static void Hud(BattleMode mode)
+        {
+            var canvas = new GameObject("HUD", typeof(Canvas), typeof(GetUICamForCanvas)).GetComponent<Canvas>();
+            Child<TMP_Text>(Child<CoinCounter>(canvas, "CoinCounter"), "Coins");
+            var keys = Child<PlayerStateValueSyncer>(canvas, "KeyCounter");
+            keys.Value = "Key";
+            keys.txt = Child<TMP_Text>(keys, "Keys");
+            var hearts = Child<HeartsDisplay>(canvas, "Hearts");
+            (hearts.FullHeart, hearts.HalfHeart, hearts.EmptyHeart, hearts.FullShield, hearts.HalfShield) =
+                (Sprite("FullHeart"), Sprite("HalfHeart"), Sprite("EmptyHeart"), Sprite("FullShield"), Sprite("HalfShield"));
+            for (var i = 0; i < 6; i++)
+                Child<Image>(hearts, $"Slot{i}");
+
+            var bossBar = Child<BossHP>(canvas, "BossBar");
+            bossBar.HpBar = Child<Image>(bossBar, "Fill");
+            bossBar.HpHeader = Child<Image>(bossBar, "Marker");
+            var card = Child<BossShow>(canvas, "BossCard");
+            (card.Title, card.Desc, card.bossShowSprite) = (Child<TMP_Text>(card, "BossName"), Child<TMP_Text>(card, "BossText"), Child<Image>(card, "BossPicture"));
+
+            var bombs = Child<BombSelector>(canvas, "BombSelector");
+            (bombs.Fire, bombs.Ice, bombs.Thunder, bombs.Alcohol, bombs.Default) = (Child<Animator>(bombs, "Fire"),
+                Child<Animator>(bombs, "Ice"), Child<Animator>(bombs, "Thunder"), Child<Animator>(bombs, "Alcohol"), Child<Animator>(bombs, "Default"));
+            Child<HudBombIndicator>(canvas, "BombIndicator");
+
+            var prompt = new GameObject("InteractionPrompt", typeof(RectTransform)).AddComponent<InteractionPrompt>();
+            prompt.transform.SetParent(canvas.transform, false);
+            prompt.Button = Child<Image>(prompt, "Button");
+            prompt.ButtonLocalizer = prompt.Button.gameObject.AddComponent<I2.Loc.Localize>();
+            prompt.itemDesc = Child<TMP_Text>(prompt, "Prompt");
+            prompt.itemDesc.gameObject.AddComponent<PulsingUIElement>().colorGrad.SetKeys(
+                new[] { new GradientColorKey(Color.white, 0), new GradientColorKey(new Color(1, 1, 0), 1) },
+                new[] { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) });
+            var marker = new GameObject("PlayerMarker", typeof(RectTransform)).AddComponent<UIFollowDebug>();
+            marker.transform.SetParent(canvas.transform, false);
+            marker.following = mode.Player.transform;
+            marker.fm = FollowModes.ViewportPoint;
+            var flash = Child<ImageFader>(canvas, "StartFlash");
+            flash.ToBlack = false;
+
+            var hud = Child<BattleModeHud>(canvas, "BattleModeHud");
+            hud.canvas = canvas;
+            hud.DeathScreen = Child<TMP_Text>(canvas, "DeathScreen").gameObject;
+            hud.DeathScreen.GetComponent<TMP_Text>().text = "You died. Press any button.";
+            hud.DeathScreen.SetActive(false);
+            var bubble = Engine.CreatePrefab("Dialogue", typeof(RectTransform), typeof(InteractionDialogue)).GetComponent<InteractionDialogue>();
+            bubble.Button = Child<Image>(bubble, "Button").gameObject;
+            bubble.itemDesc = Child<TMP_Text>(bubble, "Speech");
+            hud.DialoguePrefab = bubble.gameObject;
+
+            Maps(canvas);
+        }
+
+        /// <summary>
+        /// The minimap and the full map (kept closed until a portal opens it), each with a tile per
+        /// room.
+        /// </summary>
+        private static void Maps(Canvas canvas)
+        {
+            var manager = new GameObject("MapManager").AddComponent<MapManager>();
+            var tile = MapTile();
+            manager.MiniMap = Child<MiniMapView>(canvas, "MiniMap");
+            Child<Image>(manager.MiniMap, "Content");
+            (manager.MiniMap.MiniNormalRoomPrefab, manager.MiniMap.MiniLinkRoomPrefab, manager.MiniMap.MiniBossRoomPrefab,
+                manager.MiniMap.MiniSecretRoomPrefab) = (tile, tile, tile, tile);
+            manager.FullMap = Child<FullMapView>(canvas, "FullMap");
+            Child<Image>(manager.FullMap, "Content");
+            (manager.FullMap.NormalRoomPrefab, manager.FullMap.LinkRoomPrefab, manager.FullMap.BossRoomPrefab,
+                manager.FullMap.SecretRoomPrefab) = (tile, tile, tile, tile);
+            manager.FullMap.gameObject.SetActive(false);
+        }
+
+        /// <summary>
+        /// A room tile: a background per exploration state, a connector on each side and a row of
+        /// icons.
+        /// </summary>
+        private static MapRoom MapTile()
+        {
+            var tile = Engine.CreatePrefab("RoomTile", typeof(Image), typeof(MapRoom)).GetComponent<MapRoom>();
+            foreach (RoomExplorationState state in System.Enum.GetValues(typeof(RoomExplorationState)))
+                tile.BGs[state] = Child<Image>(tile, state.ToString()).gameObject;
+            foreach (var side in new[] { Vector2Int.right, Vector2Int.left, Vector2Int.up, Vector2Int.down })
+                tile.Connectors[side] = Child<Image>(tile, $"Connector{side}");
+            Child<GridLayoutGroup>(tile, "Icons");
+            return tile;
+        }
+
+        private static Sprite Sprite(string name) => new Sprite { name = name };
+
+        /// <summary>
+        /// A portal by the left wall, with its mana core, and a god in the linker room who speaks
+        /// to the player coming near.
+        /// </summary>
+        private static void PortalAndGod(RoomMB spawn, RoomMB linker)
+        {
+            var portal = new GameObject("Portal", typeof(BoxCollider2D), typeof(Animator));
+            portal.transform.SetParent(spawn.transform, false);
+            portal.transform.localPosition = new Vector3(-7, 1, 0);
+            portal.GetComponent<BoxCollider2D>().isTrigger = true;
+            var core = portal.AddComponent<Portal>();
+            core.CoreMana = Child<SpriteRenderer>(portal.transform, "CoreMana").gameObject;
+            core.ManaCoreSprite = Sprite("ManaCore");
+
+            var god = new GameObject("God", typeof(CircleCollider2D));
+            god.transform.SetParent(linker.transform, false);
+            god.transform.localPosition = new Vector3(-7, 1, 0);
+            var range = god.GetComponent<CircleCollider2D>();
+            range.isTrigger = true;
+            range.radius = 3;
+            god.AddComponent<GodActor>().Speech = "The way on is through the door.";
         }
 
         /// <summary>
@@ -397,6 +522,7 @@ namespace NEON.Example
             }), new Vector3(-10.5f, 0.5f, 0));
             Connect(spawn, new Vector2Int(1, 0), linker, new Vector2Int(-1, 0));
             Connect(spawn, new Vector2Int(0, -1), secret, new Vector2Int(0, 1));
+            PortalAndGod(spawn, linker);
         }
 
         /// <summary>

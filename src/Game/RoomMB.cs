@@ -51,6 +51,8 @@ namespace NEON.Game
         /// </summary>
         private bool fighting;
 
+        private bool playerIn;
+
         private List<MonsterActor> Registered
         {
             get
@@ -79,28 +81,37 @@ namespace NEON.Game
         }
 
         /// <summary>
-        /// Live monsters start the fight; a room without them lets the player through.
+        /// Each entry tells every room whether the player is now in it: the room left behind counts
+        /// as explored, and a room without live monsters lets the player through.
         /// </summary>
         private void PlayerEnters(RoomMB room)
         {
-            if (room != this || fighting)
-                return;
-            if (ActiveMonsterCount == 0)
-            {
+            playerIn = room == this;
+            if (!playerIn && ExploreState == RoomExplorationState.Active)
+                ExploreState = RoomExplorationState.Explored;
+            if (playerIn && !fighting && ActiveMonsterCount == 0)
                 OpenDoorWhenMonsterAllDead(this);
+        }
+
+        /// <summary>
+        /// The fight starts on the frame after the player finds live monsters here, and ends when
+        /// the last of them dies.
+        /// </summary>
+        private void Update()
+        {
+            if (!fighting)
+            {
+                if (!playerIn || ActiveMonsterCount == 0)
+                    return;
+                fighting = true;
+                var hub = Global.GetService<EventHub>();
+                hub.OnEncounterEnemy?.Invoke();
+                if (RoomType == RoomTypes.Boss)
+                    hub.OnEncounterBoss?.Invoke(LiveMonsters.ToArray(), BossInfo);
                 return;
             }
 
-            fighting = true;
-            var hub = Global.GetService<EventHub>();
-            hub.OnEncounterEnemy?.Invoke();
-            if (RoomType == RoomTypes.Boss)
-                hub.OnEncounterBoss?.Invoke(LiveMonsters.ToArray(), BossInfo);
-        }
-
-        private void Update()
-        {
-            if (!fighting || ActiveMonsterCount > 0)
+            if (ActiveMonsterCount > 0)
                 return;
             fighting = false;
             OpenDoorWhenMonsterAllDead(this);

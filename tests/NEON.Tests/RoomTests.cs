@@ -101,6 +101,7 @@ namespace NEON.Tests
             Assert.True(boss.IgnorLoot);
 
             mode.PutPlayerActorToLastDoor(linker, linker.Doors.Values.First());
+            Engine.Run(1);
             Assert.Equal(new[] { "encounter", "encounter", "boss 1 King" }, events);
             Assert.False(linker.Doors.Values.First().Open);
         }
@@ -130,6 +131,7 @@ namespace NEON.Tests
         {
             BootAndListen();
             var spawn = DamageTests.SpawnRoom;
+            spawn.GetComponentInChildren<Portal>().isHaveMana = false;
             var boostIcon = new Sprite();
             spawn.PickupIcons.Add(new TypeSpriteEntry { type = typeof(StatBoost), sp = boostIcon });
             var pickup = new GameObject("Pickup", typeof(BoxCollider2D)).AddComponent<Pickup>();

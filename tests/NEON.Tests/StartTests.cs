@@ -118,9 +118,9 @@ namespace NEON.Tests
             Assert.True(linker.gameObject.activeSelf);
             Assert.Equal(door.transform.position, battle.Player.transform.position);
 
-            // Without a portal in the level, the portal placement leaves the player where it is.
+            // The portal placement puts the player at the level's portal.
             battle.PutPlayerActorInRoom(spawn);
-            Assert.Equal(door.transform.position, battle.Player.transform.position);
+            Assert.Equal(Object.FindObjectOfType<Portal>().transform.position, battle.Player.transform.position);
             battle.PutPlayerActorInRoom(linker, false);
             Assert.Equal(Object.FindObjectOfType<PlayerSpawnPoint>().transform.position, battle.Player.transform.position);
             Assert.Equal(new[] { linker }, battle.ExploredLinkerRooms);
