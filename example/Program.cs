@@ -23,7 +23,7 @@ namespace NEON.Example
     /// name in its room (e.g. "go NextLevelDoor"); "hold action" presses the action on each frame
     /// of the line. Scene loads, the level number, levels ready, the player's room changes,
     /// encounters and cleared rooms, doors opening, the player's attributes that change, shooting,
-    /// beams, actors landing and leaving the ground, hits and deaths, and the texts that changed on
+    /// beams, menus and map tiles, flickering lights, actors landing and leaving the ground, hits and deaths, and the texts that changed on
     /// screen are printed as they happen.
     /// </summary>
     public static class Program
@@ -42,6 +42,7 @@ namespace NEON.Example
         private static string held;
         private static readonly Dictionary<MapRoom, RoomExplorationState> tiles = new Dictionary<MapRoom, RoomExplorationState>();
         private static MonoBehaviour menu;
+        private static readonly Dictionary<LightRandomSwitch, bool> lights = new Dictionary<LightRandomSwitch, bool>();
 
         /// <summary>
         /// The optional argument is the frame limit (default 3600, one minute of game time).
@@ -150,6 +151,7 @@ namespace NEON.Example
                 ShowAttrs();
                 ShowBeams();
                 ShowMap();
+                ShowLights();
             }
         }
 
@@ -167,6 +169,21 @@ namespace NEON.Example
                     $"[hit] {killable.name} takes {damage:F2}{(by ? " from " + by.name : "")}, " +
                     (killable is HitPoints hp ? $"HP {hp.CurrentHp}" : $"hearts {killable}")));
                 killable.OnDeathEvent.AddListener(by => Console.WriteLine($"[death] {killable.name}"));
+            }
+        }
+
+        /// <summary>
+        /// Prints each flickering light that switches on or off.
+        /// </summary>
+        private static void ShowLights()
+        {
+            foreach (var light in UnityEngine.Object.FindObjectsOfType<LightRandomSwitch>())
+            {
+                var on = light.GetComponent<Animator>().GetBool("_switch");
+                if (lights.TryGetValue(light, out var before) && before == on)
+                    continue;
+                lights[light] = on;
+                Console.WriteLine($"[light] {light.name} {(on ? "on" : "off")}");
             }
         }
 

@@ -519,6 +519,7 @@ namespace NEON.Example
             {
                 p.showBanner = true;
                 p.values["FinalBulletDamageMult"] = 1;
+                p.Music = "event:/Music/Boost";
             }), new Vector3(-10.5f, 0.5f, 0));
             Connect(spawn, new Vector2Int(1, 0), linker, new Vector2Int(-1, 0));
             Connect(spawn, new Vector2Int(0, -1), secret, new Vector2Int(0, 1));
@@ -543,6 +544,7 @@ namespace NEON.Example
             target.m_Prefab = MonsterPrefab("Walker");
             Walks(target.m_Prefab.GetComponent<BehaviorTree>());
             Flyer(room);
+            Torch(room);
 
             Lay(room, Item<CoinPowerUp>("Coin"), new Vector3(-11, 0.5f, 0));
             Lay(room, Item<HeartPowerUp>("Heart"), new Vector3(-10, 0.5f, 0));
@@ -674,6 +676,45 @@ namespace NEON.Example
             var toPlayer = new SharedVector3 { Name = "ToPlayer", IsShared = true };
             tree.Tasks.Add(new GetVectorToPlayer { StoreValue = toPlayer, RestrictedToLeftRight = true });
             tree.Tasks.Add(new ShootLauncherAttack { Direction = toPlayer, PreAttackTime = 0.5f, RecoveryTime = 1, TriggerKeyAttack = "_atk" });
+        }
+
+        /// <summary>
+        /// A torch whose animator, entering its state (once: it keeps it when disabled), plays its sound and sets the music's "Torch"
+        /// parameter; its light flickers on and off; its flame is drawn from a sized sprite and
+        /// its embers from a sized prefab. Water drips from the ceiling above it, each drop making
+        /// a sound where it lands hard enough.
+        /// </summary>
+        private static void Torch(RoomMB room)
+        {
+            var torch = new GameObject("Torch", typeof(SpriteRenderer), typeof(Animator));
+            torch.transform.SetParent(room.transform, false);
+            torch.transform.localPosition = new Vector3(-3, 2, 0);
+            var sound = ScriptableObject.CreateInstance<PlayFmodOnStateEnter>();
+            sound.SoundEvent = "event:/SFX/Scene/Torch";
+            sound.EventParam["Flame"] = 1;
+            var music = ScriptableObject.CreateInstance<NeonMusicChangeParam>();
+            (music.eventParam, music.paramValue) = ("Torch", 1);
+            torch.GetComponent<Animator>().behaviours.AddRange(new StateMachineBehaviour[] { sound, music });
+            torch.AddComponent<KeepAnimatorStateOnDisable>();
+            var light = torch.AddComponent<LightRandomSwitch>();
+            (light.MinT, light.MaxT, light.lightSwitch) = (1, 3, true);
+            var flame = torch.AddComponent<MultiSizedSprite>();
+            flame.MSSConfig = ScriptableObject.CreateInstance<MultiSizedSpriteConfig>();
+            flame.MSSConfig.data.Add(new MSSEntry { Multiplier = 1, FPS = 8, sprites = new List<Sprite> { Sprite("Flame1"), Sprite("Flame2") } });
+            var embers = torch.AddComponent<MultiSizePrefab>();
+            embers.MSPConfig = ScriptableObject.CreateInstance<MultiSizePrefabConfig>();
+            embers.MSPConfig.data.Add(Engine.CreatePrefab("Embers", typeof(ParticleSystem)));
+
+            var drip = Child<ParticleSystem>(room, "Drip");
+            drip.transform.localPosition = new Vector3(-3, 7.5f, 0);
+            var main = drip.main;
+            (main.loop, main.startSpeed, main.gravityModifier) = (true, 0, 1);
+            var emission = drip.emission;
+            emission.rateOverTime = 0.5f;
+            var collision = drip.collision;
+            collision.enabled = true;
+            var drops = drip.gameObject.AddComponent<NEON.Game.Audio.PlayOnParticleCollision>();
+            (drops.ev, drops.SpeedThreshold) = ("event:/SFX/Scene/Drip", 5);
         }
 
         /// <summary>

@@ -70,7 +70,7 @@ namespace NEON.Tests
             Assert.Equal(90, effect.eulerAngles.z, 1);
             materials.SpawnEffect(new PhysicsMaterial2D(), Vector2.zero, Vector2.up, 2);
             Assert.True(particles.transform.Cast<Transform>().Single(t => t.name.StartsWith("Impact")).gameObject.activeSelf);
-            Assert.Equal(new[] { "event:/Ice", "event:/SFX/Hit/Bullet/Impact" }, RuntimeManager.Played);
+            Assert.Equal(new[] { "event:/Ice", "event:/SFX/Hit/Bullet/Impact" }, RuntimeManager.Played.Skip(1)); // after the spawn room's torch
 
             RunUntil(() => !effect.gameObject.activeSelf);
             Assert.Same(effect.GetComponent<PooledParticle>(), particles.SpawnAt(Vector3.zero, particles.Effects.Count - 1, 0));

@@ -56,7 +56,7 @@ namespace NEON.Tests
         }
 
         [Fact]
-        public void Music_plays_once_takes_parameters_while_playing_and_stops_on_an_empty_path()
+        public void Music_plays_once_with_the_parameters_set_and_stops_on_an_empty_path()
         {
             Boot();
             var music = Global.GetService<NeonMusic>();
@@ -67,10 +67,9 @@ namespace NEON.Tests
             music.AttemptToPlay("");
             music.SetParameter("Intensity", 3);
             Assert.Single(FMODUnity.RuntimeManager.Played, "event:/Music/Level1");
-            AssertLogged("FMOD play event:/Music/Level1 instance", "FMOD set event:/Music/Level1 Intensity=2",
+            AssertLogged("FMOD play event:/Music/Level1 instance Torch=1 Intensity=1", "FMOD set event:/Music/Level1 Intensity=2",
                 "FMOD stop event:/Music/Level1");
             Assert.DoesNotContain("Intensity=3", Log.ToString());
-            Assert.DoesNotContain("Intensity=1", Log.ToString());
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using FMOD.Studio;
 using FMODUnity;
 using NEON.Framework;
@@ -11,6 +12,7 @@ namespace NEON.Game.Managers
     {
         private EventInstance music;
         private string playing = "";
+        private readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
 
         /// <summary>
         /// Starts the event unless it is already playing; "" stops the music.
@@ -25,14 +27,17 @@ namespace NEON.Game.Managers
             if (eventPath == "")
                 return;
             RuntimeManager.GetEventDescription(eventPath).createInstance(out music);
+            foreach (var parameter in parameters)
+                music.setParameterValue(parameter.Key, parameter.Value);
             music.start();
         }
 
         /// <summary>
-        /// Sets the parameter on the music playing; without music it does nothing.
+        /// Sets the parameter on the music playing, and on the music started later.
         /// </summary>
         public void SetParameter(string parameter, float value)
         {
+            parameters[parameter] = value;
             music.setParameterValue(parameter, value);
         }
     }

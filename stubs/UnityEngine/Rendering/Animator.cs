@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (rendering, animation and particles): an animator that stores its parameters and enters states on Play.
+// Stand-in for UnityEngine (rendering, animation and particles): an animator that stores its parameters and enters states on Play and when enabled.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,6 +17,7 @@ namespace UnityEngine
         public bool keepAnimatorControllerStateOnDisable;
         public float speed = 1f;
         [System.NonSerialized] readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+        [System.NonSerialized] bool entered;
 
         // CRC-32 of the name, as Unity hashes state and parameter names.
         public static int StringToHash(string name)
@@ -37,9 +38,19 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
         public bool GetBool(string name) => Get<bool>(StringToHash(name));
         public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
+        public int GetInteger(string name) => Get<int>(StringToHash(name));
         public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
         public void SetFloat(int id, float value) => parameters[id] = value;
         public float GetFloat(string name) => Get<float>(StringToHash(name));
+
+        // Enabled, the animator enters its default state, as Unity's does: again on each enable, unless it keeps its
+        // state on disable.
+        void OnEnable()
+        {
+            if (entered && keepAnimatorControllerStateOnDisable) return;
+            entered = true;
+            Play(null);
+        }
 
         // Enters the state at once: the host's behaviours get OnStateEnter (an inactive or disabled animator plays nothing).
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (rendering, animation and particles): particle systems that play, run for their duration and stop.
+// Stand-in for UnityEngine (rendering, animation and particles): particle systems that play, run for their duration and stop; with their collision module on, points that fly and report the colliders they meet.
 using System;
 using System.Collections.Generic;
 
@@ -61,6 +61,33 @@ namespace UnityEngine
             public ParticleSystemStopAction stopAction { get => ps.m_stopAction; set => ps.m_stopAction = value; }
             public MinMaxGradient startColor { get => ps.m_startColor; set => ps.m_startColor = value; }
             public MinMaxCurve startRotation { get => ps.m_startRotation; set => ps.m_startRotation = value; }
+            public MinMaxCurve startSpeed { get => ps.m_startSpeed; set => ps.m_startSpeed = value; }
+            public MinMaxCurve startLifetime { get => ps.m_startLifetime; set => ps.m_startLifetime = value; }
+            public MinMaxCurve gravityModifier { get => ps.m_gravityModifier; set => ps.m_gravityModifier = value; }
+        }
+
+        public struct EmissionModule
+        {
+            readonly ParticleSystem ps;
+            internal EmissionModule(ParticleSystem ps) => this.ps = ps;
+
+            public MinMaxCurve rateOverTime { get => ps.m_rateOverTime; set => ps.m_rateOverTime = value; }
+        }
+
+        public struct CollisionModule
+        {
+            readonly ParticleSystem ps;
+            internal CollisionModule(ParticleSystem ps) => this.ps = ps;
+
+            public bool enabled
+            {
+                get => ps.m_collision;
+                set
+                {
+                    ps.m_collision = value;
+                    if (value && ps.state == State.Playing && !colliding.Contains(ps)) colliding.Add(ps);
+                }
+            }
         }
 
         public struct ShapeModule
@@ -84,20 +111,38 @@ namespace UnityEngine
         [SerializeField] ParticleSystemMeshShapeType m_meshShapeType;
         [SerializeField] Mesh m_mesh;
         [SerializeField] float m_radius = 1f;
+        [SerializeField] MinMaxCurve m_startSpeed = 5f;
+        [SerializeField] MinMaxCurve m_startLifetime = 5f;
+        [SerializeField] MinMaxCurve m_gravityModifier;
+        [SerializeField] MinMaxCurve m_rateOverTime = 10f;
+        [SerializeField] bool m_collision;
 
         enum State { Stopped, Playing, Stopping }
         [NonSerialized] State state;
         [NonSerialized] float time;
         static readonly List<ParticleSystem> running = new List<ParticleSystem>();
 
+        // With the collision module on, the particles are points: emitted at the system, rateOverTime a second
+        // while it plays, along its up axis at startSpeed, pulled by gravity times gravityModifier, gone after
+        // startLifetime or at the first solid collider they meet, which OnParticleCollision reports to the
+        // system's object (GetCollisionEvents then gives the intersections and velocities of that frame).
+        [NonSerialized] readonly List<(Vector2 pos, Vector2 vel, float age)> particles = new List<(Vector2, Vector2, float)>();
+        [NonSerialized] readonly List<(GameObject go, ParticleCollisionEvent e)> collisions = new List<(GameObject, ParticleCollisionEvent)>();
+        [NonSerialized] float toEmit;
+        static readonly List<ParticleSystem> colliding = new List<ParticleSystem>();
+        static readonly RaycastHit2D[] found = new RaycastHit2D[8];
+
         static ParticleSystem()
         {
             Engine.OnPreUpdate += Tick;
             Engine.OnReset += running.Clear;
+            Engine.OnReset += colliding.Clear;
         }
 
         public MainModule main => new MainModule(this);
         public ShapeModule shape => new ShapeModule(this);
+        public EmissionModule emission => new EmissionModule(this);
+        public CollisionModule collision => new CollisionModule(this);
         public bool isPlaying => state == State.Playing;
 
         // A system on an inactive object (or a prefab) does not play; it starts when enabled if playOnAwake.
@@ -114,13 +159,45 @@ namespace UnityEngine
                 if (ps.state == State.Playing) ps.state = State.Stopping;
         }
 
-        // No particles are simulated, so there is nothing to remove.
-        public void Clear(bool withChildren = true) { }
+        // Only a colliding system's points are simulated; they are removed.
+        public void Clear(bool withChildren = true)
+        {
+            foreach (var ps in Systems(withChildren)) ps.particles.Clear();
+        }
 
         public int GetCollisionEvents(GameObject go, List<ParticleCollisionEvent> collisionEvents)
         {
             collisionEvents.Clear();
-            return 0;
+            foreach (var c in collisions)
+                if (c.go == go) collisionEvents.Add(c.e);
+            return collisionEvents.Count;
+        }
+
+        void Simulate()
+        {
+            collisions.Clear();
+            var dt = Time.deltaTime;
+            if (state == State.Playing)
+                for (toEmit += m_rateOverTime.constant * dt; toEmit >= 1; toEmit--)
+                    particles.Add((transform.position, (Vector2)transform.up * m_startSpeed.constant, 0f));
+            for (var i = particles.Count - 1; i >= 0; i--)
+            {
+                var (pos, vel, age) = particles[i];
+                vel += Physics2D.gravity * m_gravityModifier.constant * dt;
+                var step = vel * dt;
+                var hit = default(RaycastHit2D);
+                var n = Physics2D.CircleCastNonAlloc(pos, 0, step, found, step.magnitude);
+                for (var k = 0; k < n && !hit; k++)
+                    if (!found[k].collider.isTrigger) hit = found[k];
+                if (hit)
+                    collisions.Add((hit.collider.gameObject, new ParticleCollisionEvent { intersection = hit.point, velocity = vel }));
+                if (hit || age + dt >= m_startLifetime.constant)
+                    particles.RemoveAt(i);
+                else
+                    particles[i] = (pos + step, vel, age + dt);
+            }
+            foreach (var go in new HashSet<GameObject>(collisions.ConvertAll(c => c.go)))
+                Messages.SendMessage(gameObject, "OnParticleCollision", go, false, false);
         }
 
         IEnumerable<ParticleSystem> Systems(bool withChildren) =>
@@ -131,6 +208,7 @@ namespace UnityEngine
             state = State.Playing;
             time = 0;
             if (!running.Contains(this)) running.Add(this);
+            if (m_collision && !colliding.Contains(this)) colliding.Add(this);
         }
 
         // Sent by the core's Lifecycle.Sync to any component: restart on enable if playOnAwake, stop silently on disable.
@@ -143,6 +221,15 @@ namespace UnityEngine
 
         static void Tick()
         {
+            foreach (var ps in colliding.ToArray())
+            {
+                if (ps == null || !Lifecycle.IsLive(ps.gameObject) || ps.state == State.Stopped && ps.particles.Count == 0)
+                {
+                    colliding.Remove(ps);
+                    continue;
+                }
+                ps.Simulate();
+            }
             foreach (var ps in running.ToArray())
             {
                 if (ps == null || ps.state == State.Stopped || !Lifecycle.IsLive(ps.gameObject))
