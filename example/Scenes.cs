@@ -341,14 +341,14 @@ namespace NEON.Example
         private static Sprite Sprite(string name) => new Sprite { name = name };
 
         /// <summary>
-        /// A portal by the left wall, with its mana core, and a god in the linker room who speaks
+        /// A portal between the player's spawn point and the spring, with its mana core, and a god in the linker room who speaks
         /// to the player coming near.
         /// </summary>
         private static void PortalAndGod(RoomMB spawn, RoomMB linker)
         {
             var portal = new GameObject("Portal", typeof(BoxCollider2D), typeof(Animator));
             portal.transform.SetParent(spawn.transform, false);
-            portal.transform.localPosition = new Vector3(-7, 1, 0);
+            portal.transform.localPosition = new Vector3(5, 1, 0);
             portal.GetComponent<BoxCollider2D>().isTrigger = true;
             var core = portal.AddComponent<Portal>();
             core.CoreMana = Child<SpriteRenderer>(portal.transform, "CoreMana").gameObject;
