@@ -173,6 +173,17 @@ namespace NEON.Example
         }
 
         /// <summary>
+        /// Records the value seen now for the key: true when there was none before or it differs.
+        /// </summary>
+        private static bool Changed<TKey, TValue>(Dictionary<TKey, TValue> seen, TKey key, TValue now, out TValue before)
+        {
+            if (seen.TryGetValue(key, out before) && EqualityComparer<TValue>.Default.Equals(before, now))
+                return false;
+            seen[key] = now;
+            return true;
+        }
+
+        /// <summary>
         /// Prints each flickering light that switches on or off.
         /// </summary>
         private static void ShowLights()
@@ -180,10 +191,8 @@ namespace NEON.Example
             foreach (var light in UnityEngine.Object.FindObjectsOfType<LightRandomSwitch>())
             {
                 var on = light.GetComponent<Animator>().GetBool("_switch");
-                if (lights.TryGetValue(light, out var before) && before == on)
-                    continue;
-                lights[light] = on;
-                Console.WriteLine($"[light] {light.name} {(on ? "on" : "off")}");
+                if (Changed(lights, light, on, out _))
+                    Console.WriteLine($"[light] {light.name} {(on ? "on" : "off")}");
             }
         }
 
@@ -200,9 +209,8 @@ namespace NEON.Example
 
             foreach (var tile in UnityEngine.Object.FindObjectsOfType<MapRoom>())
             {
-                if (tiles.TryGetValue(tile, out var before) && before == tile.ExplorationState)
+                if (!Changed(tiles, tile, tile.ExplorationState, out _))
                     continue;
-                tiles[tile] = tile.ExplorationState;
                 var map = tile.GetComponentInParent<FullMapView>() ? "full map" : "minimap";
                 Console.WriteLine($"[map] {map}: {tile.roomReference.name} {tile.ExplorationState}");
             }
@@ -247,10 +255,7 @@ namespace NEON.Example
             var first = attrs.Count == 0;
             foreach (var pair in Global.PlayerState.attrs.FixedValues.ToList())
             {
-                if (attrs.TryGetValue(pair.Key, out var before) && before == pair.Value)
-                    continue;
-                attrs[pair.Key] = pair.Value;
-                if (!first)
+                if (Changed(attrs, pair.Key, pair.Value, out var before) && !first)
                     Console.WriteLine($"[attr] {pair.Key} {before} -> {pair.Value}");
             }
         }
@@ -266,10 +271,7 @@ namespace NEON.Example
             foreach (var door in UnityEngine.Object.FindObjectsOfType<Door>())
             {
                 var open = door.Open;
-                if (doors.TryGetValue(door, out var before) && before == open)
-                    continue;
-                doors[door] = open;
-                if (open || before)
+                if (Changed(doors, door, open, out var before) && (open || before))
                     Console.WriteLine($"[door] {door.GetComponentInParent<RoomMB>().name} {door.name} {(open ? "opens" : "closes")}");
             }
         }
@@ -282,10 +284,7 @@ namespace NEON.Example
             foreach (var actor in UnityEngine.Object.FindObjectsOfType<Actor>())
             {
                 var now = actor.isOnGround;
-                if (grounded.TryGetValue(actor, out var before) && before == now)
-                    continue;
-                grounded[actor] = now;
-                if (now || before)
+                if (Changed(grounded, actor, now, out var before) && (now || before))
                     Console.WriteLine($"[body] {actor.name} {(now ? "lands" : "leaves the ground")} at {actor.transform.position}");
             }
         }
