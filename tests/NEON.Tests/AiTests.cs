@@ -33,15 +33,9 @@ namespace NEON.Tests
 
         private PlayerActor player;
 
-        /// <summary>
-        /// The example's walker is taken away, so it does not stand in the way.
-        /// </summary>
         private void Start()
         {
-            player = Boot().Player;
-            RunUntil(() => player.isOnGround);
-            Object.Destroy(DamageTests.SpawnRoom.mons[2].gameObject);
-            Engine.Run(1);
+            player = BootWithoutWalker();
         }
 
         private static SharedVector3 Shared(string name) => new SharedVector3 { Name = name, IsShared = true };

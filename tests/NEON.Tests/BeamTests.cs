@@ -28,11 +28,8 @@ namespace NEON.Tests
 
         private void Start()
         {
-            player = Boot().Player;
-            RunUntil(() => player.isOnGround);
+            player = BootWithoutWalker();
             launcher = player.Gun.GetComponentInChildren<BeamLauncher>();
-            Object.Destroy(DamageTests.SpawnRoom.mons[2].gameObject);
-            Engine.Run(1);
         }
 
         private static Beam[] Beams() => Object.FindObjectsOfType<Beam>();

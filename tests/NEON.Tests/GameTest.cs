@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using NEON.Example;
 using NEON.Framework;
+using NEON.Game;
 using NEON.Game.GameModes;
 using UnityEngine;
 using Xunit;
@@ -45,6 +46,19 @@ namespace NEON.Tests
             Engine.Start("BootBattle");
             RunUntil(() => Global.GameMode is BattleMode b && !b.isFirstTime && Time.timeScale == 1);
             return (BattleMode)Global.GameMode;
+        }
+
+        /// <summary>
+        /// Boots, waits for the player to land and takes the example's walker away, so that it
+        /// does not stand in the way; a frame lets it go.
+        /// </summary>
+        protected PlayerActor BootWithoutWalker()
+        {
+            var player = Boot().Player;
+            RunUntil(() => player.isOnGround);
+            UnityEngine.Object.Destroy(DamageTests.SpawnRoom.mons[2].gameObject);
+            Engine.Run(1);
+            return player;
         }
 
         protected static void RunUntil(Func<bool> condition, int maxFrames = 3000)

@@ -24,10 +24,7 @@ namespace NEON.Tests
 
         private void Start()
         {
-            player = Boot().Player;
-            RunUntil(() => player.isOnGround);
-            Object.Destroy(DamageTests.SpawnRoom.mons[2].gameObject);
-            Engine.Run(1);
+            player = BootWithoutWalker();
         }
 
         private static T Hud<T>() where T : Component => Object.FindObjectsOfType<T>().Single();

@@ -21,9 +21,7 @@ namespace NEON.Tests
 
         private void Start()
         {
-            player = Boot().Player;
-            RunUntil(() => player.isOnGround);
-            Object.Destroy(DamageTests.SpawnRoom.mons[2].gameObject);
+            player = BootWithoutWalker();
             state = Global.GetPlayerState<NEONPlayerState>();
         }
 
