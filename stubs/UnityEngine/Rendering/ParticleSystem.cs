@@ -79,15 +79,7 @@ namespace UnityEngine
             readonly ParticleSystem ps;
             internal CollisionModule(ParticleSystem ps) => this.ps = ps;
 
-            public bool enabled
-            {
-                get => ps.m_collision;
-                set
-                {
-                    ps.m_collision = value;
-                    if (value && ps.state == State.Playing && !colliding.Contains(ps)) colliding.Add(ps);
-                }
-            }
+            public bool enabled { get => ps.m_collision; set => ps.m_collision = value; }
         }
 
         public struct ShapeModule
@@ -208,7 +200,6 @@ namespace UnityEngine
             state = State.Playing;
             time = 0;
             if (!running.Contains(this)) running.Add(this);
-            if (m_collision && !colliding.Contains(this)) colliding.Add(this);
         }
 
         // Sent by the core's Lifecycle.Sync to any component: restart on enable if playOnAwake, stop silently on disable.
@@ -221,6 +212,8 @@ namespace UnityEngine
 
         static void Tick()
         {
+            foreach (var ps in running)
+                if (ps.m_collision && !colliding.Contains(ps)) colliding.Add(ps);
             foreach (var ps in colliding.ToArray())
             {
                 if (ps == null || !Lifecycle.IsLive(ps.gameObject) || ps.state == State.Stopped && ps.particles.Count == 0)
