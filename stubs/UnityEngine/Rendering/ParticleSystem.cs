@@ -121,14 +121,12 @@ namespace UnityEngine
         [NonSerialized] readonly List<(Vector2 pos, Vector2 vel, float age)> particles = new List<(Vector2, Vector2, float)>();
         [NonSerialized] readonly List<(GameObject go, ParticleCollisionEvent e)> collisions = new List<(GameObject, ParticleCollisionEvent)>();
         [NonSerialized] float toEmit;
-        static readonly List<ParticleSystem> colliding = new List<ParticleSystem>();
         static readonly RaycastHit2D[] found = new RaycastHit2D[8];
 
         static ParticleSystem()
         {
             Engine.OnPreUpdate += Tick;
             Engine.OnReset += running.Clear;
-            Engine.OnReset += colliding.Clear;
         }
 
         public MainModule main => new MainModule(this);
@@ -212,25 +210,15 @@ namespace UnityEngine
 
         static void Tick()
         {
-            foreach (var ps in running)
-                if (ps.m_collision && !colliding.Contains(ps)) colliding.Add(ps);
-            foreach (var ps in colliding.ToArray())
-            {
-                if (ps == null || !Lifecycle.IsLive(ps.gameObject) || ps.state == State.Stopped && ps.particles.Count == 0)
-                {
-                    colliding.Remove(ps);
-                    continue;
-                }
-                ps.Simulate();
-            }
             foreach (var ps in running.ToArray())
             {
-                if (ps == null || ps.state == State.Stopped || !Lifecycle.IsLive(ps.gameObject))
+                if (ps == null || !Lifecycle.IsLive(ps.gameObject))
                 {
                     if ((object)ps != null) ps.state = State.Stopped;
                     running.Remove(ps);
                     continue;
                 }
+                if (ps.m_collision) ps.Simulate();
                 if (ps.state == State.Playing)
                 {
                     ps.time += Time.deltaTime;
@@ -241,8 +229,10 @@ namespace UnityEngine
                         continue;
                     }
                 }
+                // A stopped system stays until the last of its particles is gone.
+                if (ps.particles.Count == 0) running.Remove(ps);
+                if (ps.state == State.Stopped) continue;
                 ps.state = State.Stopped;
-                running.Remove(ps);
                 switch (ps.m_stopAction)
                 {
                     case ParticleSystemStopAction.Disable: ps.gameObject.SetActive(false); break;
