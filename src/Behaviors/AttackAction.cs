@@ -34,6 +34,12 @@ namespace NEON.Behaviors
         protected abstract void Attack(int i = 0);
 
         /// <summary>
+        /// An attack that ends its task itself (a dash when its distance is covered, a shot with
+        /// its own FinishTimer) gets no recovery from this base.
+        /// </summary>
+        protected virtual bool EndsItself => false;
+
+        /// <summary>
         /// The moment the attack lands, before Attack; nothing by default.
         /// </summary>
         protected virtual void AttackInstant()
@@ -81,7 +87,8 @@ namespace NEON.Behaviors
             yield return new WaitForSeconds(PreAttackTime.Value);
             AttackInstant();
             Attack(AttackType.Value);
-            yield return FinishTimer();
+            if (!EndsItself)
+                yield return FinishTimer();
         }
 
         public override TaskStatus OnUpdate()
@@ -90,11 +97,6 @@ namespace NEON.Behaviors
         }
 
         public override void OnEnd()
-        {
-            Stop();
-        }
-
-        public override void OnConditionalAbort()
         {
             Stop();
         }

@@ -23,6 +23,7 @@ namespace NEON.Behaviors
         private NEON.Game.FollowTransform fx;
         private Transform fxPoint;
         protected Rigidbody2D rb;
+        protected override bool EndsItself => true;
 
         /// <summary>
         /// The direction is taken once per dash, so the enemy does not steer toward a player who

@@ -12,6 +12,7 @@ namespace NEON.Behaviors
         public SharedVector3 Direction;
         public Launcher Launcher;
         protected PlayerStateInt CurrentClipSize = "PlayerLevel";
+        protected override bool EndsItself => true;
 
 
 

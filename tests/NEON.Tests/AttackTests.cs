@@ -59,7 +59,7 @@ namespace NEON.Tests
         public void A_dash_winds_up_then_rushes_at_the_player_and_an_exploding_monster_hurts_it_in_reach()
         {
             Start();
-            var dash = new DashAttack { PreAttackTime = 0.5f, dashDistance = 3, dashSpeed = 10, TriggerKeyAttack = "_atk" };
+            var dash = new DashAttack { PreAttackTime = 0.5f, dashDistance = 3, dashSpeed = 10, TriggerKeyAttack = "_atk", RecoveryTime = 0.1f };
             var dashed = new Mark();
             var dasher = Monster<MonsterActor>(8, 3, dash, dashed);
             dasher.GetComponent<Mover>().HasGravity = false;
@@ -69,6 +69,8 @@ namespace NEON.Tests
             Engine.Run(36);
             var velocity = dasher.GetComponent<Rigidbody2D>().velocity;
             Assert.True(velocity.x < -5 && velocity.y < 0);
+            Engine.Run(6);
+            Assert.Equal(0, dashed.Runs);
             RunUntil(() => dashed.Runs > 0);
 
             var bomber = Monster<MonsterActor>(4, 0, new SuicideAttack
