@@ -140,13 +140,13 @@ namespace NEON.Framework
 
         public void OnBulletLaunch(Bullet bullet)
         {
-            foreach (var p in PowerUps.OfType<IBulletLaunchPowerUp>().ToList())
+            foreach (var p in PowerUps.OfType<IBulletLaunchPowerUp>())
                 p.OnBulletLaunch(bullet);
         }
 
         public void OnBeamLaunch(Beam beam)
         {
-            foreach (var p in PowerUps.OfType<IBulletLaunchPowerUp>().ToList())
+            foreach (var p in PowerUps.OfType<IBulletLaunchPowerUp>())
                 p.OnBulletLaunch(beam);
         }
 
@@ -155,7 +155,7 @@ namespace NEON.Framework
         /// </summary>
         public void BulletDespawn(Component src, Vector2 pos, Vector2 vel)
         {
-            foreach (var p in PowerUps.OfType<IDespawnPowerUp>().ToList())
+            foreach (var p in PowerUps.OfType<IDespawnPowerUp>())
                 p.BeforeDespawn(src, pos, vel);
         }
     }

@@ -38,8 +38,6 @@ namespace NEON.Framework
         protected override void Awake()
         {
             base.Awake();
-            if (attrs == null)
-                attrs = new Attri();
             foreach (var (key, value) in StartValues)
             {
                 if (!attrs.FixedValues.ContainsKey(key) && !attrs.Formulas.ContainsKey(key))
