@@ -56,7 +56,7 @@ namespace NEON.Game
             OnTriggerExit2D(collision.collider);
         }
 
-        private static PlayerActor PlayerOf(Collider2D other)
+        internal static PlayerActor PlayerOf(Collider2D other)
         {
             if (!other)
             {

@@ -45,7 +45,7 @@ namespace NEON.Game
 
         private void OnTriggerEnter2D(Collider2D other)
         {
-            if (isPlayerInRange || !IsPlayer(other))
+            if (isPlayerInRange || !FixedInteractable.PlayerOf(other))
             {
                 return;
             }
@@ -59,17 +59,11 @@ namespace NEON.Game
         /// </summary>
         private void OnTriggerExit2D(Collider2D other)
         {
-            if (IsPlayer(other))
+            if (FixedInteractable.PlayerOf(other))
             {
                 isPlayerInRange = false;
                 interacting = false;
             }
-        }
-
-        private static bool IsPlayer(Collider2D other)
-        {
-            var body = other.attachedRigidbody;
-            return other.GetComponent<PlayerActor>() || body && body.GetComponent<PlayerActor>();
         }
     }
 }
