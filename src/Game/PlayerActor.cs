@@ -60,8 +60,9 @@ namespace NEON.Game
 
         public ActorPosture Posture { get; private set; }
 
-        public Gun Gun => GetComponentInChildren<Gun>();
+        public Gun Gun => gun ? gun : gun = GetComponentInChildren<Gun>();
 
+        private Gun gun;
         private EventHub hub;
         private Pickup heldPickup;
         private bool shooting;
@@ -222,12 +223,7 @@ namespace NEON.Game
                 return;
             }
 
-            var interactable = State.CurrentOverlappingInteractable;
-            if (interactable is UnityEngine.Object o && !o)
-            {
-                State.CurrentOverlappingInteractable = interactable = null;
-            }
-
+            var interactable = LiveInteractable();
             if (interactable != null && interactable.CanInteract())
             {
                 interactable.Interact(this);
@@ -303,7 +299,7 @@ namespace NEON.Game
                     interactable.Interact(this);
                 }
             }
-            else if (!(State.CurrentOverlappingInteractable is UnityEngine.Object current && current))
+            else if (LiveInteractable() == null)
             {
                 State.CurrentOverlappingInteractable = interactable;
                 State.OnInteractable?.Invoke(interactable);
@@ -320,11 +316,23 @@ namespace NEON.Game
         /// </summary>
         private void OnTriggerExit2D(Collider2D other)
         {
-            if (State.CurrentOverlappingInteractable is Component current &&
-                (!current || other && current.gameObject == other.gameObject))
+            if (LiveInteractable() is Component current && other && current.gameObject == other.gameObject)
             {
                 State.CurrentOverlappingInteractable = null;
             }
+        }
+
+        /// <summary>
+        /// The interactable offered now; one destroyed meanwhile is cleared.
+        /// </summary>
+        private IInteractable LiveInteractable()
+        {
+            if (State.CurrentOverlappingInteractable is UnityEngine.Object o && !o)
+            {
+                State.CurrentOverlappingInteractable = null;
+            }
+
+            return State.CurrentOverlappingInteractable;
         }
     }
 }
