@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI (Unity UI): the Image graphic as a property holder, with its alpha cross-fade.
-using System.Collections.Generic;
+using System.Collections;
 
 namespace UnityEngine.UI
 {
@@ -26,57 +26,33 @@ namespace UnityEngine.UI
             if (sprite != null) rectTransform.sizeDelta = sprite.rect.size;
         }
 
-        // Tweens the CanvasRenderer's alpha to `alpha` over `duration` seconds, as a coroutine on this object would.
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) =>
-            Fade.Start(this, alpha, duration, ignoreTimeScale);
+        [System.NonSerialized] Coroutine fade;
 
-        sealed class Fade
+        // Tweens the CanvasRenderer's alpha to `alpha` over `duration` seconds in a coroutine on this object, which
+        // takes its first step at once; on an inactive object the alpha jumps to the end, as Unity's tween runner does.
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
-            static readonly List<Fade> fades = new List<Fade>();
-            Image img;
-            CanvasRenderer cr;
-            float from, to, duration, elapsed;
-            bool unscaled;
-            int frame;
-
-            static Fade()
+            if (fade != null) StopCoroutine(fade);
+            fade = null;
+            if (!gameObject.activeInHierarchy)
             {
-                Engine.OnPreUpdate += Tick;
-                Engine.OnReset += fades.Clear;
+                canvasRenderer.SetAlpha(alpha);
+                return;
             }
+            fade = StartCoroutine(FadeAlpha(alpha, duration, ignoreTimeScale));
+        }
 
-            internal static void Start(Image img, float alpha, float duration, bool ignoreTimeScale)
+        IEnumerator FadeAlpha(float to, float duration, bool unscaled)
+        {
+            var cr = canvasRenderer;
+            var from = cr.GetAlpha();
+            for (var elapsed = 0f; elapsed < duration;)
             {
-                fades.RemoveAll(f => ReferenceEquals(f.img, img));
-                var cr = img.canvasRenderer;
-                var f = new Fade { img = img, cr = cr, from = cr.GetAlpha(), to = alpha, duration = duration, unscaled = ignoreTimeScale, frame = Engine.FrameCount };
-                // Unity's tween runner jumps to the end on an inactive object, and takes its first step at once.
-                if (!Lifecycle.IsLive(img.gameObject) || f.Step()) return;
-                fades.Add(f);
-            }
-
-            // Advances one frame; true when done.
-            bool Step()
-            {
-                if (elapsed >= duration)
-                {
-                    cr.SetAlpha(to);
-                    return true;
-                }
                 elapsed += unscaled ? Time.unscaledDeltaTime : Time.deltaTime;
                 cr.SetAlpha(Mathf.Lerp(from, to, elapsed / duration));
-                return false;
+                yield return null;
             }
-
-            static void Tick()
-            {
-                foreach (var f in fades.ToArray())
-                {
-                    if (f.frame == Engine.FrameCount) continue;
-                    // Like a coroutine, the fade dies with its object's activity.
-                    if (f.img == null || f.cr == null || !Lifecycle.IsLive(f.img.gameObject) || f.Step()) fades.Remove(f);
-                }
-            }
+            cr.SetAlpha(to);
         }
     }
 }
