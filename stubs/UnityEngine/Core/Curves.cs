@@ -32,11 +32,7 @@ namespace UnityEngine
         public Keyframe[] keys
         {
             get => (Keyframe[])m_Keys.Clone();
-            set
-            {
-                m_Keys = (Keyframe[])(value ?? new Keyframe[0]).Clone();
-                Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
-            }
+            set => m_Keys = Gradient.Sorted(value, k => k.time);
         }
 
         public int length => m_Keys.Length;
@@ -53,16 +49,7 @@ namespace UnityEngine
             var period = k[k.Length - 1].time - k[0].time;
             if (postWrapMode == WrapMode.Loop && time > k[k.Length - 1].time && period > 0f)
                 time = k[0].time + (time - k[0].time) % period;
-            if (time <= k[0].time)
-                return k[0].value;
-            for (var i = 1; i < k.Length; i++)
-                if (time <= k[i].time)
-                {
-                    var span = k[i].time - k[i - 1].time;
-                    var t = span > 0f ? (time - k[i - 1].time) / span : 1f;
-                    return k[i - 1].value + (k[i].value - k[i - 1].value) * t;
-                }
-            return k[k.Length - 1].value;
+            return Gradient.Blend(k, time, key => key.time, key => key.value, Mathf.Lerp, 0f);
         }
     }
 
@@ -121,7 +108,7 @@ namespace UnityEngine
             this.alphaKeys = alphaKeys;
         }
 
-        static T[] Sorted<T>(T[] keys, Func<T, float> time)
+        internal static T[] Sorted<T>(T[] keys, Func<T, float> time)
         {
             var k = (T[])(keys ?? new T[0]).Clone();
             Array.Sort(k, (a, b) => time(a).CompareTo(time(b)));
@@ -135,7 +122,8 @@ namespace UnityEngine
             return c;
         }
 
-        static V Blend<K, V>(K[] keys, float time, Func<K, float> at, Func<K, V> val, Func<V, V, float, V> lerp, V none)
+        // Clamped before the keys; linear between them.
+        internal static V Blend<K, V>(K[] keys, float time, Func<K, float> at, Func<K, V> val, Func<V, V, float, V> lerp, V none)
         {
             if (keys.Length == 0)
                 return none;
