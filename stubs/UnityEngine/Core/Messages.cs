@@ -16,8 +16,8 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), List<MethodInfo>> receivers = new Dictionary<(Type, string), List<MethodInfo>>();
         static readonly Dictionary<Type, bool> ticks = new Dictionary<Type, bool>();
 
-        // The engine's own base types declare no messages: the walk stops there.
-        static bool IsEngineBase(Type t) =>
+        // The engine's own base types declare no messages and no serialized fields: the walks up the types stop there.
+        internal static bool IsEngineBase(Type t) =>
             t == null || t == typeof(object) || t == typeof(Object) || t == typeof(Component) ||
             t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject);
 

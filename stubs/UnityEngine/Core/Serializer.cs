@@ -21,17 +21,13 @@ namespace UnityEngine
             if (fieldCache.TryGetValue(type, out var fs))
                 return fs;
             var list = new List<FieldInfo>();
-            for (var t = type; t != null && !IsEngineBase(t) && !IsSystem(t); t = t.BaseType)
+            for (var t = type; !Messages.IsEngineBase(t) && !IsSystem(t); t = t.BaseType)
                 foreach (var f in t.GetFields(Declared))
                     if (!f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 &&
                         (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
                         list.Add(f);
             return fieldCache[type] = list.ToArray();
         }
-
-        static bool IsEngineBase(Type t) =>
-            t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) ||
-            t == typeof(ScriptableObject);
 
         static bool IsSystem(Type t) =>
             t.Assembly == typeof(object).Assembly || (t.Namespace != null && t.Namespace.StartsWith("System"));
