@@ -15,12 +15,6 @@ namespace UnityEngine
         internal static readonly Vector2 DefaultGravity = new Vector2(0, -9.81f);
         internal static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
 
-        static Physics2D()
-        {
-            // World's initializer hooks Engine.Reset, which restores gravity and forgets the ignored pairs.
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(World).TypeHandle);
-        }
-
         public static Vector2 gravity { get; set; } = DefaultGravity;
 
         // The pair neither stops each other nor gets contact messages.

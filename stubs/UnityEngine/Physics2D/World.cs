@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine (Unity engine, 2D physics): the step that moves bodies, finds contacts and sends their messages.
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -25,7 +26,9 @@ namespace UnityEngine
             public Vector2 normal; // from Item2 towards Item1
         }
 
-        static World()
+        #pragma warning disable CA2255 // hooks the engine before any script runs
+        [ModuleInitializer]
+        internal static void Hook()
         {
             Engine.OnFixedStep += Step;
             Engine.OnReset += Reset;
