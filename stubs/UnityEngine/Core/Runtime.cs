@@ -85,8 +85,6 @@ namespace UnityEngine
         }
 
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
-
-        public static void Quit() => Debug.Log("Application.Quit");
     }
 
     public static class Screen
@@ -127,9 +125,7 @@ namespace UnityEngine
                     var key = Unescape(parts[1]);
                     var v = Unescape(parts[2]);
                     var inv = CultureInfo.InvariantCulture;
-                    if (parts[0] == "i" && int.TryParse(v, NumberStyles.Integer, inv, out var i))
-                        cache[key] = i;
-                    else if (parts[0] == "f" && float.TryParse(v, NumberStyles.Float, inv, out var f))
+                    if (parts[0] == "f" && float.TryParse(v, NumberStyles.Float, inv, out var f))
                         cache[key] = f;
                     else if (parts[0] == "s")
                         cache[key] = v;
@@ -143,7 +139,7 @@ namespace UnityEngine
             var sb = new StringBuilder();
             foreach (var p in Data)
             {
-                var t = p.Value is int ? "i" : p.Value is float ? "f" : "s";
+                var t = p.Value is float ? "f" : "s";
                 var v = p.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(p.Value, CultureInfo.InvariantCulture);
                 sb.Append(t).Append('\t').Append(Escape(p.Key)).Append('\t').Append(Escape(v)).Append('\n');
             }
@@ -183,8 +179,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(key, value);
         public static float GetFloat(string key) => Get(key, 0f);
         public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
-        public static int GetInt(string key) => Get(key, 0);
-        public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
         public static bool HasKey(string key) => Data.ContainsKey(key);
 
         public static void DeleteAll()
