@@ -94,8 +94,7 @@ namespace NEON.Tests
         [Fact]
         public void A_hit_knocks_the_player_back_away_from_the_instigator()
         {
-            var player = Boot().Player;
-            Object.Destroy(DamageTests.SpawnRoom.mons[2].gameObject);
+            var player = BootWithoutWalker();
             var monster = Object.FindObjectOfType<MonsterActor>();
             monster.transform.position = player.transform.position + Vector3.right;
             player.StartCoroutine(player.DoOnHit(monster));
@@ -112,9 +111,8 @@ namespace NEON.Tests
         [Fact]
         public void The_player_falling_onto_the_spring_bounces()
         {
-            var player = Boot().Player;
+            var player = BootLanded();
             var spring = Object.FindObjectOfType<JumpSpring>();
-            RunUntil(() => player.isOnGround);
             player.jumping = true;
             player.transform.position = spring.transform.position + Vector3.up * 3;
 

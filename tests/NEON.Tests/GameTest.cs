@@ -44,8 +44,27 @@ namespace NEON.Tests
         protected BattleMode Boot()
         {
             Engine.Start("BootBattle");
+            return WaitForBattle();
+        }
+
+        /// <summary>
+        /// Runs until the battle mode has placed the player and its intro has given the time scale
+        /// back.
+        /// </summary>
+        protected static BattleMode WaitForBattle()
+        {
             RunUntil(() => Global.GameMode is BattleMode b && !b.isFirstTime && Time.timeScale == 1);
             return (BattleMode)Global.GameMode;
+        }
+
+        /// <summary>
+        /// Boots and runs until the player stands on the ground.
+        /// </summary>
+        protected PlayerActor BootLanded()
+        {
+            var player = Boot().Player;
+            RunUntil(() => player.isOnGround);
+            return player;
         }
 
         /// <summary>
@@ -54,8 +73,7 @@ namespace NEON.Tests
         /// </summary>
         protected PlayerActor BootWithoutWalker()
         {
-            var player = Boot().Player;
-            RunUntil(() => player.isOnGround);
+            var player = BootLanded();
             UnityEngine.Object.Destroy(DamageTests.SpawnRoom.mons[2].gameObject);
             Engine.Run(1);
             return player;

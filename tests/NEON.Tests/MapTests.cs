@@ -29,8 +29,7 @@ namespace NEON.Tests
 
         private void Start()
         {
-            player = Boot().Player;
-            RunUntil(() => player.isOnGround);
+            player = BootLanded();
         }
 
         private static MapRoom[] Tiles(Component map) => map.GetComponentsInChildren<MapRoom>(true);

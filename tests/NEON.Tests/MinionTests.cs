@@ -14,8 +14,7 @@ namespace NEON.Tests
 
         private void Start()
         {
-            player = Boot().Player;
-            RunUntil(() => player.isOnGround);
+            player = BootLanded();
             Engine.Run(120);
         }
 

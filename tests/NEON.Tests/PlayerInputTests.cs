@@ -31,8 +31,7 @@ namespace NEON.Tests
 
         private void Start()
         {
-            player = Boot().Player;
-            RunUntil(() => player.isOnGround);
+            player = BootLanded();
             Global.GetPlayerState<NEONPlayerState>().OnInteractable += offered.Add;
             var hub = Global.GetService<EventHub>();
             hub.OnPlayerShooting += () => events.Add("shoot");

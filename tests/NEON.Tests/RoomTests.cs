@@ -33,7 +33,7 @@ namespace NEON.Tests
             hub.OnEncounterBoss += (monsters, info) => events.Add($"boss {monsters.Length} {info.Name}");
             hub.OnRoomCleared += () => events.Add("cleared");
             hub.OnPlayerExitsRoom += room => events.Add($"exits {room.name}");
-            var mode = Boot();
+            var mode = WaitForBattle();
             DamageTests.SpawnRoom.OnAllMonsterDead.AddListener(room => events.Add($"all dead {room.name}"));
             return mode;
         }

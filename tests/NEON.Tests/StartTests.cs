@@ -44,7 +44,7 @@ namespace NEON.Tests
             Assert.False(Loaded("Battle") || Loaded("Test_ChinaJoy"));
 
             ReInput.PressAction("Confirm");
-            RunUntil(() => Global.GameMode is BattleMode b && !b.isFirstTime && Time.timeScale == 1);
+            WaitForBattle();
             Assert.True(Loaded("Battle") && Loaded("Test_PAN"));
             Assert.False(Loaded("DemoMode"));
         }
@@ -55,7 +55,7 @@ namespace NEON.Tests
             var first = Boot();
             first.RestartTheGame();
             RunUntil(() => Global.GameMode is BootLoader);
-            RunUntil(() => Global.GameMode is BattleMode b && !b.isFirstTime && Time.timeScale == 1);
+            WaitForBattle();
             Assert.NotSame(first, Global.GameMode);
             Assert.False(Loaded("BootBattle"));
 

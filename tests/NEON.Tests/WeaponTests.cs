@@ -35,8 +35,7 @@ namespace NEON.Tests
 
         private void Start()
         {
-            player = Boot().Player;
-            RunUntil(() => player.isOnGround);
+            player = BootLanded();
             playerLauncher = player.Gun.GetComponentInChildren<BulletLauncher>();
         }
 
