@@ -47,7 +47,7 @@ namespace NEON.Tests
         {
             var go = new GameObject("AiMonster", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Mover), typeof(Animator));
             go.SetActive(false);
-            go.transform.SetParent(DamageTests.SpawnRoom.transform, false);
+            go.transform.SetParent(SpawnRoom.transform, false);
             go.transform.localPosition = new Vector3(x, 0, 0);
             go.layer = LayerMask.NameToLayer("Monster");
             var body = go.GetComponent<CircleCollider2D>();
@@ -169,7 +169,7 @@ namespace NEON.Tests
         public void Die_sent_as_an_event_runs_the_death_branch_and_destroys_the_monster()
         {
             Start();
-            var spawn = DamageTests.SpawnRoom;
+            var spawn = SpawnRoom;
             var monster = spawn.mons[0];
             monster.GetComponent<HitPoints>().ForceDie();
             Engine.Run(1);

@@ -42,7 +42,7 @@ namespace NEON.Tests
         {
             var go = new GameObject("Attacker", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Mover), typeof(Animator));
             go.SetActive(false);
-            go.transform.SetParent(DamageTests.SpawnRoom.transform, false);
+            go.transform.SetParent(SpawnRoom.transform, false);
             go.transform.localPosition = new Vector3(x, y, 0);
             go.layer = LayerMask.NameToLayer("Monster");
             var monster = go.AddComponent<T>();
@@ -125,7 +125,7 @@ namespace NEON.Tests
         public void Spawn_tasks_add_monsters_to_the_room_and_pooled_things_under_it()
         {
             Start();
-            var room = DamageTests.SpawnRoom;
+            var room = SpawnRoom;
             var prefab = room.mons[0].gameObject;
             var children = new List<GameObject>();
             var spawned = new Mark();

@@ -28,7 +28,6 @@ namespace NEON.Tests
             private void SendEvent(string name) => Sent.Add(name);
         }
 
-        internal static RoomMB SpawnRoom => Object.FindObjectsOfType<RoomMB>().First(r => r.name == "SpawnRoom");
 
         /// <summary>
         /// A monster placed in the spawn room as a level designer would: a red sprite with its

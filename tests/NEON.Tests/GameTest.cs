@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 using NEON.Example;
 using NEON.Framework;
 using NEON.Game;
+using NEON.Game.Level;
 using NEON.Game.GameModes;
 using UnityEngine;
 using Xunit;
@@ -58,6 +60,14 @@ namespace NEON.Tests
         }
 
         /// <summary>
+        /// The room of that name in the current level, active or not.
+        /// </summary>
+        protected static RoomMB Room(string name) =>
+            Level.Instance.rooms.Select(r => r.RoomObject.GetComponent<RoomMB>()).First(r => r.name == name);
+
+        protected static RoomMB SpawnRoom => Room("SpawnRoom");
+
+        /// <summary>
         /// Boots and runs until the player stands on the ground.
         /// </summary>
         protected PlayerActor BootLanded()
@@ -74,7 +84,7 @@ namespace NEON.Tests
         protected PlayerActor BootWithoutWalker()
         {
             var player = BootLanded();
-            UnityEngine.Object.Destroy(DamageTests.SpawnRoom.mons[2].gameObject);
+            UnityEngine.Object.Destroy(SpawnRoom.mons[2].gameObject);
             Engine.Run(1);
             return player;
         }

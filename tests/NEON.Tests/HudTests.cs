@@ -54,7 +54,7 @@ namespace NEON.Tests
             Engine.Run(1);
             Assert.Equal(0, bar.GetComponent<CanvasGroup>().alpha);
 
-            var boss = DamageTests.SpawnRoom.mons[0];
+            var boss = SpawnRoom.mons[0];
             var info = ScriptableObject.CreateInstance<BossInfo>();
             info.Name = "Big One";
             Global.GetService<EventHub>().OnEncounterBoss(new[] { boss }, info);

@@ -34,7 +34,6 @@ namespace NEON.Tests
 
         private static MapRoom[] Tiles(Component map) => map.GetComponentsInChildren<MapRoom>(true);
 
-        private static RoomMB Room(string name) => Object.FindObjectsOfType<RoomMB>().First(r => r.name == name);
 
         [Fact]
         public void The_minimap_has_a_tile_per_room_marks_the_players_room_and_hides_in_a_fight()
@@ -49,10 +48,10 @@ namespace NEON.Tests
             Assert.Equal(RoomExplorationState.Hidden, tiles.Single(t => t.roomReference.name == "SecretRoom").ExplorationState);
             Assert.False(manager.MiniMap.gameObject.activeSelf);
 
-            DamageTests.SpawnRoom.SlaughterMonsters();
+            SpawnRoom.SlaughterMonsters();
             Engine.Run(1);
             Assert.True(manager.MiniMap.gameObject.activeSelf);
-            var door = DamageTests.SpawnRoom.Doors[Vector2Int.right];
+            var door = SpawnRoom.Doors[Vector2Int.right];
             player.transform.position = door.transform.position;
             Engine.Run(2);
             ReInput.PressAction("Interact");
@@ -76,7 +75,7 @@ namespace NEON.Tests
             Engine.Run(1);
             Assert.False(fullMap.gameObject.activeSelf);
 
-            DamageTests.SpawnRoom.SlaughterMonsters();
+            SpawnRoom.SlaughterMonsters();
             Engine.Run(2);
             ReInput.PressAction("Interact");
             Engine.Run(1);

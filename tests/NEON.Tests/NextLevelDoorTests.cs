@@ -18,7 +18,7 @@ namespace NEON.Tests
         public void The_door_appears_when_the_room_is_cleared_and_takes_the_player_to_level_2()
         {
             var player = Boot().Player;
-            var spawn = DamageTests.SpawnRoom;
+            var spawn = SpawnRoom;
             Assert.Null(spawn.GetComponentInChildren<NextLevelDoor>());
             spawn.SlaughterMonsters();
             Engine.Run(1);
@@ -47,7 +47,7 @@ namespace NEON.Tests
         {
             var player = Boot().Player;
             Global.Gamestate.attrs["Level"] = 4;
-            var spawn = DamageTests.SpawnRoom;
+            var spawn = SpawnRoom;
             spawn.SlaughterMonsters();
             Engine.Run(1);
             spawn.GetComponentInChildren<NextLevelDoor>().Interact(player);

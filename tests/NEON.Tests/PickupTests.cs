@@ -35,7 +35,7 @@ namespace NEON.Tests
         }
 
         private Pickup Drop(PowerUp item, float x) =>
-            Pickup.Create(new Vector3(x, 0, 0), item, Vector2.zero, DamageTests.SpawnRoom);
+            Pickup.Create(new Vector3(x, 0, 0), item, Vector2.zero, SpawnRoom);
 
         /// <summary>
         /// The player steps onto the pickup once it can be taken.
@@ -184,7 +184,7 @@ namespace NEON.Tests
         public void A_spawn_point_drops_its_loot_once_the_room_is_cleared_and_a_chest_gives_its_loot()
         {
             Start();
-            var spawn = DamageTests.SpawnRoom;
+            var spawn = SpawnRoom;
             var go = new GameObject("LootPoint");
             go.SetActive(false);
             go.transform.SetParent(spawn.transform);
@@ -215,7 +215,7 @@ namespace NEON.Tests
             var other = Drop(Item<StatBoost>("Other", true), 5);
             var chosen = Drop(pink, 1);
             var shop = new GameObject("Shop").AddComponent<EventHandlerRemovePowerup>();
-            shop.transform.SetParent(DamageTests.SpawnRoom.transform);
+            shop.transform.SetParent(SpawnRoom.transform);
             Global.GetService<EventHub>().OnItemPickedUp += shop.OnActivated;
 
             Touch(chosen);

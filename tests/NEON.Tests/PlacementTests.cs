@@ -39,7 +39,7 @@ namespace NEON.Tests
         public void The_same_seed_places_the_same_random_prefabs()
         {
             Boot();
-            var room = DamageTests.SpawnRoom.transform;
+            var room = SpawnRoom.transform;
             Global.Gamestate.GenerateRandomSeed("abc");
             var first = PlaceRandomProps(room);
             Global.Gamestate.GenerateRandomSeed("abc");
@@ -54,7 +54,7 @@ namespace NEON.Tests
         public void A_prefab_node_places_its_prefab_beside_itself_and_a_monster_node_spawns_into_the_room()
         {
             Boot();
-            var room = DamageTests.SpawnRoom;
+            var room = SpawnRoom;
             var node = new GameObject("Node");
             node.SetActive(false);
             node.transform.SetParent(room.transform);

@@ -15,7 +15,7 @@ namespace NEON.Tests
         public void A_relay_passes_on_its_own_room_events_to_its_reactions()
         {
             Boot();
-            var spawn = DamageTests.SpawnRoom;
+            var spawn = SpawnRoom;
             var lamp = spawn.GetComponentInChildren<EventHandlerSetAnimationParameter>().Animator;
             var relay = new GameObject("Relay");
             relay.SetActive(false);

@@ -21,8 +21,6 @@ namespace NEON.Tests
         private readonly List<string> events = new List<string>();
         private Level finished;
 
-        private static RoomMB Room(string name) =>
-            Level.Instance.rooms.Select(r => r.RoomObject.GetComponent<RoomMB>()).First(r => r.name == name);
 
         private BattleMode BootAndListen()
         {
@@ -34,7 +32,7 @@ namespace NEON.Tests
             hub.OnRoomCleared += () => events.Add("cleared");
             hub.OnPlayerExitsRoom += room => events.Add($"exits {room.name}");
             var mode = WaitForBattle();
-            DamageTests.SpawnRoom.OnAllMonsterDead.AddListener(room => events.Add($"all dead {room.name}"));
+            SpawnRoom.OnAllMonsterDead.AddListener(room => events.Add($"all dead {room.name}"));
             return mode;
         }
 
@@ -42,7 +40,7 @@ namespace NEON.Tests
         public void The_last_monster_dying_clears_the_room_and_opens_its_doors()
         {
             BootAndListen();
-            var spawn = DamageTests.SpawnRoom;
+            var spawn = SpawnRoom;
             Assert.Same(Level.Instance, finished);
             Assert.Equal(3, finished.rooms.Count);
             Assert.Equal(new[] { "encounter" }, events);
@@ -67,7 +65,7 @@ namespace NEON.Tests
         public void Interact_on_an_open_door_takes_the_player_to_the_joining_door()
         {
             var player = BootAndListen().Player;
-            var spawn = DamageTests.SpawnRoom;
+            var spawn = SpawnRoom;
             var door = spawn.Doors[new Vector2Int(1, 0)];
             player.transform.position = door.transform.position;
             Engine.Run(2);
@@ -95,7 +93,7 @@ namespace NEON.Tests
             linker.RoomType = RoomTypes.Boss;
             linker.BossInfo = ScriptableObject.CreateInstance<BossInfo>();
             linker.BossInfo.Name = "King";
-            var prefab = DamageTests.SpawnRoom.mons[0].gameObject;
+            var prefab = SpawnRoom.mons[0].gameObject;
             var boss = linker.SpawnMonster(prefab, linker.transform.position + Vector3.up, true, true);
             Assert.Same(linker.transform, boss.transform.parent);
             Assert.True(boss.IgnorLoot);
@@ -110,7 +108,7 @@ namespace NEON.Tests
         public void Pickers_choose_among_the_live_trackable_monsters()
         {
             BootAndListen();
-            var spawn = DamageTests.SpawnRoom;
+            var spawn = SpawnRoom;
             spawn.mons[2].GetComponent<HitPoints>().ForceDie();
             var (near, far) = (spawn.mons[0], spawn.mons[1]);
             far.transform.position = near.transform.position + Vector3.right * 6;
@@ -130,7 +128,7 @@ namespace NEON.Tests
         public void The_icon_cache_shows_the_power_ups_and_the_unclaimed_portal_core_in_the_room()
         {
             BootAndListen();
-            var spawn = DamageTests.SpawnRoom;
+            var spawn = SpawnRoom;
             spawn.GetComponentInChildren<Portal>().isHaveMana = false;
             var boostIcon = new Sprite();
             spawn.PickupIcons.Add(new TypeSpriteEntry { type = typeof(StatBoost), sp = boostIcon });
@@ -178,7 +176,7 @@ namespace NEON.Tests
         public void Cheat_kills_the_monsters_and_opens_the_doors_and_Cheat2_toggles_invulnerability()
         {
             var player = BootAndListen().Player;
-            var spawn = DamageTests.SpawnRoom;
+            var spawn = SpawnRoom;
             ReInput.PressAction("Cheat");
             Engine.Run(2);
             Assert.Equal(0, spawn.ActiveMonsterCount);
