@@ -21,7 +21,7 @@ namespace BehaviorDesigner.Runtime
 
         readonly Dictionary<string, SharedVariable> variables = new Dictionary<string, SharedVariable>();
 
-        [NonSerialized] bool started;
+        [NonSerialized] bool begun;
         [NonSerialized] List<Task> sequence;
         [NonSerialized] int index;
         [NonSerialized] Task running;
@@ -74,9 +74,9 @@ namespace BehaviorDesigner.Runtime
         // once: every task gets its Owner, its shared variables bound and OnAwake
         void Begin()
         {
-            if (started)
+            if (begun)
                 return;
-            started = true;
+            begun = true;
             var all = new List<Task>(Tasks);
             foreach (var branch in EventBranches.Values)
                 all.AddRange(branch);
@@ -124,7 +124,7 @@ namespace BehaviorDesigner.Runtime
         // Runs tasks until one keeps running; a sequence that ends starts again on the next frame.
         void Update()
         {
-            if (!started)
+            if (!begun)
                 return;
             while (index < sequence.Count)
             {
