@@ -17,7 +17,7 @@ namespace NEON.Tests
         /// <summary>
         /// Counts its runs, so a test sees how far the sequence got; it can keep what a variable holds.
         /// </summary>
-        private class Mark : Action
+        internal class Mark : Action
         {
             public int Runs;
             public SharedVector3 Seen;

@@ -16,17 +16,6 @@ namespace NEON.Tests
     /// </summary>
     public class AttackTests : GameTest
     {
-        private class Mark : Action
-        {
-            public int Runs;
-
-            public override TaskStatus OnUpdate()
-            {
-                Runs++;
-                return TaskStatus.Success;
-            }
-        }
-
         private PlayerActor player;
 
         private void Start()
@@ -60,7 +49,7 @@ namespace NEON.Tests
         {
             Start();
             var dash = new DashAttack { PreAttackTime = 0.5f, dashDistance = 3, dashSpeed = 10, TriggerKeyAttack = "_atk", RecoveryTime = 0.1f };
-            var dashed = new Mark();
+            var dashed = new AiTests.Mark();
             var dasher = Monster<MonsterActor>(8, 3, dash, dashed);
             dasher.GetComponent<Mover>().HasGravity = false;
             Engine.Run(2);
@@ -90,7 +79,7 @@ namespace NEON.Tests
         public void A_shooting_attack_fires_its_launcher_at_the_player_and_succeeds_after_its_recovery()
         {
             Start();
-            var shot = new Mark();
+            var shot = new AiTests.Mark();
             var attack = new ShootLauncherAttack { Direction = new SharedVector3 { Value = Vector3.left }, PreAttackTime = 0.2f, RecoveryTime = 0.5f };
             var shooter = Monster<MonsterActor>(8, 0, attack, shot);
             var launcher = new GameObject("Launcher").AddComponent<BulletLauncher>();
@@ -113,7 +102,7 @@ namespace NEON.Tests
         public void A_boss_throwing_in_order_waits_for_the_last_throw_each_time()
         {
             Start();
-            var thrown = new Mark();
+            var thrown = new AiTests.Mark();
             Monster<MonsterActor>(-8, 0, new BossBoxLoot { AttackProbability = 9, LootCount = 3, isSpawnInOrder = true, InOrderSpawnDelay = 0.2f }, thrown);
             RunUntil(() => thrown.Runs == 1);
             Engine.Run(10);
@@ -128,7 +117,7 @@ namespace NEON.Tests
             var room = SpawnRoom;
             var prefab = room.mons[0].gameObject;
             var children = new List<GameObject>();
-            var spawned = new Mark();
+            var spawned = new AiTests.Mark();
             var mother = Monster<MonsterActor>(6, 3, new SpawnChildBall
             {
                 MonsterPrefab = prefab, SpawnDistance = 1, SpawnDirection = Vector2.right,
@@ -148,7 +137,7 @@ namespace NEON.Tests
         public void A_three_node_snake_knows_its_ends_and_teleports_as_a_whole()
         {
             Start();
-            var moved = new Mark();
+            var moved = new AiTests.Mark();
             var nodes = Enumerable.Range(0, 3).Select(i => Monster<SnakeNodeActor>(-9 + i, 5, i < 2 ? new Task[0] : new Task[]
             {
                 new Hide { Duration = 0.2f }, new SetSnakePosition { TargetPoistion = new Vector3(30, 5, 0) },
@@ -176,7 +165,7 @@ namespace NEON.Tests
         public void Ball_bosses_touch_each_other()
         {
             Start();
-            var (motherTouched, childTouched) = (new Mark(), new Mark());
+            var (motherTouched, childTouched) = (new AiTests.Mark(), new AiTests.Mark());
             var mother = Monster<MonsterActor>(-9, 5, new TouchChildBall(), motherTouched);
             var child = Monster<MonsterActor>(-7, 5, new TouchMotherBall(), childTouched);
             mother.GetComponent<BehaviorTree>().SetVariable("ChildBallList",
