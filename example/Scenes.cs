@@ -148,7 +148,7 @@ namespace NEON.Example
             loot.Specs.ChestLoot = List(Item<CoinPowerUp>("5 Coins", p => p.Amount = 5));
         }
 
-        private static T Item<T>(string name, System.Action<T> setup = null) where T : PowerUp
+        public static T Item<T>(string name, System.Action<T> setup = null) where T : PowerUp
         {
             var item = ScriptableObject.CreateInstance<T>();
             item.Name = name;
@@ -209,7 +209,7 @@ namespace NEON.Example
 
         public const string BulletNote = "bullet";
 
-        private static int PoolId(string note) =>
+        public static int PoolId(string note) =>
             Global.GetDataAsset<PoolConfig>("PoolConfig").Pools.FindIndex(p => p.note == note);
 
         public const string TimingBombNote = "timing bomb";
@@ -407,16 +407,17 @@ namespace NEON.Example
             var player = go.AddComponent<PlayerActor>();
             player.rb = rb;
             player.shape = body;
-            var launcher = Weapon(Child<Gun>(go.transform, "Gun"), new Vector3(0.5f, 0.8f, 0));
+            var gun = Child<Gun>(go.transform, "Gun");
+            var launcher = Weapon(gun, new Vector3(0.5f, 0.8f, 0));
             launcher.Damage = 25;
             launcher.ShootingSound = "event:/SFX/Attack/Sfx_attack_shoot";
-            var flash = Child<MuzzleFlash>(launcher.GetComponentInParent<Gun>(), "MuzzleFlash");
+            var flash = Child<MuzzleFlash>(gun, "MuzzleFlash");
             var particles = flash.gameObject.AddComponent<ParticleSystem>().main;
             particles.duration = 0.1f;
             particles.stopAction = ParticleSystemStopAction.Disable;
             flash.gameObject.SetActive(false);
-            launcher.GetComponentInParent<Gun>().MuzzleFlash = flash;
-            BeamWeapon(launcher.GetComponentInParent<Gun>());
+            gun.MuzzleFlash = flash;
+            BeamWeapon(gun);
             return player;
         }
 
@@ -616,19 +617,16 @@ namespace NEON.Example
         private static void SpawnRoomDamage(RoomMB room)
         {
             var monster = room.GetComponentInChildren<MonsterActor>(true);
-            if (monster)
-            {
-                MonsterHealth(monster.gameObject);
+            MonsterHealth(monster.gameObject);
 
-                var spikes = Child<BoxCollider2D>(room, "Spikes");
-                spikes.transform.position = monster.transform.position + new Vector3(0, -3.5f, 0);
-                spikes.isTrigger = true;
-                spikes.size = new Vector2(3, 1);
-                var volume = spikes.gameObject.AddComponent<DamageVolume>();
-                volume.damage = 10;
-                volume.damageDelay = 1;
-                volume.targetFilter = Factions.Monster;
-            }
+            var spikes = Child<BoxCollider2D>(room, "Spikes");
+            spikes.transform.position = monster.transform.position + new Vector3(0, -3.5f, 0);
+            spikes.isTrigger = true;
+            spikes.size = new Vector2(3, 1);
+            var volume = spikes.gameObject.AddComponent<DamageVolume>();
+            volume.damage = 10;
+            volume.damageDelay = 1;
+            volume.targetFilter = Factions.Monster;
 
             var dummy = Child<BoxCollider2D>(room, "TrainingDummy");
             dummy.gameObject.layer = LayerMask.NameToLayer("Monster");

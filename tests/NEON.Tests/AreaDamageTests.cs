@@ -44,7 +44,7 @@ namespace NEON.Tests
             Boot();
             var hp = Monster(new Vector2(-8, 5), 500);
             var pools = Global.GetService<PoolsManager>();
-            var id = pools.PoolData.Pools.FindIndex(p => p.note == Example.Scenes.TimingBombNote);
+            var id = Example.Scenes.PoolId(Example.Scenes.TimingBombNote);
             var bomb = pools.Spawn<TimingBomb>(id, new Vector2(-9, 5));
             bomb.transform.SetParent(SpawnRoom.transform, true);
             Transform told = null;

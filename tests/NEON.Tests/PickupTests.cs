@@ -25,14 +25,7 @@ namespace NEON.Tests
             state = Global.GetPlayerState<NEONPlayerState>();
         }
 
-        private static T Item<T>(string name, bool banner = false) where T : PowerUp
-        {
-            var item = ScriptableObject.CreateInstance<T>();
-            item.Name = name;
-            item.UseNew = true;
-            item.showBanner = banner;
-            return item;
-        }
+        private static void Banner(PowerUp item) => item.showBanner = true;
 
         private Pickup Drop(PowerUp item, float x) =>
             Pickup.Create(new Vector3(x, 0, 0), item, Vector2.zero, SpawnRoom);
@@ -51,7 +44,7 @@ namespace NEON.Tests
         public void A_pickup_bobs_its_item_and_is_taken_on_touch_once_it_can_be()
         {
             Start();
-            var coin = Item<CoinPowerUp>("Coin");
+            var coin = Scenes.Item<CoinPowerUp>("Coin");
             var pickup = Drop(coin, 2);
             Assert.Single(pickup.GetComponentsInChildren<SpriteRenderer>());
             player.transform.position = pickup.transform.position;
@@ -71,7 +64,7 @@ namespace NEON.Tests
         public void A_stat_boost_raises_its_attributes_and_they_fall_back_when_it_is_dropped()
         {
             Start();
-            var boost = Item<StatBoost>("Damage Up", true);
+            var boost = Scenes.Item<StatBoost>("Damage Up", Banner);
             boost.values["FinalBulletDamageMult"] = 1;
             var pickup = Drop(boost, 1);
             Touch(pickup);
@@ -93,7 +86,7 @@ namespace NEON.Tests
         public void A_one_room_boost_is_revoked_when_the_player_leaves_the_room()
         {
             Start();
-            var boost = Item<StatBoostOneRoom>("Fast Shots");
+            var boost = Scenes.Item<StatBoostOneRoom>("Fast Shots");
             boost.values["FinalBulletSpeedMult"] = 1;
             Touch(Drop(boost, 1));
             Assert.Equal(2, Global.PlayerState.attrs.i("FinalBulletSpeedMult"));
@@ -111,10 +104,10 @@ namespace NEON.Tests
             player.MaskSpriteSet = mask.GetComponent<SpriteSetRenderer>();
             var look = ScriptableObject.CreateInstance<NEON.Game.ScriptableAssets.SpriteSet>();
             look.Sprites.Add(new Sprite());
-            var boost = Item<StatBoost>("Mask");
+            var boost = Scenes.Item<StatBoost>("Mask");
             boost.ChangeMaskGraphics = look;
             state.StatBoostIsBomb = true;
-            StatBoost.InvisibleBombID = Global.GetDataAsset<PoolConfig>("PoolConfig").Pools.FindIndex(p => p.note == Scenes.TimingBombNote);
+            StatBoost.InvisibleBombID = Scenes.PoolId(Scenes.TimingBombNote);
             var pickup = Drop(boost, 1);
             var bomb = pickup.GetComponentInChildren<TimingBomb>();
             Touch(pickup);
@@ -138,9 +131,9 @@ namespace NEON.Tests
             var launcher = new GameObject("ClipLauncher").AddComponent<NEON.Game.Launchers.BulletLauncher>();
             launcher.transform.SetParent(clipPrefab.transform);
             launcher.BulletID = player.Gun.GetComponentInChildren<NEON.Game.Launchers.BulletLauncher>().BulletID;
-            var first = Item<SpecialClipPowerUp>("First");
+            var first = Scenes.Item<SpecialClipPowerUp>("First");
             first.ClipPrefab = clipPrefab;
-            var second = Item<SpecialClipPowerUp>("Second");
+            var second = Scenes.Item<SpecialClipPowerUp>("Second");
             second.ClipPrefab = clipPrefab;
 
             first.PickItUp(Drop(first, 1), player);
@@ -189,7 +182,7 @@ namespace NEON.Tests
             go.SetActive(false);
             go.transform.SetParent(spawn.transform);
             var point = go.AddComponent<PickupSpawn>();
-            point.Content = Item<KeyPowerUp>("Key");
+            point.Content = Scenes.Item<KeyPowerUp>("Key");
             point.SpawnWhen = RoomActivationMethod.OnMonsterCleared;
             point.gameObject.SetActive(true);
             Engine.Run(5);
@@ -210,9 +203,9 @@ namespace NEON.Tests
         {
             Start();
             var manage = Object.FindObjectOfType<PickupManage>();
-            var pink = Item<StatBoost>("Pink Thing", true);
+            var pink = Scenes.Item<StatBoost>("Pink Thing", Banner);
             pink.BackGroundPrefab = PowerUpBackGroundPrefab.Pink;
-            var other = Drop(Item<StatBoost>("Other", true), 5);
+            var other = Drop(Scenes.Item<StatBoost>("Other", Banner), 5);
             var chosen = Drop(pink, 1);
             var shop = new GameObject("Shop").AddComponent<EventHandlerRemovePowerup>();
             shop.transform.SetParent(SpawnRoom.transform);
@@ -228,12 +221,12 @@ namespace NEON.Tests
         public void A_banner_core_is_refused_while_the_player_holds_something_and_the_held_core_stays()
         {
             Start();
-            var held = Item<GunCorePowerUp>("Held Core", true);
+            var held = Scenes.Item<GunCorePowerUp>("Held Core", Banner);
             state.AddPowerUp(held);
-            Touch(Drop(Item<StatBoost>("In Hand", true), 1));
+            Touch(Drop(Scenes.Item<StatBoost>("In Hand", Banner), 1));
             Assert.Equal(ActorPosture.Holding, player.Posture);
 
-            var core = Drop(Item<GunCorePowerUp>("New Core", true), 4);
+            var core = Drop(Scenes.Item<GunCorePowerUp>("New Core", Banner), 4);
             core.Interact(player);
             Assert.Same(held, state.GunCore);
             Assert.True(core);
