@@ -3,6 +3,7 @@ using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using NEON.Behaviors;
 using NEON.Framework;
+using NEON.Framework.GamePlay;
 using NEON.Game;
 using NEON.Game.Beams;
 using NEON.Game.Elements;
@@ -274,7 +275,16 @@ namespace NEON.Example
             var bombs = Child<BombSelector>(canvas, "BombSelector");
             (bombs.Fire, bombs.Ice, bombs.Thunder, bombs.Alcohol, bombs.Default) = (Child<Animator>(bombs, "Fire"),
                 Child<Animator>(bombs, "Ice"), Child<Animator>(bombs, "Thunder"), Child<Animator>(bombs, "Alcohol"), Child<Animator>(bombs, "Default"));
-            Child<HudBombIndicator>(canvas, "BombIndicator");
+            (bombs.showSound, bombs.selectSound) = ("event:/UI/Bomb/Show", "event:/UI/Bomb/Select");
+            var indicator = Child<HudBombIndicator>(canvas, "BombIndicator");
+            indicator.Tags = mode.Player.Gun.BombTags.ToArray();
+            indicator.Indicators = System.Array.ConvertAll(indicator.Tags, tag =>
+            {
+                var mark = Child<TMP_Text>(indicator, tag.name);
+                mark.text = $"{tag.name} selected";
+                mark.gameObject.SetActive(false);
+                return mark.gameObject;
+            });
 
             var prompt = new GameObject("InteractionPrompt", typeof(RectTransform)).AddComponent<InteractionPrompt>();
             prompt.transform.SetParent(canvas.transform, false);
@@ -341,18 +351,22 @@ namespace NEON.Example
         private static Sprite Sprite(string name) => new Sprite { name = name };
 
         /// <summary>
-        /// A portal between the player's spawn point and the spring, with its mana core, and a god in the linker room who speaks
-        /// to the player coming near.
+        /// A portal with its mana core between the player's spawn point and the spring, a second one
+        /// at the linker room's right end, and a god in the linker room who speaks to the player
+        /// coming near.
         /// </summary>
         private static void PortalAndGod(RoomMB spawn, RoomMB linker)
         {
-            var portal = new GameObject("Portal", typeof(BoxCollider2D), typeof(Animator));
-            portal.transform.SetParent(spawn.transform, false);
-            portal.transform.localPosition = new Vector3(5, 1, 0);
-            portal.GetComponent<BoxCollider2D>().isTrigger = true;
-            var core = portal.AddComponent<Portal>();
-            core.CoreMana = Child<SpriteRenderer>(portal.transform, "CoreMana").gameObject;
-            core.ManaCoreSprite = Sprite("ManaCore");
+            foreach (var (room, at) in new[] { (spawn, new Vector3(5, 1, 0)), (linker, new Vector3(8, 1, 0)) })
+            {
+                var portal = new GameObject("Portal", typeof(BoxCollider2D), typeof(Animator));
+                portal.transform.SetParent(room.transform, false);
+                portal.transform.localPosition = at;
+                portal.GetComponent<BoxCollider2D>().isTrigger = true;
+                var core = portal.AddComponent<Portal>();
+                core.CoreMana = Child<SpriteRenderer>(portal.transform, "CoreMana").gameObject;
+                core.ManaCoreSprite = Sprite("ManaCore");
+            }
 
             var god = new GameObject("God", typeof(CircleCollider2D));
             god.transform.SetParent(linker.transform, false);
@@ -388,7 +402,7 @@ namespace NEON.Example
         /// <summary>
         /// The player: a dynamic body with a capsule from its feet up, on the "Player" layer, a Mover
         /// that brings it to rest after a knock-back, the circle its orbital minions fly on, and a
-        /// gun with a bullet launcher, a muzzle flash and a beam launcher.
+        /// gun with a bullet launcher, a muzzle flash, a beam launcher and two bombs.
         /// </summary>
         private static PlayerActor Player()
         {
@@ -418,6 +432,12 @@ namespace NEON.Example
             flash.gameObject.SetActive(false);
             gun.MuzzleFlash = flash;
             BeamWeapon(gun);
+            foreach (var bomb in new[] { "FireBomb", "IceBomb" })
+            {
+                var tag = ScriptableObject.CreateInstance<Tag>();
+                tag.name = bomb;
+                gun.BombTags.Add(tag);
+            }
             return player;
         }
 
@@ -501,7 +521,7 @@ namespace NEON.Example
 
         /// <summary>
         /// A level of three rooms: the spawn room, a linker room to its right (with a floor, a
-        /// damage boost by its door and a nest) and a secret room below it. Only the spawn room is active at
+        /// damage boost by its door, a nest and a portal) and a secret room below it. Only the spawn room is active at
         /// the start.
         /// </summary>
         private static void BuildLevel()
@@ -533,7 +553,8 @@ namespace NEON.Example
         /// flying about above them, a coin and a heart on the floor by the left wall, a spawn point that
         /// drops a chest when the room is cleared, a crate or a barrel picked by a RandomPrefab, the next-level door that appears
         /// when the room is cleared, and a RoomEvents relay that lights a lamp (an animator
-        /// parameter) when it is.
+        /// parameter) when it is and switches the monster nodes off, so that they spawn no more
+        /// monsters when the player comes back to the room.
         /// </summary>
         private static void SpawnRoomPlacement(RoomMB room)
         {
@@ -581,6 +602,8 @@ namespace NEON.Example
             relay.OnRoomCleared.AddListener(lamp.OnActivated);
             relay.OnRoomCleared.AddListener(() =>
                 System.Console.WriteLine($"[relay] {relay.name}: room cleared, lamp _on = {lamp.Animator.GetBool("_on")}"));
+            relay.OnRoomCleared.AddListener(() => node.gameObject.SetActive(false));
+            relay.OnRoomCleared.AddListener(() => target.gameObject.SetActive(false));
         }
 
         /// <summary>
@@ -716,13 +739,17 @@ namespace NEON.Example
         }
 
         /// <summary>
-        /// A nest in the linker room that hatches a monster, then hides.
+        /// A nest, one of the linker room's monsters and one the player can kill, that hatches a
+        /// monster into the room, then hides.
         /// </summary>
         private static void Nest(RoomMB room)
         {
-            var nest = Child<Animator>(room, "Nest");
+            var nest = new GameObject("Nest", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Mover));
+            nest.transform.SetParent(room.transform, false);
             nest.transform.localPosition = new Vector3(4, 2, 0);
-            var tree = nest.gameObject.AddComponent<BehaviorTree>();
+            room.mons.Add(MonsterBody(nest));
+            MonsterHealth(nest);
+            var tree = nest.GetComponent<BehaviorTree>();
             tree.Tasks.Add(new SpawnMonster { MonsterPrefab = MonsterPrefab("Hatchling") });
             tree.Tasks.Add(new Hide { Duration = 9999 });
         }

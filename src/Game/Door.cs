@@ -1,4 +1,3 @@
-using NEON.Framework;
 using NEON.Game.GameModes;
 
 namespace NEON.Game
@@ -16,7 +15,7 @@ namespace NEON.Game
         public override void Interact(Actor a)
         {
             var nextRoom = joiningDoor.GetComponentsInParent<RoomMB>(true)[0];
-            Global.GetService<EventHub>().OnPlayerExitsRoom?.Invoke(GetComponentInParent<RoomMB>());
+            GetComponentInParent<RoomMB>().PlayerLeaves();
             BattleMode.Instance.PutPlayerActorToLastDoor(nextRoom, joiningDoor);
             joiningDoor.OnPlayerTeleportedHere(a as PlayerActor);
         }

@@ -81,16 +81,25 @@ namespace NEON.Game
         }
 
         /// <summary>
-        /// Each entry tells every room whether the player is now in it: the room left behind counts
-        /// as explored, and a room without live monsters lets the player through.
+        /// Each entry tells every room whether the player is now in it: a room without live
+        /// monsters lets the player through.
         /// </summary>
         private void PlayerEnters(RoomMB room)
         {
             playerIn = room == this;
-            if (!playerIn && ExploreState == RoomExplorationState.Active)
-                ExploreState = RoomExplorationState.Explored;
             if (playerIn && !fighting && ActiveMonsterCount == 0)
                 OpenDoorWhenMonsterAllDead(this);
+        }
+
+        /// <summary>
+        /// The player leaves through a door or the map's teleport: the room counts as explored
+        /// before the exit is told, then it sleeps until the player is put in it again.
+        /// </summary>
+        public void PlayerLeaves()
+        {
+            ExploreState = RoomExplorationState.Explored;
+            Global.GetService<EventHub>().OnPlayerExitsRoom?.Invoke(this);
+            gameObject.SetActive(false);
         }
 
         /// <summary>

@@ -11,7 +11,8 @@ namespace NEON.UI
     /// <summary>
     /// The full-screen map, opened as a menu. It is built like the minimap, a room tile per room,
     /// and centred on the picked room; navigation picks the nearest shown room that way. In
-    /// teleport mode Confirm takes the player to the picked revealed room. Back closes it.
+    /// teleport mode Confirm takes the player from the room it is in to the portal of the picked
+    /// revealed room; a room without a portal is no destination. Back closes it.
     /// </summary>
     public class FullMapView : UiMenu
     {
@@ -107,9 +108,11 @@ namespace NEON.UI
 
         public override void OnConfirm()
         {
-            if (!teleportMode || !picked || picked == CurRoom || picked.ExploreState == RoomExplorationState.Hidden)
+            if (!teleportMode || !picked || picked == CurRoom || picked.ExploreState == RoomExplorationState.Hidden
+                || !picked.GetComponentInChildren<Portal>(true))
                 return;
             gameObject.SetActive(false);
+            CurRoom.PlayerLeaves();
             BattleMode.Instance.PutPlayerActorInRoom(picked, true);
         }
 

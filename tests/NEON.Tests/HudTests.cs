@@ -56,26 +56,22 @@ namespace NEON.Tests
 
             var boss = SpawnRoom.mons[0];
             var info = ScriptableObject.CreateInstance<BossInfo>();
-            info.Name = "Big One";
+            (info.Name, info.Description, info.Image) = ("Big One", "It is big.", new Sprite());
             Global.GetService<EventHub>().OnEncounterBoss(new[] { boss }, info);
             boss.GetComponent<HitPoints>().CurrentHp = 25;
             Engine.Run(1);
             Assert.Equal(1, bar.GetComponent<CanvasGroup>().alpha);
             Assert.Equal(0.25f, bar.HpBar.fillAmount, 3);
-
-            Hud<BossShow>().SetShowBossInfo(boss, info);
-            Assert.Equal("Big One", Text("BossName"));
+            Assert.Equal(("Big One", "It is big."), (Text("BossName"), Text("BossText")));
+            Assert.Same(info.Image, Hud<BossShow>().bossShowSprite.sprite);
         }
 
         [Fact]
         public void SwitchItem_opens_the_bomb_panel_then_cycles_the_bombs_until_it_closes_and_the_indicator_follows()
         {
             Start();
-            var (fire, ice) = (ScriptableObject.CreateInstance<Tag>(), ScriptableObject.CreateInstance<Tag>());
-            player.Gun.BombTags.AddRange(new[] { fire, ice });
+            var (fire, ice) = (player.Gun.BombTags[0], player.Gun.BombTags[1]);
             var indicator = Hud<HudBombIndicator>();
-            indicator.Tags = new[] { fire, ice };
-            indicator.Indicators = new[] { new GameObject("FireMark"), new GameObject("IceMark") };
 
             ReInput.PressAction("SwitchItem");
             Engine.Run(1);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using NEON.Framework;
 using NEON.Game;
@@ -58,6 +59,12 @@ namespace NEON.Tests
             Engine.Run(1);
             Assert.Equal(RoomExplorationState.Explored, tiles.Single(t => t.roomReference.name == "SpawnRoom").ExplorationState);
             Assert.Equal(RoomExplorationState.Active, tiles.Single(t => t.roomReference.name == "LinkerRoom").ExplorationState);
+
+            Room("LinkerRoom").SlaughterMonsters();
+            Engine.Run(1);
+            door.joiningDoor.Interact(player);
+            Engine.Run(1);
+            Assert.Equal(RoomExplorationState.Explored, tiles.Single(t => t.roomReference.name == "LinkerRoom").ExplorationState);
         }
 
         [Fact]
@@ -88,13 +95,26 @@ namespace NEON.Tests
             Assert.False(fullMap.gameObject.activeSelf);
             Assert.Equal(InputModes.Character, input.InputMode);
 
+            var exits = new List<RoomMB>();
+            hub.OnPlayerExitsRoom += exits.Add;
+            var linker = Room("LinkerRoom");
+            var there = linker.GetComponentInChildren<Portal>(true).transform;
+            there.SetParent(null);
             hub.OnToggleMap(true);
             Engine.Run(20);
             ReInput.PressAction("HorizontalNav");
             Engine.Run(1);
             ReInput.PressAction("Confirm");
             Engine.Run(1);
-            Assert.Same(Room("LinkerRoom"), player.CurrentRoom);
+            Assert.Same(SpawnRoom, player.CurrentRoom);
+
+            there.SetParent(linker.transform);
+            ReInput.PressAction("Confirm");
+            Engine.Run(1);
+            Assert.Same(linker, player.CurrentRoom);
+            Assert.Equal(there.position.x, player.transform.position.x);
+            Assert.Equal(new[] { SpawnRoom }, exits);
+            Assert.False(SpawnRoom.gameObject.activeSelf);
             Assert.Null(input.CurrentUiMenu);
         }
 

@@ -66,7 +66,7 @@ namespace NEON.Tests
         {
             var player = BootAndListen().Player;
             var spawn = SpawnRoom;
-            var door = spawn.Doors[new Vector2Int(1, 0)];
+            var door = spawn.Doors[new Vector2Int(0, -1)];
             player.transform.position = door.transform.position;
             Engine.Run(2);
             ReInput.PressAction("Interact");
@@ -77,11 +77,12 @@ namespace NEON.Tests
             Engine.Run(1);
             ReInput.PressAction("Interact");
             Engine.Run(1);
-            var linker = Room("LinkerRoom");
-            Assert.Same(linker, player.CurrentRoom);
-            Assert.Equal(RoomExplorationState.Active, linker.ExploreState);
+            var secret = Room("SecretRoom");
+            Assert.Same(secret, player.CurrentRoom);
+            Assert.Equal(RoomExplorationState.Active, secret.ExploreState);
             Assert.Equal(door.joiningDoor.transform.position, player.transform.position);
             Assert.Contains("exits SpawnRoom", events);
+            Assert.False(spawn.gameObject.activeSelf);
             Assert.True(door.joiningDoor.Open);
         }
 
@@ -100,7 +101,7 @@ namespace NEON.Tests
 
             mode.PutPlayerActorToLastDoor(linker, linker.Doors.Values.First());
             Engine.Run(1);
-            Assert.Equal(new[] { "encounter", "encounter", "boss 1 King" }, events);
+            Assert.Equal(new[] { "encounter", "encounter", "boss 2 King" }, events);
             Assert.False(linker.Doors.Values.First().Open);
         }
 

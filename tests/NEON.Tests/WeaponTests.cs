@@ -213,9 +213,7 @@ namespace NEON.Tests
         {
             Start();
             var gun = player.Gun;
-            Assert.Null(gun.GetSelectedBombTag());
-            var (fire, ice) = (ScriptableObject.CreateInstance<Tag>(), ScriptableObject.CreateInstance<Tag>());
-            gun.BombTags.AddRange(new[] { fire, ice });
+            var (fire, ice) = (gun.BombTags[0], gun.BombTags[1]);
             gun.SelectNextBombTag();
             Assert.Same(ice, gun.CurrentBomb);
             gun.SelectNextBombTag();
@@ -223,6 +221,8 @@ namespace NEON.Tests
             gun.SelectNextBombTag();
             gun.BombTags.Remove(ice);
             Assert.Same(fire, gun.GetSelectedBombTag());
+            gun.BombTags.Clear();
+            Assert.Null(gun.GetSelectedBombTag());
         }
     }
 }
