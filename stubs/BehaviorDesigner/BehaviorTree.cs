@@ -1,4 +1,4 @@
-// Stand-in for Behavior Designer (behaviour tree plug-in): Behavior and BehaviorTree, the component holding tasks and variables and running them.
+// Stand-in for Behavior Designer (behaviour tree plug-in): Behavior and BehaviorTree, the component holding tasks and variables and running them, with one guarded branch (a conditional abort).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -14,10 +14,14 @@ namespace BehaviorDesigner.Runtime
     // Set up by the host as a tree asset would be: Tasks run as a sequence, EventBranches hold the branch
     // started by SendEvent(name), variables by name. The sequence runs its tasks in turn, each until it
     // ends; Failure or the end of the sequence starts it again from the first task on the next frame.
+    // Guarded is a branch under a conditional abort: its first task, a conditional, is started once as the
+    // sequence starts, then re-checked each frame (OnUpdate) while the sequence runs, and gets the tree's
+    // collisions; on Success the running task ends as on an abort and the rest of the branch runs.
     public class BehaviorTree : Behavior
     {
         public List<Task> Tasks = new List<Task>();
         public Dictionary<string, List<Task>> EventBranches = new Dictionary<string, List<Task>>();
+        public List<Task> Guarded = new List<Task>();
 
         readonly Dictionary<string, SharedVariable> variables = new Dictionary<string, SharedVariable>();
 
@@ -58,12 +62,17 @@ namespace BehaviorDesigner.Runtime
             if (!EventBranches.TryGetValue(name, out var branch))
                 return;
             Begin();
+            Abort(branch, 0);
+        }
+
+        void Abort(List<Task> branch, int at)
+        {
             if (running != null)
             {
                 running.OnConditionalAbort();
                 running.OnEnd();
             }
-            Enter(branch, 0);
+            Enter(branch, at);
         }
 
         void Start()
@@ -78,6 +87,7 @@ namespace BehaviorDesigner.Runtime
                 return;
             begun = true;
             var all = new List<Task>(Tasks);
+            all.AddRange(Guarded);
             foreach (var branch in EventBranches.Values)
                 all.AddRange(branch);
             foreach (var task in all)
@@ -119,13 +129,19 @@ namespace BehaviorDesigner.Runtime
             sequence = tasks;
             index = at;
             running = null;
+            if (Guarding)
+                Guarded[0].OnStart();
         }
+
+        bool Guarding => sequence == Tasks && Guarded.Count > 0;
 
         // Runs tasks until one keeps running; a sequence that ends starts again on the next frame.
         void Update()
         {
             if (!begun)
                 return;
+            if (Guarding && Guarded[0].OnUpdate() == TaskStatus.Success)
+                Abort(Guarded, 1);
             while (index < sequence.Count)
             {
                 if (running == null)
@@ -159,6 +175,8 @@ namespace BehaviorDesigner.Runtime
         {
             if (running != null)
                 running.OnCollisionEnter2D(collision);
+            if (Guarding)
+                Guarded[0].OnCollisionEnter2D(collision);
         }
     }
 }

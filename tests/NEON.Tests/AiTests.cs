@@ -134,6 +134,25 @@ namespace NEON.Tests
         }
 
         [Fact]
+        public void A_flyer_hitting_the_wall_aborts_its_flight_runs_its_guarded_branch_and_flies_back()
+        {
+            Start();
+            var direction = Shared("Direction");
+            direction.Value = Vector3.right;
+            var turned = new Mark { Seen = Shared("Direction") };
+            var flyer = Monster(8, new FlyAwayStraight { Direction = direction, MinDegree = 0, MaxDegree = 0, RandomDistance = false, Distance = 20, MovementSpeed = 3 });
+            flyer.GetComponent<Mover>().HasGravity = false;
+            flyer.transform.position += Vector3.up * 3;
+            var reflect = new ReflectVector2IfCollide { vectorToReflect = Shared("Direction"), CollisionLayers = LayerMask.GetMask("Ground") };
+            flyer.GetComponent<BehaviorTree>().Guarded.AddRange(new Task[] { reflect, turned });
+            RunUntil(() => turned.Runs > 0, 600);
+            var atWall = flyer.transform.position.x;
+            Assert.Equal(Vector3.left, turned.Values[0]);
+            Engine.Run(30);
+            Assert.True(flyer.transform.position.x < atWall - 1);
+        }
+
+        [Fact]
         public void A_minion_joins_the_players_followers_and_leaves_them()
         {
             Start();
