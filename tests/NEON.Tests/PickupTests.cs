@@ -174,6 +174,22 @@ namespace NEON.Tests
         }
 
         [Fact]
+        public void A_summon_power_up_taken_from_the_floor_spawns_its_prefab_where_a_core_bullet_hits()
+        {
+            Start();
+            var summon = Scenes.Item<SummonDespawnPowerUp>("Summon");
+            summon.m_Prefab = Engine.CreatePrefab("Summoned");
+            Touch(Drop(summon, 1));
+            var launcher = player.Gun.GetComponentInChildren<NEON.Game.Launchers.BulletLauncher>();
+            launcher.IsCoreGun = true;
+            DamageTests.Monster(new Vector2(7, launcher.transform.position.y));
+            launcher.StartCoroutine(launcher._Attack(Vector2.right));
+            Transform Summoned() => Object.FindObjectsOfType<Transform>().SingleOrDefault(t => t.name == "Summoned(Clone)");
+            RunUntil(() => Summoned(), 60);
+            Assert.InRange(Summoned().position.x, 5.5f, 6.5f);
+        }
+
+        [Fact]
         public void A_spawn_point_drops_its_loot_once_the_room_is_cleared_and_a_chest_gives_its_loot()
         {
             Start();

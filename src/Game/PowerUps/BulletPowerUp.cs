@@ -9,6 +9,12 @@ namespace NEON.Game.PowerUps
     {
         public float Luck = 1f;
 
+        public override void PickItUp(Pickup pickup, Actor actor)
+        {
+            base.PickItUp(pickup, actor);
+            ((NEONPlayerState)Global.PlayerState).AddPowerUp(this);
+        }
+
         protected bool IsLuck()
         {
             return ((NEONPlayerState)Global.PlayerState).TryLuck(Luck);
