@@ -149,7 +149,9 @@ namespace NEON.Tests
             player.Gun.Fire();
             Engine.Run(40);
             player.Gun.StopFire();
-            Assert.Equal(2, Object.FindObjectsOfType<Bullet>().Count(b => b.damage == 1));
+            var shots = Object.FindObjectsOfType<Bullet>().Where(b => b.damage == 1).ToList();
+            Assert.Equal(2, shots.Count);
+            Assert.All(shots, b => Assert.Same(player, b.damageInfo.instigator));
             Assert.Equal(2, FMODUnity.RuntimeManager.Played.Count(p => p == "event:/SFX/Attack/Sfx_attack_shoot"));
             Assert.False(clip);
             Assert.Null(state.SpecialClip);

@@ -39,7 +39,7 @@ namespace NEON.Game.PowerUps
             // ClipPrefab is only instantiated when none exists.
             var c = pickup.gameObject.GetComponentInChildren<SpecialClip>();
             if (c == null)
-                c = GameObject.Instantiate(ClipPrefab, pickup.transform).GetComponent<SpecialClip>();
+                c = GameObject.Instantiate(ClipPrefab, pa.Gun.transform).GetComponent<SpecialClip>();
             pa.LoadClip(c);
             gameState.SpecialClip = c;
             // Back-reference so a later pickup can call RevokePickup on this asset.
