@@ -154,7 +154,10 @@ namespace NEON.Framework
         public static T GetDataAsset<T>(string key) where T : ScriptableObject
         {
             if (Instance == null)
+            {
                 Debug.Log("!!!!!!");
+                return null;
+            }
             if (Instance.DataAssets.TryGetValue(key, out var a))
                 return (T) a;
             return null;
@@ -169,7 +172,7 @@ namespace NEON.Framework
         {
             if (ApplicationIsQuitting)
                 return null;
-            if (Instance._services.TryGetValue(type, out var service)) return service;
+            if (Instance._services.TryGetValue(type, out var service) && service != null) return service;
             service = Instance.GetComponentInChildren(type) as Service;
             if (service != null)
             {

@@ -26,7 +26,7 @@ namespace NEON.Framework
         protected InputManager InputManager;
         public TMP_Text output;
 
-        private InputModes tempMode;
+        private InputModes tempMode = InputModes.Character;
 
 
         protected override void Awake()
@@ -52,6 +52,7 @@ namespace NEON.Framework
         private void ShowConsole(InputActionEventData d)
         {
             GetComponentInChildren<CanvasGroup>().alpha = 1;
+            if (!enabled) tempMode = InputManager.InputMode;
             InputManager.SwitchInputMode(InputModes.UI);
             Input.text = "";
             enabled = true;
@@ -62,7 +63,7 @@ namespace NEON.Framework
             print("cancel");
             Input.DeactivateInputField();
             GetComponentInChildren<CanvasGroup>().alpha = 0;
-            InputManager.SwitchInputMode(InputModes.Character);
+            InputManager.SwitchInputMode(tempMode);
             enabled = false;
         }
 

@@ -65,7 +65,7 @@ namespace NEON.Framework
                 AddObjectToPool(entry.prefab, stack, id);
             go = stack.Pop();
             // A destroyed instance popped from the stack is replaced by spawning again.
-            if (go == null) go = Spawn(id, pos);
+            if (go == null) return Spawn(id, pos, asAwake);
             go.transform.position = pos;
             go.transform.rotation = Quaternion.identity;
             go.SetActive(asAwake);

@@ -72,7 +72,8 @@ namespace NEON.Framework
         public void OnParticleSystemStopped()
         {
             Despawn();
-            Poolstack.Push(gameObject); // push self to stack
+            // A timed object is pushed by the manager's next FixedUpdate instead.
+            if (LifeSpan <= 0) Poolstack.Push(gameObject);
         }
 
         public virtual void OnLifeSpanEnded()

@@ -39,13 +39,29 @@ namespace NEON.Tests
         }
 
         [Fact]
+        public void A_destroyed_instance_on_the_stack_is_replaced_by_one_timed_spawn()
+        {
+            var stack = pools.PoolData.Pools[0].stack;
+            Object.DestroyImmediate(stack.Peek());
+            var spark = pools.Spawn(0, Vector2.zero);
+            Assert.True(spark != null && spark.activeSelf);
+            Engine.Run(20);
+            Assert.True(spark.activeSelf);
+            Engine.Run(20);
+            Assert.Single(stack, g => g == spark);
+        }
+
+        [Fact]
         public void A_pooled_effect_returns_when_its_particles_stop()
         {
             var puff = pools.Spawn(1, Vector2.zero);
+            var timed = pools.Spawn<Poolable>(1, Vector2.zero);
+            timed.SetLifeSpan(5f);
             Assert.True(puff.GetComponent<ParticleSystem>().isPlaying);
             Engine.Run(70);
             Assert.False(puff.activeSelf);
             Assert.Contains(puff, pools.PoolData.Pools[1].stack);
+            Assert.Single(pools.PoolData.Pools[1].stack, g => g == timed.gameObject);
         }
 
         [Fact]
