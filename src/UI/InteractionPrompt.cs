@@ -25,9 +25,9 @@ namespace NEON.UI
         private KeyNameGraphics KeyNameGraphics;
         private IEnumerator Start()
         {
-            gameObject.SetActive(false);
             while (Global.PlayerState == null)
                 yield return null;
+            gameObject.SetActive(false);
 
             ps = (NEONPlayerState)Global.PlayerState;
             ps.OnInteractable += p =>
@@ -53,6 +53,7 @@ namespace NEON.UI
 
         private void Update()
         {
+            if (ps == null) return;
             var a = ps.CurrentOverlappingInteractable as Component;
             if (a != null)
             {

@@ -118,6 +118,17 @@ namespace NEON.Tests
             player.transform.position = portal.transform.position + Vector3.right * 5;
             Engine.Run(3);
             Assert.False(prompt.gameObject.activeSelf);
+            Global.ApplicationIsQuitting = true;
+            var early = Object.Instantiate(prompt.gameObject, prompt.transform.parent);
+            early.SetActive(true);
+            Engine.Run(1);
+            Global.ApplicationIsQuitting = false;
+            Engine.Run(1);
+            player.transform.position = portal.transform.position;
+            Engine.Run(2);
+            Assert.True(early.activeSelf);
+            player.transform.position = portal.transform.position + Vector3.right * 5;
+            Engine.Run(3);
 
             var god = new GameObject("God", typeof(CircleCollider2D)).AddComponent<GodActor>();
             god.GetComponent<CircleCollider2D>().isTrigger = true;
