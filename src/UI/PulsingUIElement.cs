@@ -28,9 +28,10 @@ namespace NEON.UI
 
         private void OnEnable()
         {
-            if (mode == pulsingMode.none)
+            if (target == null)
             {
-                // Looks for a target only when no mode is set. TMP text is tried before Image.
+                // Looks for a target until one is found, whatever mode is set. TMP text is tried
+                // before Image.
                 trySetMode();
             }
 

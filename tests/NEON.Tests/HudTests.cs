@@ -157,6 +157,14 @@ namespace NEON.Tests
             var colour = pulse.color;
             Engine.Run(30);
             Assert.NotEqual(colour, pulse.color);
+            var set = new GameObject("Set", typeof(TMP_Text));
+            set.SetActive(false);
+            var inspected = set.AddComponent<PulsingUIElement>();
+            (inspected.mode, inspected.colorGrad) = (PulsingUIElement.pulsingMode.TMP, pulse.GetComponent<PulsingUIElement>().colorGrad);
+            set.SetActive(true);
+            colour = set.GetComponent<TMP_Text>().color;
+            Engine.Run(30);
+            Assert.NotEqual(colour, set.GetComponent<TMP_Text>().color);
             var marker = (RectTransform)Hud<UIFollowDebug>().transform;
             Assert.Equal((Vector2)Camera.main.WorldToViewportPoint(player.transform.position), marker.anchoredPosition);
 
