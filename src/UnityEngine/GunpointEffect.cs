@@ -18,7 +18,7 @@ namespace UnityEngine
                 if (ps.main.startRotation.mode == ParticleSystemCurveMode.Constant)
                 {
                     ParticleSystem.MainModule main = ps.main;
-                    main.startRotation = 0f;
+                    main.startRotation = faceRight ? 0f : Mathf.PI;
                 }
             }
         }

@@ -206,6 +206,10 @@ namespace NEON.Tests
             Assert.Equal(2, minionBullets.Count);
             Assert.All(minionBullets, b => Assert.True(b.Velocity.x < 0));
             Assert.Equal(3, RuntimeManager.Played.Count(p => p == Shot));
+
+            player.isFacingRight = false;
+            gun.Fire();
+            Assert.Equal(Mathf.PI, gun.MuzzleFlash.GetComponent<ParticleSystem>().main.startRotation.constant);
         }
 
         [Fact]
