@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using FMODUnity;
 using NEON.Game;
@@ -31,19 +32,28 @@ namespace NEON.UI
 
         public Animator Thunder;
         public Animator Default;
+        private Action<InputActionEventData> onSwitchItem;
 
         // Use this for initialization
         private IEnumerator Start()
         {
             while (Global.GameMode == null) yield return null;
 
-            ReInput.players.GetPlayer(0).AddInputEventDelegate(i => { HandleSelectButton(); }, UpdateLoopType.Update,
+            ReInput.players.GetPlayer(0).AddInputEventDelegate(onSwitchItem = i => { HandleSelectButton(); }, UpdateLoopType.Update,
                 InputActionEventType.ButtonJustPressed, "SwitchItem");
             gunRef = ((BattleMode) Global.GameMode).Player.Gun;
             eventhub = Global.GetService<EventHub>();
             // The event hub can also open the panel through this hook.
             eventhub.OpenBombSelect = HandleSelectButton;
             yield break;
+        }
+
+        /// <summary>
+        /// The input player outlives this panel, so the SwitchItem delegate leaves with it.
+        /// </summary>
+        private void OnDestroy()
+        {
+            ReInput.players.GetPlayer(0).RemoveInputEventDelegate(onSwitchItem);
         }
 
         private void HandleSelectButton()

@@ -85,6 +85,12 @@ namespace NEON.Tests
             ReInput.PressAction("SwitchItem");
             Engine.Run(1);
             Assert.Same(ice, player.Gun.CurrentBomb);
+
+            Object.Destroy(Hud<BombSelector>().gameObject);
+            Engine.Run(1);
+            ReInput.PressAction("SwitchItem");
+            Engine.Run(1);
+            Assert.Same(ice, player.Gun.CurrentBomb);
         }
 
         [Fact]
