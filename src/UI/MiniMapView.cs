@@ -38,6 +38,7 @@ namespace NEON.UI
         public MapRoom MiniNormalRoomPrefab;
 
         private RectTransform root;
+        private Vector2 centre;
 
         public void ClearExistingContent()
         {
@@ -50,6 +51,15 @@ namespace NEON.UI
         private void Awake()
         {
             root = transform.Find("Content") as RectTransform;
+        }
+
+        /// <summary>
+        /// Hiding stops a slide and a move while hidden starts none, so showing the map again
+        /// slides to the last room it was told of.
+        /// </summary>
+        private void OnEnable()
+        {
+            StartCoroutine(DoMapCentering(centre));
         }
 
         private IEnumerator Start()
@@ -130,7 +140,8 @@ namespace NEON.UI
             StopAllCoroutines();
             // Content moves opposite to the room. For grid (2,-1) the root goes to (-88,46).
             // StopAllCoroutines drops any slide already running toward an older room.
-            StartCoroutine(DoMapCentering(-(Vector2)r.Grid * uiGridSize));
+            centre = -(Vector2)r.Grid * uiGridSize;
+            if (isActiveAndEnabled) StartCoroutine(DoMapCentering(centre));
         }
 
         private IEnumerator DoMapCentering(Vector2 pos)

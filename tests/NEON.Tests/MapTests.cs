@@ -60,8 +60,10 @@ namespace NEON.Tests
             Assert.Equal(RoomExplorationState.Explored, tiles.Single(t => t.roomReference.name == "SpawnRoom").ExplorationState);
             Assert.Equal(RoomExplorationState.Active, tiles.Single(t => t.roomReference.name == "LinkerRoom").ExplorationState);
 
+            RunUntil(() => !manager.MiniMap.gameObject.activeSelf);
             Room("LinkerRoom").SlaughterMonsters();
-            Engine.Run(1);
+            Engine.Run(60);
+            Assert.Equal(-(Vector2)Room("LinkerRoom").Grid * new Vector2(44, 46), ((RectTransform)manager.MiniMap.transform.Find("Content")).anchoredPosition);
             door.joiningDoor.Interact(player);
             Engine.Run(1);
             Assert.Equal(RoomExplorationState.Explored, tiles.Single(t => t.roomReference.name == "LinkerRoom").ExplorationState);
