@@ -45,7 +45,7 @@ namespace NEON.GDC
                     wait = false;
                     Application.OpenURL("https://store.steampowered.com/app/STEAM_APP_ID/Neon_Abyss");
                 }
-                else if (ReInput.controllers.GetAnyButtonDown())
+                else if (string.IsNullOrEmpty(WaitForAction) ? ReInput.controllers.GetAnyButtonDown() : ReInput.players.GetPlayer(0).GetButtonDown(WaitForAction))
                 {
                     wait = false;
                 }

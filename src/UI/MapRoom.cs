@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NEON.Game;
 using Sirenix.OdinInspector;
 using UnityEngine;
@@ -79,7 +80,7 @@ namespace NEON.UI
                     keyValuePair.Value.enabled = false;
                 }
             }
-            else
+            else if (roomReference)
             {
                 foreach (var pair in roomReference.Doors)
                 {
@@ -230,12 +231,12 @@ namespace NEON.UI
         {
             if (ExplorationState == RoomExplorationState.Explored ||
                 ExplorationState == RoomExplorationState.ShowIconOnly ||
-                roomReference.showIconOnReveal)
+                roomReference && roomReference.showIconOnReveal)
             {
                 // Existing icon children are reused in order, extras are destroyed and missing
                 // ones are created. With 3 children and 2 icons, the third child is removed.
                 int index = 0;
-                foreach (Transform item in iconHolder.transform)
+                foreach (Transform item in iconHolder.transform.Cast<Transform>().ToArray())
                 {
                     if (index >= Icons.Count)
                     {
@@ -296,7 +297,7 @@ namespace NEON.UI
             }
             else
             {
-                foreach (Transform item in iconHolder.transform)
+                foreach (Transform item in iconHolder.transform.Cast<Transform>().ToArray())
                 {
                     if (Application.isPlaying) Destroy(item.gameObject);
                     else DestroyImmediate(item.gameObject);

@@ -71,8 +71,8 @@ namespace NEON.UI
             RightConnectorImage?.gameObject.SetActive(RightConnector);
 
             var connectorDisplayActualSize = connectorDisplayDimensions.CalculateSize(ConnectorSize);
-            LeftConnectorImage.rectTransform.sizeDelta = connectorDisplayActualSize;
-            RightConnectorImage.rectTransform.sizeDelta = connectorDisplayActualSize;
+            if (LeftConnectorImage) LeftConnectorImage.rectTransform.sizeDelta = connectorDisplayActualSize;
+            if (RightConnectorImage) RightConnectorImage.rectTransform.sizeDelta = connectorDisplayActualSize;
 
             switch (state)
             {

@@ -84,7 +84,7 @@ namespace NEON.UI
 
         protected virtual void Update()
         {
-            if (InputManager.CurrentUiMenu != this) return;
+            if (InputManager == null || InputManager.CurrentUiMenu != this) return;
 
             var currentAxis = ReInput.players.GetPlayer(0).GetAxis2D("HorizontalNav", "VerticalNav");
 
