@@ -105,6 +105,26 @@ namespace NEON.Tests
             AssertLogged("ScreenFader ToClear 1");
         }
 
+        private class Loading : MonoBehaviour, ILoading
+        {
+            public bool isDone { get; set; }
+        }
+
+        [Fact]
+        public void A_loading_object_destroyed_before_it_is_done_does_not_hold_the_battle_start()
+        {
+            GameObject loading = null;
+            SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                if (scene.name == "Test_ChinaJoy")
+                    loading = new GameObject("Loading", typeof(Loading));
+            };
+            Engine.Start("BootBattle");
+            RunUntil(() => Log.ToString().Contains("Loading is still loading"));
+            Object.Destroy(loading);
+            WaitForBattle();
+        }
+
         [Fact]
         public void Rooms_entered_later_record_linker_rooms_once_and_the_door_places_the_player()
         {

@@ -88,12 +88,13 @@ namespace NEON.Game.GameModes
         IEnumerator WaitForLoading()
         {
             // The ILoading list is captured once, so objects created after this point are not
-            // waited on. The loop polls once per frame until every captured object reports isDone.
+            // waited on. The loop polls once per frame until every captured object reports isDone
+            // or has been destroyed.
             var loadingObjects = FindObjectsOfType<MonoBehaviour>().OfType<ILoading>().ToArray();
-            while (!loadingObjects.All(l => (MonoBehaviour)l != null && l.isDone))
+            while (!loadingObjects.All(l => (MonoBehaviour)l == null || l.isDone))
             {
                 foreach (var c in loadingObjects)
-                    if (!c.isDone)
+                    if ((MonoBehaviour)c != null && !c.isDone)
                         Debug.Log((c as MonoBehaviour).gameObject.name + " is still loading");
                 yield return null;
             }
