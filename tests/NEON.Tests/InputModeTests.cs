@@ -64,5 +64,21 @@ namespace NEON.Tests
             Engine.Run(1);
             Assert.Single(shots);
         }
+
+        private class Panel : MonoBehaviour
+        {
+        }
+
+        [Fact]
+        public void Popping_a_menu_destroyed_elsewhere_gives_the_gameplay_maps_back()
+        {
+            Boot();
+            var input = Global.GetService<InputManager>();
+            var panel = new GameObject("Panel").AddComponent<Panel>();
+            input.AddUiMenu(panel);
+            Object.DestroyImmediate(panel.gameObject);
+            input.PopUiMenu();
+            Assert.Equal(InputModes.Character, input.InputMode);
+        }
     }
 }

@@ -85,14 +85,11 @@ namespace NEON.Game.Managers
         public void PopUiMenu(bool destroy = false)
         {
             // Pop throws on an empty stack, so calls must pair with AddUiMenu. A destroyed menu
-            // returns early, and the mode stays UI even if the stack is now empty.
+            // is only taken off the stack, and the mode still goes back once the stack is empty.
             var menu = UiMenuStack.Pop();
-            if (!menu)
-                return;
-
-            if (destroy)
+            if (destroy && menu)
                 GameObject.Destroy(menu.gameObject);
-            else
+            else if (menu)
                 menu.gameObject.SetActive(false);
 
             if (UiMenuStack.Count == 0)
