@@ -122,5 +122,22 @@ namespace NEON.Tests
             Engine.Run(50);
             Assert.False(tree.enabled);
         }
+
+        [Fact]
+        public void Paralysis_removed_mid_stun_frees_its_host()
+        {
+            Boot();
+            var monster = Monster(new Vector2(-7, 5), 100, typeof(MonsterActor));
+            var paralyze = Child(monster.gameObject, "Paralysis");
+            paralyze.SetActive(false);
+            var host = paralyze.AddComponent<ParalyzeHost>();
+            host.Interval = 1;
+            host.StunTime = 0.25f;
+            paralyze.SetActive(true);
+            Object.Destroy(host);
+            Engine.Run(30);
+            Assert.True(monster.GetComponent<BehaviorTree>().enabled && monster.GetComponent<Mover>().enabled);
+            Assert.True(monster.GetComponentInChildren<Animator>().enabled);
+        }
     }
 }

@@ -15,11 +15,25 @@ namespace NEON.Game.Elements
         public ParticleSystem playParticleOnStun;
         public float StunTime;
         public Color StunColor = new Color(1f, 0.89f, 0f);
+        private bool stunned;
 
         private void OnEnable()
         {
             host = GetComponentInParent<MonsterActor>();
             StartCoroutine(StunRoutine(new WaitForSeconds(Interval - StunTime), new WaitForSeconds(StunTime)));
+        }
+
+        private void OnDisable()
+        {
+            // Removed or deactivated mid-stun, the routine stops before it frees the host, so it is
+            // freed here.
+            if (!stunned)
+                return;
+            stunned = false;
+            var (mover, bt) = host.GetComponents<Mover, BehaviorTree>();
+            bt.enabled = true;
+            host.GetComponentInChildren<Animator>().enabled = true;
+            mover.enabled = true;
         }
 
         System.Collections.IEnumerator StunRoutine(WaitForSeconds wait, WaitForSeconds stunWait)
@@ -32,11 +46,13 @@ namespace NEON.Game.Elements
                 bt.enabled = false;
                 anim.enabled = false;
                 mover.enabled = false;
+                stunned = true;
                 // Velocity is zeroed once at stun start, so the body is not held still afterwards.
                 body.velocity = Vector2.zero;
                 if (playParticleOnStun)
                     playParticleOnStun.Play();
                 yield return stunWait;
+                stunned = false;
                 bt.enabled = true;
                 anim.enabled = true;
                 mover.enabled = true;
