@@ -92,6 +92,19 @@ namespace NEON.Tests
             Assert.Equal(2, Global.PlayerState.attrs.i("FinalBulletSpeedMult"));
             Global.GetService<EventHub>().OnPlayerExitsRoom(player.CurrentRoom);
             Assert.Equal(1, Global.PlayerState.attrs.i("FinalBulletSpeedMult"));
+            Assert.DoesNotContain(boost, state.PowerUps);
+        }
+
+        [Fact]
+        public void A_one_room_boost_dropped_before_the_player_leaves_is_revoked_once()
+        {
+            Start();
+            var boost = Scenes.Item<StatBoostOneRoom>("Fast Shots");
+            boost.values["FinalBulletSpeedMult"] = 1;
+            Touch(Drop(boost, 1));
+            state.RevokePowerUp(boost);
+            Global.GetService<EventHub>().OnPlayerExitsRoom(player.CurrentRoom);
+            Assert.Equal(1, Global.PlayerState.attrs.i("FinalBulletSpeedMult"));
         }
 
         [Fact]

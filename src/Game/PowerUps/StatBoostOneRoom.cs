@@ -23,12 +23,15 @@ namespace NEON.Game.PowerUps
         }
 
         /// <summary>
-        /// Only the attributes are revoked. RemovePowerUp is not called.
+        /// The attributes are revoked only while the player still holds the boost (dropping it
+        /// revoked them already), and it stops being held, so it is not dropped and revoked again.
         /// </summary>
         public virtual void ExitsRoomReMoveStat(RoomMB r)
         {
             var gameState = Global.PlayerState as NEONPlayerState;
-            gameState.RevokeAttrs(values);
+            if (gameState.PowerUps.Contains(this))
+                gameState.RevokeAttrs(values);
+            gameState.RemovePowerUp(this);
             var e = Global.GetService<EventHub>();
             e.OnPlayerExitsRoom -= ExitsRoomReMoveStat;
         }
