@@ -49,7 +49,7 @@ namespace NEON.Game.PowerUps
         public SpriteSet ChangeHatHairHelmetGraphics;
 
         // 大胡子
-        [FoldoutGroup("改变外观")] [FormerlySerializedAs("ChangeHatGraphics")]
+        [FoldoutGroup("改变外观")]
         public SpriteSet ChangeBeardsGraphics;
 
         // 脸的外观
