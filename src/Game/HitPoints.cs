@@ -34,7 +34,7 @@ namespace NEON.Game
         [EnableIf("EnableChangeId")]
         public int ExplodePrefabId;
 
-        private float lastTimeSendDieEvent;
+        private float lastTimeSendDieEvent = float.NegativeInfinity;
 
         /// <summary>
         /// The damage is sized from CurrentHp to exceed the remaining HP. Factions.All gets past

@@ -75,6 +75,7 @@ namespace NEON.Game
             }
 
             var up = GetSpritesFromIndex(index);
+            if (up.Item1.IsNullOrEmpty()) return;
             SetSpriteAndSize(up.Item1.Last(), up.Item2);
         }
 

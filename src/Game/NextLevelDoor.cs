@@ -51,6 +51,7 @@ namespace NEON.Game
 
         private IEnumerator Thanks()
         {
+            interacted = true;
             Global.GetService<ScreenFader>().ToBlack(1f);
             yield return new WaitForSecondsRealtime(1f);
             Global.ChangeStage<SingleScreenMode>("ThanksPlaying");

@@ -30,6 +30,7 @@ namespace NEON.Game.Beams{
             lr.positionCount = count;
         }
         void Update(){
+            if(!SyncingLineRenderer || SyncLine == null) return;
             SyncWithLineRenderer();
         }
         void SyncWithLineRenderer(){

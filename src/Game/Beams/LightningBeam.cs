@@ -27,6 +27,7 @@ namespace NEON.Game.Beams{
         void Update(){
             // The source is re-read every frame so the jitter never builds up. Each point moves by
             // up to magnitude in X and Y, and Z is untouched.
+            if(!SyncingLineRenderer || line == null) return;
             SyncingLineRenderer.GetPositions(line);
             for(int i = 0;i<line.Length;++i){
                 line[i] += (Vector3)UnityEngine.Random.insideUnitCircle * magnitude;

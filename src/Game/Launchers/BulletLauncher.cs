@@ -221,6 +221,8 @@ namespace NEON.Game.Launchers
         {
             var bullet =
                 CreateBullet(transform.position + (transform.lossyScale.x > 0 ? transform.right : -transform.right) * offset, PlayerBullet);
+            if (!bullet)
+                return null;
 
             bullet.speed = BulletSpeed * BulletSpeedMult;
 
@@ -273,9 +275,9 @@ namespace NEON.Game.Launchers
 
         IEnumerator _Destroy()
         {
-            // Waits one base lifespan plus the updater delay. The lifespan multiplier is not
-            // included.
-            yield return new WaitForSeconds(BulletLifeSpan + DelayUpdater);
+            // Waits one lifespan, with its multiplier, plus the updater delay, so the bullets
+            // already fired outlive none of their updaters.
+            yield return new WaitForSeconds(BulletLifeSpan * BulletLifeSpanMult + DelayUpdater);
             Destroy(gameObject);
             yield return null;
         }

@@ -31,6 +31,8 @@ namespace NEON.Game.Launchers
         protected override Bullet FireABullet(int i, float offset)
         {
             var bullet = base.FireABullet(i, offset);
+            if (!bullet)
+                return null;
             // Replaces the base direction; AdjustedDirection still adds DeviateAngle on top.
             bullet.direction = AdjustedDirection(GetDirection(Direction));
 

@@ -29,8 +29,8 @@ namespace NEON.Game.Launchers
 
         public override IEnumerator _Attack(Vector2 dir, float chargePercent = 1, float offset = 0)
         {
-            // Forwards direction and charge.
-            yield return launcher._Attack(dir, chargePercent);
+            // Forwards direction, charge and offset.
+            yield return launcher._Attack(dir, chargePercent, offset);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using NEON.Game.Bullets;
 using Sirenix.OdinInspector;
 using UnityEngine;
@@ -41,7 +42,7 @@ namespace NEON.Game.Launchers
         public override IEnumerator _Attack(Vector2 dir, float chargePercent = 1f, float offset = 0f)
         {
             // Reorders the updaters before each volley.
-            if(RandomUpdater) Updaters.Sort((i, j) => UnityEngine.Random.Range(0f, 1f) > 0.5f? -1 : 1);
+            if(RandomUpdater) Updaters = Updaters.OrderBy(_ => UnityEngine.Random.Range(0f, 1f)).ToList();
             return base._Attack(dir, chargePercent, offset);
         }
         protected override Bullet FireABullet(int i, float offset)

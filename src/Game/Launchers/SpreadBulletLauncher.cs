@@ -14,6 +14,8 @@ namespace NEON.Game.Launchers
         protected override Bullet FireABullet(int i, float offset = 0f)
         {
             var bullet = base.FireABullet(i, offset);
+            if (!bullet)
+                return null;
             var angle = (i - (NumberOfShots - 1) / 2f) * SeperateDegree;
             bullet.direction = UnityEngine.Quaternion.Euler(0, 0, angle) * bullet.direction;
             bullet.Velocity = bullet.Right * bullet.speed;
