@@ -43,6 +43,8 @@ namespace NEON.Behaviors
         private bool hitPlayer;
         private IEnumerator routine;
         private Killable paKillable;
+        private bool oldendure;
+        private UnityAction<float, Component> onDamaged;
 
         /// <summary>
         /// The owner must sit under a RoomMB; its composite colliders are the walls ignored while
@@ -60,8 +62,8 @@ namespace NEON.Behaviors
         IEnumerator JumpOffRoutine()
         {
             // Knockback resistance is saved and forced on for the attack and restored as the
-            // routine's last step.
-            var oldendure= this.mover.EndureSuddenForce;
+            // routine's last step, or on an abort.
+            oldendure= this.mover.EndureSuddenForce;
             this.mover.EndureSuddenForce = true;
 
             if (anim && preAttackAnimatorKey.Value.Length > 0)
@@ -89,7 +91,7 @@ namespace NEON.Behaviors
             }
 
             // Room collisions are turned off only after take-off so the actor can pass through the
-            // ceiling. They must be turned back on below.
+            // ceiling. They are turned back on below, or on an abort.
             foreach (var c in roomColliders)
             {
                 Physics2D.IgnoreCollision(shape, c);
@@ -153,7 +155,7 @@ namespace NEON.Behaviors
 
             // The listener is attached only for the fall and landing, so earlier damage to the
             // player is not counted.
-            paKillable.OnDamageEvent.AddListener(onPlayerDamaged);
+            paKillable.OnDamageEvent.AddListener(onDamaged = onPlayerDamaged);
 
             while (actor.isOnGround == false)//wait to land
             {
@@ -187,6 +189,15 @@ namespace NEON.Behaviors
         public override void OnConditionalAbort()
         {
             StopCoroutine(routine);
+            foreach (var c in roomColliders)
+            {
+                Physics2D.IgnoreCollision(shape, c, false);
+            }
+            this.mover.EndureSuddenForce = oldendure;
+            if (onDamaged != null)
+            {
+                paKillable.OnDamageEvent.RemoveListener(onDamaged);
+            }
         }
 
         public override TaskStatus OnUpdate()

@@ -111,6 +111,28 @@ namespace NEON.Tests
         }
 
         [Fact]
+        public void A_jump_off_screen_aborted_in_its_fall_gives_back_its_endurance_and_its_hit_listener()
+        {
+            Start();
+            var landedOnPlayer = new AiTests.Mark();
+            var jumper = Monster<MonsterActor>(8, 0, new JumpOffScreenAttack { preAttackTime = 0.1f, GoingUpHeight = 5, StayOffScreenTime = 0.1f }, landedOnPlayer);
+            var (tree, mover) = (jumper.GetComponent<BehaviorTree>(), jumper.GetComponent<Mover>());
+            tree.EventBranches["Hurt"] = new List<Task>();
+            // it lands on the floor, not on the player or its minions
+            foreach (var other in Object.FindObjectsOfType<Collider2D>().Where(c => c.gameObject.layer != LayerMask.NameToLayer("Ground")))
+                Physics2D.IgnoreCollision(jumper.shape, other);
+            RunUntil(() => mover.DesiredVel.y < 0);
+            tree.SendEvent("Hurt");
+            Assert.False(mover.EndureSuddenForce);
+
+            // the next run: a hit on the player before its fall does not count
+            Engine.Run(2);
+            player.GetComponent<Killable>().OnDamageEvent.Invoke(1, jumper);
+            Engine.Run(240);
+            Assert.Equal(0, landedOnPlayer.Runs);
+        }
+
+        [Fact]
         public void Spawn_tasks_add_monsters_to_the_room_and_pooled_things_under_it()
         {
             Start();
