@@ -31,7 +31,7 @@ namespace NEON.Behaviors
             status = TaskStatus.Running;
 
             // Gravity is saved and disabled so the mover can brake to rest. It is restored on stop
-            // or conditional abort.
+            // or when the task ends otherwise.
             shouldEnableGravity = mover.HasGravity;
             mover.HasGravity = false;
 
@@ -41,6 +41,12 @@ namespace NEON.Behaviors
             mover.DesiredVel = Vector2.zero;
 
        
+        }
+        public override void OnEnd()
+        {
+            mover.HasGravity = shouldEnableGravity;
+
+            base.OnEnd();
         }
         public override void OnConditionalAbort()
         {

@@ -165,6 +165,15 @@ namespace BehaviorDesigner.Runtime
             Enter(Tasks, 0);
         }
 
+        // A disabled tree stops its running task rather than pausing it (the library's default): the task
+        // ends, and is started again when the tree is enabled.
+        void OnDisable()
+        {
+            if (running != null)
+                running.OnEnd();
+            running = null;
+        }
+
         void FixedUpdate()
         {
             if (running != null)

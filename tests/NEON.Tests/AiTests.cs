@@ -122,6 +122,18 @@ namespace NEON.Tests
         }
 
         [Fact]
+        public void A_tree_disabled_while_its_monster_brakes_gives_the_monster_its_gravity_back()
+        {
+            Start();
+            var monster = Monster(6, new StopMoving { DeltaAcceleration = 0.1f });
+            monster.GetComponent<Rigidbody2D>().velocity = Vector2.right * 5;
+            Engine.Run(2);
+            Assert.False(monster.GetComponent<Mover>().HasGravity);
+            monster.GetComponent<BehaviorTree>().enabled = false;
+            Assert.True(monster.GetComponent<Mover>().HasGravity);
+        }
+
+        [Fact]
         public void A_flyer_reaches_its_place_by_the_target_and_succeeds()
         {
             Start();
