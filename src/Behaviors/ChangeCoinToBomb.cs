@@ -36,8 +36,8 @@ namespace NEON.Behaviors
                 // throws.
                 launcher = gameObject.GetComponentsInChildren<ProjectileLauncher>()[0];
                 speed = launcher.BulletSpeed;
-                // The launcher's position and speed are saved so they can be restored after each
-                // shot.
+                // The launcher's speed is saved so it can be restored after each shot; its position
+                // is saved again before each shot, as the boss may move meanwhile.
                 pos = launcher.transform.position;
                 foreach (var pickup in Pickups)
                 {
@@ -54,6 +54,7 @@ namespace NEON.Behaviors
             {
                 yield break;
             }
+            pos = launcher.transform.position;
             
             // The force is a fixed 2 upward, with x set to the pickup's offset from the launcher's
             // saved position. A pickup 3 units to the right gives (3, 2).

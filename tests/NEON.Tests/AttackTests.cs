@@ -111,6 +111,20 @@ namespace NEON.Tests
         }
 
         [Fact]
+        public void A_boss_moving_while_it_turns_pickups_into_shots_keeps_its_launcher_in_place()
+        {
+            Start();
+            var boss = Monster<MonsterActor>(6, 0, new ChangeCoinToBomb(), new Hide { Duration = 5 });
+            var launcher = new GameObject("Launcher").AddComponent<ProjectileLauncher>();
+            launcher.transform.SetParent(boss.transform, false);
+            launcher.BulletID = player.Gun.GetComponentInChildren<BulletLauncher>().BulletID;
+            Engine.Run(1);
+            boss.transform.position += Vector3.left * 2;
+            RunUntil(() => SpawnRoom.GetComponentsInChildren<Pickup>().Length == 0);
+            Assert.Equal(Vector3.zero, launcher.transform.localPosition);
+        }
+
+        [Fact]
         public void A_jump_off_screen_aborted_in_its_fall_gives_back_its_endurance_and_its_hit_listener()
         {
             Start();
