@@ -31,14 +31,15 @@ namespace NEON.Behaviors
 			var room = (Global.GameMode as BattleMode).Player.CurrentRoom;
 			var monsterPosition = transform.position;
 			// With no active monsters the task fails before room.mons is ordered and queried.
-			if (room.ActiveMonsterCount == 0)
+			if (room.ActiveMonsterCount == 0 || room.mons.All(m => m == monster))
 			{
 				return TaskStatus.Failure;
 			}
 			
 			// Ordering by squared distance picks the same nearest monster as true distance,
 			// without a square root.
-			Vector3 vectorFromMon2Mon = room.mons.OrderBy(m => (monsterPosition - (m.transform.position)).sqrMagnitude).First().transform.position - monsterPosition;
+			// A monster listed in the room leaves itself out (and fails above when it is the only one).
+			Vector3 vectorFromMon2Mon = room.mons.Where(m => m != monster).OrderBy(m => (monsterPosition - (m.transform.position)).sqrMagnitude).First().transform.position - monsterPosition;
 			// Mirroring x for a left-facing monster makes positive x mean ahead; a monster 3 units
 			// to its left gives x = 3.
 			if(FlipWhenFacingLeft && !monster.isFacingRight)

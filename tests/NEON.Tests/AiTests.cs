@@ -92,6 +92,18 @@ namespace NEON.Tests
         }
 
         [Fact]
+        public void A_monster_listed_in_its_room_finds_the_nearest_other_monster()
+        {
+            Start();
+            var mark = new Mark { Seen = Shared("ToMonster") };
+            var monster = Monster(8, new GetVectorToNearestMonster { StoreValue = Shared("ToMonster"), FlipWhenFacingLeft = false }, mark);
+            SpawnRoom.mons.Add(monster);
+            SpawnRoom.mons.Add(Monster(5));
+            RunUntil(() => mark.Runs > 0);
+            Assert.Equal(-3, mark.Values[0].x, 1);
+        }
+
+        [Fact]
         public void A_vector_to_an_object_succeeds_once_the_object_is_there_and_a_new_search_waits_for_its_spot()
         {
             Start();
