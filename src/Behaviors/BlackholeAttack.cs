@@ -19,7 +19,7 @@ namespace NEON.Behaviors
     public class BlackholeAttack : MeleeAttack
     {
         /// <summary>
-        /// Pickups move this many units per second. Bombs receive this value as a force instead.
+        /// Pickups move this many units per second. Bombs receive addBombattractiveforce as a force.
         /// </summary>
         public float attractiveItemRate = 5f;
         public float attractivePlayerforce =150f;
@@ -164,8 +164,8 @@ namespace NEON.Behaviors
             }
             
 
-            // When no pickup is listed, this step returns before bombs are pulled as well.
-            if (attractiveItemRigidbodyList.Count <= 0)
+            // When neither a pickup nor a bomb is listed, this step returns.
+            if (attractiveItemRigidbodyList.Count <= 0 && addBombRigidbodyList.Count <= 0)
             {
                 return;
             }
@@ -200,7 +200,7 @@ namespace NEON.Behaviors
 
                         // Bombs are pushed with a force rather than moved, so their own physics
                         // still applies.
-                        addBombRigidbodyList[i].AddForce(moveDir * attractiveItemRate);
+                        addBombRigidbodyList[i].AddForce(moveDir * addBombattractiveforce);
                     }
                 }
             }
