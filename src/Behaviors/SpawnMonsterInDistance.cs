@@ -36,9 +36,10 @@ namespace NEON.Behaviors
 		public override void OnStart()
 		{
 			base.OnStart();
-			if (MonsterPrefab == null)
+			if (MonsterPrefab.Value == null)
 			{
 				status = TaskStatus.Failure;
+				return;
 			}
 			CurrentSpawned = 0;
 			StartCoroutine(SpawnMonster());
