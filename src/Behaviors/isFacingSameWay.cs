@@ -14,8 +14,8 @@ namespace NEON.Behaviors
 		public override TaskStatus OnUpdate()
 		{
 			// Facing comes from the transform's rotation, and only x and y of Vector are used.
-			// Vector is not normalised, so (2, 0) along right gives 2.
-			var val = Vector2.Dot(transform.right, Vector.Value);
+			// Vector is normalised, so the dot is the cosine of the angle the tooltip speaks of.
+			var val = Vector2.Dot(transform.right, ((Vector2)Vector.Value).normalized);
 			if (val < DotThreshold.Value)
 			{
 				return TaskStatus.Failure;
