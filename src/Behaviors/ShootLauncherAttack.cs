@@ -24,7 +24,10 @@ namespace NEON.Behaviors
                 Launcher = gameObject.GetComponentInChildren<Launcher>();
             }
             // Damage grows 20% per level above 1. Level 1 gives 1.0 and Level 4 gives 1.6.
-            Launcher.DamageMult = 1 + 0.2f * ((float)Global.Gamestate.attrs.Get("Level") - 1);
+            if (Launcher != null)
+            {
+                Launcher.DamageMult = 1 + 0.2f * ((float)Global.Gamestate.attrs.Get("Level") - 1);
+            }
         }
 
         /// <summary>
