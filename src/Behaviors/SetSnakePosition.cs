@@ -14,7 +14,7 @@ namespace NEON.Behaviors
     [TaskCategory("NEON/Snake/")]
     public class SetSnakePosition : Action
     {
-        public SharedVector3 TargetPoistion = (SharedVector3)Vector3.zero;
+        public SharedVector3 TargetPoistion = Vector3.zero;
         public float FarAwayFromEdge;
         protected SnakeNodeActor SnakeNode;
         protected TaskStatus status;
