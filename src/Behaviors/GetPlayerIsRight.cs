@@ -22,11 +22,11 @@ namespace NEON.Behaviors
         {
             status = TaskStatus.Success;
             // Equal x counts as right.
-            var val = ((Global.GameMode as BattleMode).Player.transform.position - transform.position).x >= 0;
+            var isRight = ((Global.GameMode as BattleMode).Player.transform.position - transform.position).x >= 0;
             // With RevertDirection, the opposite side is stored.
             if (RevertDirection)
-                val = !val;
-            StoreValue.SetValue(val);
+                isRight = !isRight;
+            StoreValue.SetValue(isRight);
         }
 
         public override TaskStatus OnUpdate()
