@@ -15,8 +15,8 @@ namespace NEON.Behaviors
 		{
 			// Facing comes from the transform's rotation, and only x and y of Vector are used.
 			// Vector is normalised, so the dot is the cosine of the angle the tooltip speaks of.
-			var val = Vector2.Dot(transform.right, ((Vector2)Vector.Value).normalized);
-			if (val < DotThreshold.Value)
+			var dot = Vector2.Dot(transform.right, ((Vector2)Vector.Value).normalized);
+			if (dot < DotThreshold.Value)
 			{
 				return TaskStatus.Failure;
 			}
