@@ -20,7 +20,7 @@ namespace NEON.Behaviors
 
 		public override void OnStart()
 		{
-			var vector2 = CurDir.Value;
+			var currentDir = CurDir.Value;
 			var angleVal = RotAngel;
 			if (RandomLeftRight)
 			{ 
@@ -29,7 +29,7 @@ namespace NEON.Behaviors
 			}
 			// Turns CurDir about the z axis, so (1, 0) becomes (0, 1) at 90 degrees and (0, -1) at
 			// -90. The stored vector has z = 0.
-			var rotVector = Quaternion.AngleAxis(angleVal, Vector3.forward) * vector2;
+			var rotVector = Quaternion.AngleAxis(angleVal, Vector3.forward) * currentDir;
 			dir.SetValue(rotVector);
 		}
 
