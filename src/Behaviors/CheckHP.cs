@@ -24,7 +24,7 @@ namespace NEON.Behaviors
         protected HitPoints HP;
         public CompareOperator Operator;
         protected TaskStatus status = TaskStatus.Running;
-        private float temp;
+        private float hpPercent;
 
         public override void OnAwake()
         {
@@ -41,12 +41,12 @@ namespace NEON.Behaviors
                 return TaskStatus.Failure;
             }
 
-            temp = HP.GetHPPercent();
+            hpPercent = HP.GetHPPercent();
 
             // Both comparisons are strict. At exactly Percent, for example 0.5 against 0.5, both
             // LessThan and MoreThan fail.
-            if ((temp > Percent && Operator == CompareOperator.MoreThan) ||
-                (temp < Percent && Operator == CompareOperator.LessThan))
+            if ((hpPercent > Percent && Operator == CompareOperator.MoreThan) ||
+                (hpPercent < Percent && Operator == CompareOperator.LessThan))
             {
                 return TaskStatus.Success;
             }
