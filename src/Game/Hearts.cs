@@ -13,7 +13,7 @@ namespace NEON.Game
     /// </summary>
     public class Hearts : Killable
     {
-        private readonly PlayerStateFloat DamageCoolDown = (PlayerStateFloat) "HurtInvincibilityTime";
+        private readonly PlayerStateFloat DamageCoolDown = "HurtInvincibilityTime";
 
         /// <summary>
         /// Base damage is 2 above level 4, otherwise 1. Constant1Damage resets it to 1, but the
