@@ -358,12 +358,12 @@ namespace NEON.Game
 
         public void AddShield(int value)
         {
-            this.currentArmor += value;
+            currentArmor += value;
         }
 
         public void AddMana(int value)
         {
-            this.currentManas += value;
+            currentManas += value;
         }
     }
 }
