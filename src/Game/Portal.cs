@@ -21,10 +21,10 @@ namespace NEON.Game
 		public bool isHaveMana = true;
 		public GameObject CoreMana;
 		public Sprite ManaCoreSprite;
-		private PlayerStateInt PlayerSaveManaCore = (PlayerStateInt)"SaveManaCore";
+		private PlayerStateInt PlayerSaveManaCore = "SaveManaCore";
 
 		public Vector2 promptOffset = new Vector2(0, 1);
-		public LocalizedString promptMessage = ("打开地图");
+		public LocalizedString promptMessage = "打开地图";
 
 		public string CoreManaSoundEffect = "event:/SFX/Item/Sfx_item_get";
 		private InteractionData data;
