@@ -21,7 +21,7 @@ namespace NEON.Game
         public PlayerStateStringFloat addPlayerstateValues;
         public PlayerStateStringFloat SetPlayerstateValues;
 
-        private readonly GlobalVariable DoorTransitionDuration = (GlobalVariable)"DoorTransition";
+        private readonly GlobalVariable DoorTransitionDuration = "DoorTransition";
 
         [FMODUnity.EventRef] private string nextLevelDefaultMusic = "";
 
@@ -95,11 +95,11 @@ namespace NEON.Game
             // 离开当前关卡，返回主城的时候可以到只连接到主城的lp房
             BattleMode.Instance.ClearExploredLinkerRooms();
 
-            screenFader.ToBlack((float)DoorTransitionDuration);
-            yield return new WaitForSeconds((float)DoorTransitionDuration);
+            screenFader.ToBlack(DoorTransitionDuration);
+            yield return new WaitForSeconds(DoorTransitionDuration);
 
             // Keeps input blocked for another transition length after the fade to black.
-            inputMan.DisableFor((float)DoorTransitionDuration);
+            inputMan.DisableFor(DoorTransitionDuration);
 
             // 清弹幕
             foreach (var projectile in Global.GetService<PoolsManager>().GetComponentsInChildren<Projectile>())
@@ -135,8 +135,8 @@ namespace NEON.Game
 
             Global.ChangeStage<BattleMode>(this.SceneName);
             // Fades in over twice the transition time once the new stage has been requested.
-            screenFader.ToClear((float)DoorTransitionDuration * 2);
-            yield return new WaitForSeconds((float)DoorTransitionDuration * 2);
+            screenFader.ToClear(DoorTransitionDuration * 2);
+            yield return new WaitForSeconds(DoorTransitionDuration * 2);
         }
 
         private void Start()
