@@ -59,12 +59,12 @@ namespace NEON.Game
 
         public InteractionData GetInteractionData()
         {
-            return new InteractionData(this.interactionPrompt);
+            return new InteractionData(interactionPrompt);
         }
 
         public bool CanInteract()
         {
-            return !this.interacted;
+            return !interacted;
         }
 
         public bool ManualInteraction()
@@ -78,7 +78,7 @@ namespace NEON.Game
         private IEnumerator RoomTransition()
         {
             interacted = true;
-            RoomMB prevRoom = this.GetComponentInParent<RoomMB>();
+            RoomMB prevRoom = GetComponentInParent<RoomMB>();
 
             Global.GetService<EventHub>().OnPlayerExitsRoom.Invoke(prevRoom);
 
@@ -133,7 +133,7 @@ namespace NEON.Game
                 myPlayerState.Set(incomingState.Key, incomingState.Value);
             }
 
-            Global.ChangeStage<BattleMode>(this.SceneName);
+            Global.ChangeStage<BattleMode>(SceneName);
             // Fades in over twice the transition time once the new stage has been requested.
             screenFader.ToClear(DoorTransitionDuration * 2);
             yield return new WaitForSeconds(DoorTransitionDuration * 2);
@@ -143,7 +143,7 @@ namespace NEON.Game
         {
             // The door starts hidden. Only OnMonsterCleared shows it here; the other modes need
             // something else to activate it.
-            this.gameObject.SetActive(false);
+            gameObject.SetActive(false);
             switch (SpawnWhen)
             {
                 case RoomActivationMethod.OnPlayerEntersRoom:
