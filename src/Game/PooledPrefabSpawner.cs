@@ -89,7 +89,7 @@ namespace NEON.Game
                 launcher.BulletSpeed = UnityEngine.Random.Range(SpawnForceMin, SpawnForceMax);
                 // Fires along transform.right rotated by a random angle within plus or minus
                 // SpawnAngle/2. For example, 60 gives -30 to 30 degrees.
-                launcher.Attack((Vector2)(Quaternion.Euler(0, 0, UnityEngine.Random.Range(-SpawnAngle / 2, SpawnAngle / 2)) * transform.right));
+                launcher.Attack(Quaternion.Euler(0, 0, UnityEngine.Random.Range(-SpawnAngle / 2, SpawnAngle / 2)) * transform.right);
             }
             else if (pm)
             {
@@ -100,7 +100,7 @@ namespace NEON.Game
                     Rigidbody2D r2d = obj.GetComponent<Rigidbody2D>();
                     if (r2d)
                     {
-                        r2d.velocity = (Vector2)(Quaternion.Euler(0, 0, UnityEngine.Random.Range(-SpawnAngle / 2, SpawnAngle / 2)) * transform.right * UnityEngine.Random.Range(SpawnForceMin, SpawnForceMax));
+                        r2d.velocity = Quaternion.Euler(0, 0, UnityEngine.Random.Range(-SpawnAngle / 2, SpawnAngle / 2)) * transform.right * UnityEngine.Random.Range(SpawnForceMin, SpawnForceMax);
                     }
                 }
             }
