@@ -33,9 +33,9 @@ namespace NEON.Game
                 yield return null;
             }
             pm = NEON.Framework.Global.GetService<NEON.Framework.PoolsManager>();
-            if (this.SpawnMode == SpawnModes.Start)
+            if (SpawnMode == SpawnModes.Start)
             {
-                base.StartCoroutine(this.BeginSpawn());
+                StartCoroutine(BeginSpawn());
             }
         }
 
@@ -59,9 +59,9 @@ namespace NEON.Game
                 yield break;
 
             Spawned = true;
-            if (this.PreSpawnDelay != 0f)
+            if (PreSpawnDelay != 0f)
             {
-                yield return new WaitForSeconds(this.PreSpawnDelay);
+                yield return new WaitForSeconds(PreSpawnDelay);
             }
             WaitForSeconds wait = null;
             // The wait is only needed between spawns, so it is built only when there is an

@@ -15,7 +15,7 @@ namespace NEON.Game
 
         private System.Collections.IEnumerator time()
         {
-            yield return new WaitForSeconds(this.LifeSpan);
+            yield return new WaitForSeconds(LifeSpan);
             Despawn();
         }
     }
