@@ -25,13 +25,12 @@ namespace NEON.Game
                 // later are already tinted.
                 foreach (var ps in GetComponentsInChildren<ParticleSystem>(true))
                 {
-                    var main = ps.main;
                     // Only single-color start colors are replaced; gradient and random modes keep
                     // their own colors.
-                    if (main.startColor.mode == ParticleSystemGradientMode.Color)
+                    if (ps.main.startColor.mode == ParticleSystemGradientMode.Color)
                     {
-                        var newMain = ps.main;
-                        newMain.startColor = value;
+                        var main = ps.main;
+                        main.startColor = value;
                     }
                 }
 
