@@ -63,11 +63,11 @@ namespace NEON.Game
                 // base.Awake) is run here first.
                 if (!anim)
                 {
-                    this.Awake();
+                    Awake();
                 }
 
                 // An unchanged value skips the Animator write.
-                if (value == this._progress)
+                if (value == _progress)
                 {
                     return;
                 }
