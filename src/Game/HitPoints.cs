@@ -89,7 +89,7 @@ namespace NEON.Game
                 // Needs a RoomMB ancestor. The splatter is parented to the room and pointed along
                 // the hit force.
                 var splatter = Instantiate(Global.GetDataAsset<PrefabList>("Splatters").values.RandomElement(),
-                    this.transform.position, Quaternion.identity, GetComponentInParent<RoomMB>().transform);
+                    transform.position, Quaternion.identity, GetComponentInParent<RoomMB>().transform);
                 splatter.transform.SetDirection2D(damage.forceVector.normalized);
 
                 splatter.transform.localScale = new Vector2(

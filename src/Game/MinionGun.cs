@@ -36,7 +36,7 @@ namespace NEON.Game
 
         private void OnAiming(Vector2 dir)
         {
-            this.Direction = dir;
+            Direction = dir;
             FirepointBone.SetDirection2D(dir);
         }
 

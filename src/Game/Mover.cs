@@ -144,7 +144,7 @@ namespace NEON.Game
         [Obsolete("just use .DesiredVel")]
         public virtual void SetDesiredVel(Vector2 desired)
         {
-            this.DesiredVel = desired;
+            DesiredVel = desired;
         }
 
         /// <summary>
@@ -243,7 +243,7 @@ namespace NEON.Game
             // The force still decays while EndureSuddenForce is set; it is only kept off the
             // velocity.
             SuddenForce.Update(dt);
-            if (SuddenForce.hasForce && !this.EndureSuddenForce)
+            if (SuddenForce.hasForce && !EndureSuddenForce)
             {
                 // Dividing by mass makes heavier bodies get less knockback. This is also added
                 // after the clamp, so knockback can exceed max speed.

@@ -37,7 +37,7 @@ namespace NEON.Game
         /// </summary>
         private void OnEnable()
         {
-            particleInstance = Instantiate(MSPConfig.data[index], transform.position, Quaternion.identity, this.transform);
+            particleInstance = Instantiate(MSPConfig.data[index], transform.position, Quaternion.identity, transform);
         }
 
         private void OnDisable()

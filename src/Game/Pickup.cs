@@ -80,7 +80,7 @@ namespace NEON.Game
                 // live object. DestroyImmediate removes the pickup now, so the icon cache and room
                 // UI no longer see it.
                 RoomMB parentRoom = GetComponentInParent<RoomMB>();
-                DestroyImmediate(this.gameObject);
+                DestroyImmediate(gameObject);
                 parentRoom.RefreshIconCache();
                 Global.GetService<EventHub>().ForceRoomUIRefresh(parentRoom);
             }

@@ -68,7 +68,7 @@ namespace NEON.Game
             }
             // The chosen prefab is placed under the parent and this placeholder is destroyed, so
             // only the chosen prefab remains.
-            Instantiate(prefabs.RandomElement(Global.Gamestate.SeededRandom), this.transform.position, Quaternion.identity, this.transform.parent);
+            Instantiate(prefabs.RandomElement(Global.Gamestate.SeededRandom), transform.position, Quaternion.identity, transform.parent);
             Destroy(gameObject);
         }
     }

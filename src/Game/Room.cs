@@ -20,9 +20,9 @@ namespace NEON.Game
 		/// </summary>
 		public Room(RoomTypes roomType, Vector2Int gridLocation, int distance)
 		{
-			this.RoomType = roomType;
+			RoomType = roomType;
 			SetGridLocation(gridLocation);
-			this.Distance = distance;
+			Distance = distance;
 		}
 
 		public bool isAt(Vector2Int gridLocation) => GridLocation.Contains(gridLocation);
