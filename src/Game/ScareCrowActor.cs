@@ -28,11 +28,11 @@ namespace NEON.Game
 
         private Vector2 ToScreenPos()
         {
-            Vector3 V3 = Camera.main.WorldToScreenPoint(transform.position);
+            Vector3 screenPos = Camera.main.WorldToScreenPoint(transform.position);
             // Flips y against a height of 360 for the GUI's top-left origin, then scales by 3.
-            V3.y = 360 - V3.y;
-            V3 = V3 * 3;
-            return V3;
+            screenPos.y = 360 - screenPos.y;
+            screenPos = screenPos * 3;
+            return screenPos;
         }
 
         private void OnGUI()
