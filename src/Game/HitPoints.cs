@@ -131,12 +131,12 @@ namespace NEON.Game
         IEnumerator Stun()
         {
             SpriteColorDelegate scd = GetComponentInChildren<SpriteColorDelegate>();
-            var (bt, b, mover) = this.GetComponents<BehaviorTree, Rigidbody2D, Mover>();
+            var (bt, rb, mover) = this.GetComponents<BehaviorTree, Rigidbody2D, Mover>();
             Animator anim = GetComponentInChildren<Animator>();
             bt.enabled = false;
             anim.enabled = false;
             mover.enabled = false;
-            b.velocity = Vector2.zero;
+            rb.velocity = Vector2.zero;
             scd.DamageColor = new Color(0.83f, 0.76f, 0.00f);
             yield return new WaitForSeconds(0.5f);
             scd.DamageColor = new Color(0, 0, 0, 0);
