@@ -17,16 +17,16 @@ namespace NEON.Game
                 return prefabs.ElementAt(index).Key;
             }
 
-            // Weighted pick. With weights 1 and 3 the total is 4, so a val below 1 picks the first
-            // entry and a val from 1 to 4 picks the second.
+            // Weighted pick. With weights 1 and 3 the total is 4, so a roll below 1 picks the first
+            // entry and a roll from 1 to 4 picks the second.
             var total = prefabs.Values.Sum();
-            var val = Random.Range(0, total);
+            var roll = Random.Range(0, total);
             var sum = 0f;
 
             foreach (var rc in prefabs)
             {
                 sum += rc.Value;
-                if (val < sum)
+                if (roll < sum)
                     return rc.Key;
             }
             // Reached when all weights are zero, because 0 < 0 never holds.

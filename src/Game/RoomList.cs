@@ -38,13 +38,13 @@ namespace NEON.Game
                 // Same weighted pick as RoomConfigEntry. For example, weights 2 and 2 give each
                 // entry half the chance.
                 var total = Rooms.Values.Sum();
-                var val = Random.Range(0f, total);
+                var roll = Random.Range(0f, total);
                 var sum = 0f;
 
                 foreach (var rc in Rooms)
                 {
                     sum += rc.Value;
-                    if (val < sum)
+                    if (roll < sum)
                         return rc.Key.GetPrefab(-1);
                 }
                 return null;
