@@ -77,7 +77,7 @@ namespace NEON.Game
         public bool isBlockingDamage;
 
         private static PlayerActor Current =>
-            NEON.Framework.Global.GameMode is GameModes.BattleMode mode ? mode.Player : null;
+            Global.GameMode is GameModes.BattleMode mode ? mode.Player : null;
 
         public static bool isPlayerBlockMelee(DamageInfo damageInfo)
         {

@@ -39,7 +39,7 @@ namespace NEON.Game
             }
         }
 
-        private NEON.Game.Launchers.BulletLauncher launcher;
+        private BulletLauncher launcher;
         private NEON.Framework.PoolsManager pm;
         /// <summary>
         /// Awake runs before Start, so a BulletLauncher on this object takes over spawning and

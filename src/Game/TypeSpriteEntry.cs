@@ -8,7 +8,7 @@ namespace NEON.Game {
         /// <summary>
         /// The type picker offers only PowerUp subclasses, grouped by namespace in the inspector.
         /// </summary>
-        [TypeReferences.ClassExtends(typeof(NEON.Game.PowerUps.PowerUp), Grouping = TypeReferences.ClassGrouping.ByNamespace)]
+        [TypeReferences.ClassExtends(typeof(PowerUp), Grouping = TypeReferences.ClassGrouping.ByNamespace)]
         public TypeReferences.ClassTypeReference type;
         public Sprite sp;
     }
