@@ -21,7 +21,7 @@ namespace NEON.Framework
     {
         public delegate string ConsoleCommand(params string[] s);
         private readonly Dictionary<string, ConsoleCommand> commands = new Dictionary<string, ConsoleCommand>();
-        private bool enabled;
+        private bool isOpen;
         public TMP_InputField Input;
         protected InputManager InputManager;
         public TMP_Text output;
@@ -52,10 +52,10 @@ namespace NEON.Framework
         private void ShowConsole(InputActionEventData d)
         {
             GetComponentInChildren<CanvasGroup>().alpha = 1;
-            if (!enabled) tempMode = InputManager.InputMode;
+            if (!isOpen) tempMode = InputManager.InputMode;
             InputManager.SwitchInputMode(InputModes.UI);
             Input.text = "";
-            enabled = true;
+            isOpen = true;
         }
 
         public void OnCancel()
@@ -64,7 +64,7 @@ namespace NEON.Framework
             Input.DeactivateInputField();
             GetComponentInChildren<CanvasGroup>().alpha = 0;
             InputManager.SwitchInputMode(tempMode);
-            enabled = false;
+            isOpen = false;
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace NEON.Framework
 
         private void Update()
         {
-            if (!enabled) return;
+            if (!isOpen) return;
             // Refocused every frame while open, so keystrokes always reach the field.
             Input.ActivateInputField();
             if (ReInput.players.SystemPlayer.GetButtonDown("Back"))
