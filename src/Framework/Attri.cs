@@ -36,22 +36,22 @@ namespace NEON.Framework
         public double Get(string key)
         {
             // A fixed value shadows a formula with the same key.
-            if (FixedValues.TryGetValue(key, out double score))
+            if (FixedValues.TryGetValue(key, out double fixedValue))
             {
-                return score;
+                return fixedValue;
             }
             else if (_formulas.TryGetValue(key, out var f))
             {
                 // Formulas take their variables from FixedValues.
                 return f(FixedValues.DictInstance);
             }
-            else if (Formulas.TryGetValue(key, out var instf))
+            else if (Formulas.TryGetValue(key, out var formulaText))
             {
-                var ff = CEngine.Build(instf);
+                var formula = CEngine.Build(formulaText);
                 // Compiled on first use and cached, so later edits to this formula's text need
                 // BuildAllFormulas.
-                _formulas.Add(key, ff);
-                return ff(FixedValues.DictInstance);
+                _formulas.Add(key, formula);
+                return formula(FixedValues.DictInstance);
             }
 
             throw new Exception($"{key} does not exist");
