@@ -158,8 +158,8 @@ namespace NEON.Framework
                 Debug.Log("!!!!!!");
                 return null;
             }
-            if (Instance.DataAssets.TryGetValue(key, out var a))
-                return (T) a;
+            if (Instance.DataAssets.TryGetValue(key, out var asset))
+                return (T) asset;
             return null;
         }
 
@@ -278,8 +278,8 @@ namespace NEON.Framework
 
             if (Instance.GlobalVars == null)
                 return fallback;
-            if (Instance.GlobalVars.values.TryGetValue(key, out var val))
-                return val;
+            if (Instance.GlobalVars.values.TryGetValue(key, out var value))
+                return value;
             Debug.Log("Global variable : " + key + " not set, consider adding it to the config");
             return fallback;
         }
@@ -317,8 +317,8 @@ namespace NEON.Framework
         /// </summary>
         private static IEnumerator ChangeStage(string NewContentScene, params AsyncOperation[] asyncs)
         {
-            var a = SceneManager.LoadSceneAsync(NewContentScene, LoadSceneMode.Additive);
-            var allWaits = asyncs.Append(a).ToList();
+            var contentLoad = SceneManager.LoadSceneAsync(NewContentScene, LoadSceneMode.Additive);
+            var allWaits = asyncs.Append(contentLoad).ToList();
             while (!allWaits.All(asy => asy.isDone))
             {
                 // Progress is the mean of all operations. For example, 0.5 and 1.0 log 0.75.
