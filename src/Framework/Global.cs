@@ -362,9 +362,9 @@ namespace NEON.Framework
                 return;
             changingStage = true;
             OnChangeStageBegin?.Invoke(typeof(T), NewContentScene);
-            var gamemode = getSceneNameFromGameMode<T>();
+            var gameModeScene = getSceneNameFromGameMode<T>();
             var UnloadScenes = new List<AsyncOperation>();
-            if (curScenes.Item2 == gamemode)
+            if (curScenes.Item2 == gameModeScene)
             {
                 // When the content scene is also the mode scene, it is kept because the mode
                 // stays.
@@ -389,11 +389,11 @@ namespace NEON.Framework
 
                 // When the mode scene is the content scene, the coroutine loads it. Loading it
                 // here too would open it twice.
-                if (gamemode != NewContentScene)
+                if (gameModeScene != NewContentScene)
                     UnloadScenes.Add(
-                        SceneManager.LoadSceneAsync(gamemode, LoadSceneMode.Additive)); //there is a gamemode
+                        SceneManager.LoadSceneAsync(gameModeScene, LoadSceneMode.Additive)); //there is a gamemode
 
-                curScenes.Item2 = gamemode;
+                curScenes.Item2 = gameModeScene;
             }
 
             Instance.StartCoroutine(ChangeStage(NewContentScene, UnloadScenes.ToArray()));
