@@ -224,10 +224,7 @@ namespace NEON.Framework
         public static void RegisterService(Service s)
         {
             // The first registration for each concrete type wins. Later ones are ignored.
-            if (Instance._services.TryGetValue(s.GetType(), out var a))
-            {
-            }
-            else
+            if (!Instance._services.ContainsKey(s.GetType()))
             {
                 Instance._services[s.GetType()] = s;
             }
