@@ -20,7 +20,7 @@ namespace NEON.Framework {
             // A null tag gets the default. Any other tag must appear in TagPrefabs, and if it is
             // listed twice the first entry wins.
             if(tag == null) return DefaultPrefabID;
-            return TagPrefabs.Where((TagPrefab e) => { return e.tag == tag; }).First().prefabID;
+            return TagPrefabs.Where(e => e.tag == tag).First().prefabID;
         }
     }
 }
