@@ -45,7 +45,7 @@ namespace NEON.Framework
             InputManager = Global.GetService<InputManager>();
             ReInput.players.SystemPlayer.AddInputEventDelegate(ShowConsole, UpdateLoopType.Update,
                 InputActionEventType.ButtonJustPressed, "ShowConsole");
-            RegisterCommand("HelloWorld", (string[] s) => { return "Hello World"; });
+            RegisterCommand("HelloWorld", s => "Hello World");
             OnCancel();
         }
 
