@@ -178,10 +178,10 @@ namespace NEON.Game.GameModes
             EventHub e = Global.GetService<EventHub>();
             // Every room entered is offered to AddExploredLinkerRooms, which keeps only linker
             // rooms.
-            e.OnPlayerEntersRoom += (UnityAction<RoomMB>)((RoomMB r) =>
+            e.OnPlayerEntersRoom += (RoomMB r) =>
             {
                 AddExploredLinkerRooms(r);
-            });
+            };
 
             // The "lang" console command takes exactly one argument. An exact language name is
             // tried first, then the short codes "en" and "cn". Any other unknown code leaves the
