@@ -173,7 +173,7 @@ namespace NEON.Game.GameModes
 
             // Cycles the saved level type through 0, 1, 2 on each start, e.g. a stored 2 becomes
             // (2 + 1) % 3 = 0.
-            LevelType.Set((((float)LevelType + 1)) % NumOfLevelType);
+            LevelType.Set(((float)LevelType + 1) % NumOfLevelType);
             Global.Gamestate.attrs["Level"] = 1d;
             EventHub e = Global.GetService<EventHub>();
             // Every room entered is offered to AddExploredLinkerRooms, which keeps only linker
