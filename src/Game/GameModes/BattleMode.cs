@@ -186,22 +186,22 @@ namespace NEON.Game.GameModes
             // The "lang" console command takes exactly one argument. An exact language name is
             // tried first, then the short codes "en" and "cn". Any other unknown code leaves the
             // language unchanged.
-            Global.GetService<InGameConsole>().RegisterCommand("lang", _ =>
+            Global.GetService<InGameConsole>().RegisterCommand("lang", args =>
             {
-                switch (_.Length)
+                switch (args.Length)
                 {
                     case 0:
                         return "Please enter a language code";
                     case 1:
                         try
                         {
-                            if (I2.Loc.LocalizationManager.HasLanguage(_[0]))
+                            if (I2.Loc.LocalizationManager.HasLanguage(args[0]))
                             {
-                                I2.Loc.LocalizationManager.CurrentLanguage = _[0];
+                                I2.Loc.LocalizationManager.CurrentLanguage = args[0];
                             }
                             else
                             {
-                                switch (_[0])
+                                switch (args[0])
                                 {
                                     case "en":
                                         I2.Loc.LocalizationManager.CurrentLanguage = "English (United States)";
