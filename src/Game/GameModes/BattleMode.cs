@@ -266,12 +266,12 @@ namespace NEON.Game.GameModes
                 // The entered room becomes Active, and hidden neighbours are revealed. Secret
                 // rooms stay hidden until entered.
                 r.ExploreState = RoomExplorationState.Active;
-                foreach (RoomMB res in r.GetJoiningRooms())
+                foreach (RoomMB neighbour in r.GetJoiningRooms())
                 {
-                    if (res.ExploreState == RoomExplorationState.Hidden && res.RoomType != RoomTypes.Secret)
+                    if (neighbour.ExploreState == RoomExplorationState.Hidden && neighbour.RoomType != RoomTypes.Secret)
                     {
-                        res.ExploreState = RoomExplorationState.Revealed;
-                        e.OnRoomRevealed.Invoke(res);
+                        neighbour.ExploreState = RoomExplorationState.Revealed;
+                        e.OnRoomRevealed.Invoke(neighbour);
                     }
                 }
             }
@@ -302,12 +302,12 @@ namespace NEON.Game.GameModes
                 r.ExploreState = RoomExplorationState.Active;
                 // Mark the joining rooms as "revealed"
 
-                foreach (RoomMB res in r.GetJoiningRooms())
+                foreach (RoomMB neighbour in r.GetJoiningRooms())
                 {
-                    if (res.ExploreState == RoomExplorationState.Hidden && res.RoomType != RoomTypes.Secret)
+                    if (neighbour.ExploreState == RoomExplorationState.Hidden && neighbour.RoomType != RoomTypes.Secret)
                     {
-                        res.ExploreState = RoomExplorationState.Revealed;
-                        e.OnRoomRevealed.Invoke(res);
+                        neighbour.ExploreState = RoomExplorationState.Revealed;
+                        e.OnRoomRevealed.Invoke(neighbour);
                     }
                 }
             }
