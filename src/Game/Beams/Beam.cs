@@ -656,7 +656,7 @@ namespace NEON.Game.Beams
 			mNodeDir[0] = transform.right;
 			for (int i = 1; i < 4; i++)
 			{
-				var diff = mNodes[i] - (Vector2)mNodes[i-1];
+				var diff = mNodes[i] - mNodes[i-1];
 				var newDir = Vector3.Slerp(mNodeDir[i], mNodeDir[i-1], Time.deltaTime*DriftToCenterSpeed);
 				mNodes[i] = mNodes[i-1] + (Vector2)(newDir * diff.magnitude);
 				mNodeDir[i] = newDir;
@@ -667,7 +667,7 @@ namespace NEON.Game.Beams
 			
 			//move final
 			mNodes[3] += mNodeDir[3] * Speed*Time.deltaTime;
-			mNodes[3] = (Vector3)mNodes[3] - (Vector3)mNodes[0];
+			mNodes[3] = mNodes[3] - mNodes[0];
 			mNodes[3] = (Vector2)Vector3.ClampMagnitude(mNodes[3], range) + mNodes[0];
 			var d = (mNodes[3] - mNodes[0]).magnitude;
 
