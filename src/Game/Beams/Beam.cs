@@ -442,16 +442,16 @@ namespace NEON.Game.Beams
 				{
 					for (var k = 0; k < hitCount; k++)
 					{
-						var raycastHit2D = hits[k];
-						if (isValidTarget(raycastHit2D.collider, out var hitbox))
+						var hit = hits[k];
+						if (isValidTarget(hit.collider, out var hitbox))
 						{
 							breakIndex = i + 1;
 							// Any valid collider stops the trail at the hit point, but only a
 							// collider with a Hitbox takes damage.
-							_pNodes[i].pos = raycastHit2D.centroid;
+							_pNodes[i].pos = hit.centroid;
 				
 							if (!hitbox)break;
-							dinfo.SetDamagingInstantValues(raycastHit2D.centroid, _pNodes[i].dir * push, Damage, Damage*ElementHeatPercent);
+							dinfo.SetDamagingInstantValues(hit.centroid, _pNodes[i].dir * push, Damage, Damage*ElementHeatPercent);
 							// Only a target that accepted the damage becomes MiantiaoTarget, which
 							// then bends later nodes toward it.
 							if(hitbox.TakeDamage(dinfo))MiantiaoTarget = hitbox.transform;
