@@ -762,7 +762,7 @@ namespace NEON.Game.Beams
 			var bnodes = new List<Vector2>();
 			var bnodeDir = new List<Vector2>();
 			// Rest spacing between nodes. Range 8 with 4 nodes gives 2.
-			var segmentAnge = range / (BezierNodes);
+			var segmentLength = range / (BezierNodes);
 			lineNodes = new Vector3[Segments];
 			line.SetPositions(lineNodes);
 			line.positionCount = Segments;
@@ -856,13 +856,13 @@ namespace NEON.Game.Beams
 
 					var vToT = trackingHitbox.transform.position - transform.position;
 					var dToT = vToT.magnitude;
-					segmentAnge = dToT / BezierNodes;
+					segmentLength = dToT / BezierNodes;
 					hitParticle.transform.position = bnodes[bnodes.Count - 1];
 					hitParticle.transform.SetDirection2D(bnodeDir[bnodes.Count - 1]);
 				}
 				else
 				{
-					segmentAnge = range / (BezierNodes);
+					segmentLength = range / (BezierNodes);
 				}
 
 				//starting to strain middle nodes
@@ -874,7 +874,7 @@ namespace NEON.Game.Beams
 					// and Lerp clamps it, so they stop.
 					var p = percent - (div.magnitude / range);
 					bnodes[i] = Vector2.Lerp(bnodes[i],
-						bnodes[i - 1] + bnodeDir[i - 1] * segmentAnge, p * distancePerFrame);
+						bnodes[i - 1] + bnodeDir[i - 1] * segmentLength, p * distancePerFrame);
 					bnodeDir[i] =
 						(bnodes[i] - bnodes[i - 1]).normalized;
 				}
