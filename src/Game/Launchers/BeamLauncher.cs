@@ -140,8 +140,8 @@ namespace NEON.Game.Launchers
         protected float GetAngleOffset(int i)
         {
             i = i % SpreadPathCount;
-            int realIndex = Revert ? -1 : 1;
-            return realIndex * ((SpreadPathCount - 1) * 0.5f - i) * SeperateDegree;
+            int sign = Revert ? -1 : 1;
+            return sign * ((SpreadPathCount - 1) * 0.5f - i) * SeperateDegree;
         }
 
         /// <summary>
