@@ -54,7 +54,7 @@ namespace NEON.Game.Managers
                     b.HitSize,
                     b.rb.velocity.normalized,
                     hitRes,
-                    b.rb.velocity.magnitude * Time.fixedDeltaTime, (int)hitMask);
+                    b.rb.velocity.magnitude * Time.fixedDeltaTime, hitMask);
 
                 for (var ii = 0; ii < count; ii++)
                 {
