@@ -112,9 +112,9 @@ namespace NEON.Game.Managers
         public static Vector2 CalcExplosionForce(Vector2 TargetPos, Vector2 explosionPosition, float explosionForce,
             float explosionRadius)
         {
-            var dir3 = TargetPos - explosionPosition;
-            var wearoff = 1 - dir3.magnitude / explosionRadius;
-            return dir3.normalized * (wearoff <= 0f ? 0f : explosionForce) * wearoff;
+            var toTarget = TargetPos - explosionPosition;
+            var wearoff = 1 - toTarget.magnitude / explosionRadius;
+            return toTarget.normalized * (wearoff <= 0f ? 0f : explosionForce) * wearoff;
         }
         
         /// <summary>
