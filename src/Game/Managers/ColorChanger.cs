@@ -20,31 +20,31 @@ namespace NEON.Game.Managers
 
         [TabGroup("OnTeleport")] public Gradient OnTeleportGradient;
 
-        public void ApplyColorGradientSprite(SpriteColorDelegate obj, Gradient g, float duration)
+        public void ApplyColorGradientSprite(SpriteColorDelegate target, Gradient g, float duration)
         {
-            StartCoroutine(ApplyGradSprite(obj, g, duration));
+            StartCoroutine(ApplyGradSprite(target, g, duration));
         }
 
         /// <summary>
         /// Samples g over duration seconds. The do-while applies at least one colour before
         /// duration is checked.
         /// </summary>
-        private IEnumerator ApplyGradSprite(SpriteColorDelegate obj, Gradient g, float duration)
+        private IEnumerator ApplyGradSprite(SpriteColorDelegate target, Gradient g, float duration)
         {
             var curTime = 0f;
             do
             {
                 curTime += Time.deltaTime;
                 var t = curTime / duration;
-                obj.DamageColor = g.Evaluate(t);
+                target.DamageColor = g.Evaluate(t);
                 yield return 0;
-            } while (obj && curTime < duration);
+            } while (target && curTime < duration);
 
             // Stop if the target was destroyed mid-flash. Otherwise DamageColor ends cleared to
             // transparent black.
-            if (!obj)
+            if (!target)
                 yield break;
-            obj.DamageColor = new Color(0, 0, 0, 0);
+            target.DamageColor = new Color(0, 0, 0, 0);
         }
     }
 }
