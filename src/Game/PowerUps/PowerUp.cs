@@ -60,10 +60,10 @@ namespace NEON.Game.PowerUps
         /// </summary>
         public virtual GameObject GetPowerUpObject(Pickup pickup)
         {
-            var obj = new GameObject(Name, typeof(SpriteRenderer));
-            obj.transform.SetParent(pickup.transform, false);
-            obj.GetComponent<SpriteRenderer>().sprite = Icon;
-            return obj;
+            var iconObject = new GameObject(Name, typeof(SpriteRenderer));
+            iconObject.transform.SetParent(pickup.transform, false);
+            iconObject.GetComponent<SpriteRenderer>().sprite = Icon;
+            return iconObject;
         }
     }
 }
