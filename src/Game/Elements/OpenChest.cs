@@ -11,7 +11,7 @@ namespace NEON.Game.Elements
         {
             // Assumes the current game mode is BattleMode. The chest on the container is opened as
             // the player.
-            BattleMode mode = (BattleMode)(Global.GameMode);
+            BattleMode mode = (BattleMode)Global.GameMode;
            container.GetComponent<Chest>().Interact(mode.Player);
 
         }
