@@ -9,8 +9,8 @@ namespace NEON.UI
         protected override void Update()
         {
             // Any nonzero SpecialCaseKey shows 99; the base Update still runs afterwards.
-            if ((int) SpecialCaseKey != 0 && !txt.text.Equals(string.Concat(99)))
-                txt.text = string.Concat(99);
+            if ((int) SpecialCaseKey != 0 && !txt.text.Equals("99"))
+                txt.text = "99";
             
             base.Update();
         }
