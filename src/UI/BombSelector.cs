@@ -99,15 +99,15 @@ namespace NEON.UI
             // The panel closes after 1 second of fixed time with no press.
             while (Time.fixedTime - lastActive < 1f)
                 yield return null;
-            lt(Fire);
-            lt(Ice);
-            lt(Thunder);
-            lt(Alcohol);
-            lt(Default);
+            PlayHide(Fire);
+            PlayHide(Ice);
+            PlayHide(Thunder);
+            PlayHide(Alcohol);
+            PlayHide(Default);
             panelOpen = false;
         }
 
-        internal static void lt(Animator anim)
+        internal static void PlayHide(Animator anim)
         {
             if (anim.gameObject.activeSelf)
                 anim.Play(hide);
