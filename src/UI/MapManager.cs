@@ -76,12 +76,12 @@ namespace NEON.UI
             FullMap.CenterOn(curRoom);
         }
 
-        public void RefreshRoom(RoomMB arg0)
+        public void RefreshRoom(RoomMB room)
         {
             // Events that arrive before the first level is built are dropped, not queued.
             if (!constructed) return;
-            FullMap.RefreshRoom(arg0);
-            MiniMap.RefreshRoom(arg0);
+            FullMap.RefreshRoom(room);
+            MiniMap.RefreshRoom(room);
         }
 
 
@@ -152,14 +152,14 @@ namespace NEON.UI
 
             // Defaults to the player's current room, read after the delay so that a move during
             // the wait is taken into account.
-            var Room = (Global.GameMode as BattleMode).Player.CurrentRoom;
+            var room = (Global.GameMode as BattleMode).Player.CurrentRoom;
             if (r != null)
             {
-                Room = r;
+                room = r;
             }
 
             // True includes inactive doors, so passages inside disabled objects are opened too.
-            var allDoor = Room.GetComponentsInChildren<DoorObj>(true);
+            var allDoor = room.GetComponentsInChildren<DoorObj>(true);
 
             if (allDoor.Length == 0)
             {
@@ -190,23 +190,23 @@ namespace NEON.UI
         }
 
 
-        private void PlayerInMoveEventHandler(RoomMB arg0)
+        private void PlayerInMoveEventHandler(RoomMB room)
         {
             if (!constructed) return;
             // PrevActiveRoom lets the views refresh the room just left as well as the new one. It
             // is current when the exit event came before this enter event.
-            FullMap.PlayerInMoveEventHandler(arg0, PrevActiveRoom);
-            FullMap.CurRoom = arg0;
-            MiniMap.PlayerInMoveEventHandler(arg0, PrevActiveRoom);
-            curRoom = arg0;
+            FullMap.PlayerInMoveEventHandler(room, PrevActiveRoom);
+            FullMap.CurRoom = room;
+            MiniMap.PlayerInMoveEventHandler(room, PrevActiveRoom);
+            curRoom = room;
         }
 
-        private void PlayerOutMoveEventHandler(RoomMB arg0)
+        private void PlayerOutMoveEventHandler(RoomMB room)
         {
             if (!constructed) return;
-            FullMap.PlayerOutMoveEventHandler(arg0);
-            MiniMap.PlayerOutMoveEventHandler(arg0);
-            PrevActiveRoom = arg0;
+            FullMap.PlayerOutMoveEventHandler(room);
+            MiniMap.PlayerOutMoveEventHandler(room);
+            PrevActiveRoom = room;
         }
 
         private void Awake()
