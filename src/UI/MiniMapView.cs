@@ -109,10 +109,10 @@ namespace NEON.UI
             RoomDisplays.Add(mapRoomObject);
         }
 
-        public void RefreshRoom(RoomMB arg0, int SecStateNum = 0)
+        public void RefreshRoom(RoomMB room, int SecStateNum = 0)
         {
             foreach (var display in RoomDisplays)
-                if (display.roomReference == arg0)
+                if (display.roomReference == room)
                 {
                     display.Refresh(SecStateNum);
                     // Only the first display for the room is refreshed; one display per room is
@@ -121,17 +121,17 @@ namespace NEON.UI
                 }
         }
 
-        public void PlayerInMoveEventHandler(RoomMB arg0, RoomMB PrevActiveRoom)
+        public void PlayerInMoveEventHandler(RoomMB room, RoomMB prevActiveRoom)
         {
             foreach (MapRoom display in RoomDisplays)
             {
-                if (display.roomReference == arg0 || display.roomReference == PrevActiveRoom)
+                if (display.roomReference == room || display.roomReference == prevActiveRoom)
                 {
                     display.Refresh();
                 }
             }
 
-            CenterFullMap(arg0);
+            CenterFullMap(room);
         }
 
         private void CenterFullMap(RoomMB r)
@@ -158,11 +158,11 @@ namespace NEON.UI
             root.anchoredPosition = pos;
         }
 
-        public void PlayerOutMoveEventHandler(RoomMB arg0)
+        public void PlayerOutMoveEventHandler(RoomMB room)
         {
             foreach (MapRoom display in RoomDisplays)
             {
-                if (display.roomReference == arg0)
+                if (display.roomReference == room)
                 {
                     display.Refresh();
                     break;
