@@ -131,10 +131,10 @@ namespace NEON.UI
                 }
             }
 
-            CenterFullMap(room);
+            CenterMiniMap(room);
         }
 
-        private void CenterFullMap(RoomMB r)
+        private void CenterMiniMap(RoomMB r)
         {
             /*Stop any other coroutines since they are mutually exclusize*/
             StopAllCoroutines();
