@@ -65,7 +65,7 @@ namespace NEON.UI
         private IEnumerator Start()
         {
             while (Global.Instance == null) yield return null;
-            NEON.Framework.EventHub evh = Global.GetService<NEON.Framework.EventHub>();
+            EventHub evh = Global.GetService<EventHub>();
             evh.OnEncounterEnemy += () => { gameObject.SetActive(false); };
             evh.OnRoomCleared += () =>
             {
