@@ -17,14 +17,14 @@ namespace NEON.UI
         public Image HpHeader;
         public HitPoints linkedHp;
 
-        MonsterActor[] HpNumbers;
+        MonsterActor[] bosses;
 
         [SerializeField] [Range(0f, 1f)] public float Percent;
 
         private void Awake()
         {
             cg = this.GetOrAddComponent<CanvasGroup>();
-            HpNumbers = new MonsterActor[0];
+            bosses = new MonsterActor[0];
         }
 
         private void Start()
@@ -40,12 +40,12 @@ namespace NEON.UI
             {
                 e.OnEncounterBoss -= init;
             }
-            HpNumbers = new MonsterActor[0];
+            bosses = new MonsterActor[0];
         }
 
         void init(MonsterActor[] boss, BossInfo _)
         {
-            HpNumbers = boss;
+            bosses = boss;
         }
 
         /// <summary>
@@ -55,11 +55,11 @@ namespace NEON.UI
         private float CalcCurrentHp()
         {
             float result = 0f;
-            foreach (var hp in HpNumbers)
+            foreach (var boss in bosses)
             {
-                if (hp != null)
+                if (boss != null)
                 {
-                    result += hp.GetComponent<HitPoints>().CurrentHp;
+                    result += boss.GetComponent<HitPoints>().CurrentHp;
                 }
             }
 
@@ -69,11 +69,11 @@ namespace NEON.UI
         private float CalcMaxHp()
         {
             float result = 0f;
-            foreach (var hp in HpNumbers)
+            foreach (var boss in bosses)
             {
-                if (hp != null && hp.GetComponent<HitPoints>() != null)
+                if (boss != null && boss.GetComponent<HitPoints>() != null)
                 {
-                    result += hp.GetComponent<HitPoints>().MaxHp;
+                    result += boss.GetComponent<HitPoints>().MaxHp;
                 }
             }
 
@@ -84,8 +84,8 @@ namespace NEON.UI
         {
             // Percent is recomputed only while the first actor exists and the total max is above
             // 0. Otherwise the previous value stands.
-            if (!HpNumbers.IsNullOrEmpty())
-                if (HpNumbers[0] && CalcMaxHp() > 0)
+            if (!bosses.IsNullOrEmpty())
+                if (bosses[0] && CalcMaxHp() > 0)
                     Percent = (float) CalcCurrentHp() / CalcMaxHp();
 
             HpBar.fillAmount = Percent;
@@ -102,7 +102,7 @@ namespace NEON.UI
         private void Update()
         {
             // No actors, a missing first actor, or a zero max forces 0, which hides the bar.
-            if (HpNumbers.Length == 0 || !HpNumbers[0] || CalcMaxHp() <= 0) Percent = 0;
+            if (bosses.Length == 0 || !bosses[0] || CalcMaxHp() <= 0) Percent = 0;
             OnValidate();
         }
 
