@@ -86,7 +86,7 @@ namespace NEON.UI
             // 0. Otherwise the previous value stands.
             if (!bosses.IsNullOrEmpty())
                 if (bosses[0] && CalcMaxHp() > 0)
-                    Percent = (float) CalcCurrentHp() / CalcMaxHp();
+                    Percent = CalcCurrentHp() / CalcMaxHp();
 
             HpBar.fillAmount = Percent;
             // The header marker is hidden at full health.
