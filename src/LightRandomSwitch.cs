@@ -8,8 +8,8 @@ public class LightRandomSwitch : MonoBehaviour
 
 	private Animator ani;
 
-	private float delayT1;
-	private float delayT2;
+	private float elapsed;
+	private float delay;
 
 	public bool lightSwitch;
 
@@ -22,7 +22,7 @@ public class LightRandomSwitch : MonoBehaviour
 	{
 		ani.SetBool("_switch", lightSwitch);
 		// The first wait is drawn here; every later wait is redrawn each time the timer runs out.
-		delayT2 = UnityEngine.Random.Range(MinT, MaxT);
+		delay = UnityEngine.Random.Range(MinT, MaxT);
 	}
 
 
@@ -37,9 +37,9 @@ public class LightRandomSwitch : MonoBehaviour
 	{
 		if (lightSwitch)
 		{
-			if (delayT1 < delayT2)
+			if (elapsed < delay)
 			{
-				delayT1 += Time.deltaTime;
+				elapsed += Time.deltaTime;
 				return;
 			}
 			else
@@ -47,8 +47,8 @@ public class LightRandomSwitch : MonoBehaviour
 				// When the wait ends, the current flag goes to the animator and then flips, so the
 				// next expiry sends the opposite value.
 				TurnSwitch(lightSwitch);
-				delayT1 = 0;
-				delayT2 = UnityEngine.Random.Range(MinT, MaxT);
+				elapsed = 0;
+				delay = UnityEngine.Random.Range(MinT, MaxT);
 				lightSwitch = false;
 				return;
 			}
@@ -56,16 +56,16 @@ public class LightRandomSwitch : MonoBehaviour
 
 		if (!lightSwitch)
 		{
-			if (delayT1 < delayT2)
+			if (elapsed < delay)
 			{
-				delayT1 += Time.deltaTime;
+				elapsed += Time.deltaTime;
 				return;
 			}
 			else
 			{
 				TurnSwitch(lightSwitch);
-				delayT1 = 0f;
-				delayT2 = UnityEngine.Random.Range(MinT, MaxT);
+				elapsed = 0f;
+				delay = UnityEngine.Random.Range(MinT, MaxT);
 				lightSwitch = true;
 			}
 		}
