@@ -8,7 +8,6 @@ public class LauncherControllerCurve : LauncherController
 	public override void UpdateBulletNumber(NEON.Game.Launchers.BulletLauncher launcher, int bulletNum)
 	{
 		// Shot count is the curve value rounded up: 2.1 gives 3.
-		int bn = Mathf.CeilToInt(Curve.Evaluate(bulletNum));
-		launcher.NumberOfShots = bn;
+		launcher.NumberOfShots = Mathf.CeilToInt(Curve.Evaluate(bulletNum));
 	}
 }
