@@ -38,10 +38,10 @@ namespace UnityEngine
         {
             set
             {
-                NEON.Game.SpriteColorDelegate component;
-                if (this.TryGetComponentInChildren<NEON.Game.SpriteColorDelegate>(out component, false))
+                NEON.Game.SpriteColorDelegate scd;
+                if (this.TryGetComponentInChildren<NEON.Game.SpriteColorDelegate>(out scd, false))
                 {
-                    component.BaseColor = value;
+                    scd.BaseColor = value;
                 }
             }
         }
