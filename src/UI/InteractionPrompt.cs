@@ -54,8 +54,8 @@ namespace NEON.UI
         private void Update()
         {
             if (ps == null) return;
-            var a = ps.CurrentOverlappingInteractable as Component;
-            if (a != null)
+            var interactable = ps.CurrentOverlappingInteractable as Component;
+            if (interactable != null)
             {
                 // The button art follows the last device used. Keyboard uses the KeyNameGraphics
                 // sprite for the key bound to Interact; joystick uses the localized term
@@ -77,7 +77,7 @@ namespace NEON.UI
                 var rect = (RectTransform) transform;
                 // Same viewport to pixel mapping as InteractionDialogue, offset by the
                 // interactable's data.
-                rect.anchoredPosition = (Vector2) Camera.main.WorldToViewportPoint((Vector2) a.transform.position + offset) /
+                rect.anchoredPosition = (Vector2) Camera.main.WorldToViewportPoint((Vector2) interactable.transform.position + offset) /
                                         rect.lossyScale.x * screensize;
             }
             else
