@@ -57,8 +57,7 @@ namespace NEON.UI
         /// </summary>
         protected void UnifiedIcon()
         {
-            var tra = iconHolder.GetComponentsInChildren<RectTransform>(true);
-            foreach (var rectTransform in tra)
+            foreach (var rectTransform in iconHolder.GetComponentsInChildren<RectTransform>(true))
             {
                 rectTransform.localScale = Vector3.one;
             }
