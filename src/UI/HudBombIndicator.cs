@@ -30,8 +30,7 @@ namespace NEON.UI
                     Indicators[i].SetActive(i == index);
                 }
             };
-            var e2 = Global.GetService<EventHub>();
-            e2.DealSelectBombUI += tag =>
+            e.DealSelectBombUI += tag =>
             {
                 var index = Array.IndexOf(Tags, tag);
                 for (int i = 0; i < Indicators.Length; i++)
