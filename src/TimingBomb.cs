@@ -32,9 +32,9 @@ public class TimingBomb : Poolable
 
 		// The old parent is kept before the bomb moves under the pool, so listeners still receive
 		// it.
-		Transform p = transform.parent;
+		Transform oldParent = transform.parent;
 		transform.parent = Pool.transform;
-		OnTimeUpEvent?.Invoke(this, p);
+		OnTimeUpEvent?.Invoke(this, oldParent);
 
 		base.OnLifeSpanEnded();
 	}
