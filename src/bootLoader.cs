@@ -12,15 +12,15 @@ public class BootLoader : GameMode
     {
         yield return base.Start();
         // Fades in over 0.5 s, shows the scene for the rest of one second, then fades out.
-        NEON.Framework.Global.GetService<NEON.Game.Managers.ScreenFader>().ToClear(0.5f);
+        Global.GetService<ScreenFader>().ToClear(0.5f);
 
         yield return new WaitForSeconds(1f);
 
-        NEON.Framework.Global.GetService<NEON.Game.Managers.ScreenFader>().ToBlack(0.5f);
+        Global.GetService<ScreenFader>().ToBlack(0.5f);
 
         // Waits out the 0.5 s fade to black so the stage change happens on a black screen.
         yield return new WaitForSeconds(0.5f);
 
-        NEON.Framework.Global.ChangeStage<BattleMode>(NextSceneName);
+        Global.ChangeStage<BattleMode>(NextSceneName);
     }
 }
