@@ -18,7 +18,7 @@ namespace UnityEngine
             {
                 if (_anim == null)
                 {
-                    _anim = this.GetComponentInChildren<Animator>(true);
+                    _anim = GetComponentInChildren<Animator>(true);
                 }
                 return _anim;
             }

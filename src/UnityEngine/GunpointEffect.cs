@@ -13,7 +13,7 @@ namespace UnityEngine
 
         public void SetFacing(bool faceRight)
         {
-            foreach (ParticleSystem ps in this.parts)
+            foreach (ParticleSystem ps in parts)
             {
                 if (ps.main.startRotation.mode == ParticleSystemCurveMode.Constant)
                 {
@@ -28,7 +28,7 @@ namespace UnityEngine
         /// </summary>
         protected virtual void Awake()
         {
-            this.parts = base.GetComponentsInChildren<ParticleSystem>(true);
+            parts = GetComponentsInChildren<ParticleSystem>(true);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace UnityEngine
             {
                 // Searches the children on each set instead of using parts, so it also works
                 // before Awake has run.
-                foreach (ParticleSystem ps in base.GetComponentsInChildren<ParticleSystem>(true))
+                foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
                 {
                     // Systems whose start color is a gradient or random keep their own colors.
                     if (ps.main.startColor.mode == ParticleSystemGradientMode.Color)
