@@ -120,7 +120,7 @@ namespace NEON.Game
             }
         }
 
-        private IEnumerator AnimateSprite(Single interval, List<Sprite> sprites)
+        private IEnumerator AnimateSprite(float interval, List<Sprite> sprites)
         {
             // An interval of 60 s or more, which includes FPS 0 (infinite interval), advances one
             // frame per rendered frame.
